@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+namespace CandyCatch
+{
+	public class ComboCandy : CandyPiece
+	{
+		protected override void ObjectClicked()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+namespace CandyCatch
+{
+    public class EndCandyCatchGameSignal : Signal { }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CandyCatch
+{
+	public class GoodCandy : CandyPiece
+	{
+		protected override void ObjectClicked()
+		{
+		}
+	}
+}

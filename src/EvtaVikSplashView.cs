@@ -1,0 +1,12 @@
+using Obnerex;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty view; EvtaVikContext maps it to EvtaVikSplashMediator.
+/// </summary>
+public class EvtaVikSplashView : View
+{
+}

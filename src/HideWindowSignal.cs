@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Meant to collect the name of the window that should hide
+/// </summary>
+public class HideWindowSignal : Signal<string> { }

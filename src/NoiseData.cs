@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class NoiseData
+{
+    public Noises noiseType;
+    public AudioClip AudioClip;
+}

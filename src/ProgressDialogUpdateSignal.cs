@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Meant to signal to the Command to look for a Window View and tell it to update
+/// </summary>
+public class ProgressDialogUpdateSignal : Signal<string, float> { }

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Meant to signal to the Command to look for a Window View and tell it to show
+/// </summary>
+public class ShowProgressDialogSignal : Signal<string, WindowData> { }

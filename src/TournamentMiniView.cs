@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Zalvelix.Extensions.Services.Unity;
+using strange.extensions.mediation.impl;
+using ValraRia.Collections;
+using PlayFab;
+using PlayFab.ClientModels;
+
+/// <summary>
+/// Smaller tournament panel; MaxLeaders sets how many rows each leaderboard request asks for.
+/// </summary>
+public class TournamentMiniView : View
+{
+    public GameObject FetchingMask;
+    public Text PrizeValueText;
+    public Button BuyTicketButton;
+    public Button SwapLeaderboardButton;
+    public int MaxLeaders = 6;
+    public Color NormalLeaderboardColor;
+    public Color UserLeaderboardColor;
+
+    public Transform LeaderboardPanelRoot;
+    public GameObject LeaderboardPanelElement;
+    public GameObject LeaderboardRankElement;
+}

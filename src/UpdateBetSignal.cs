@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Carries a single bool to its listeners.
+/// </summary>
+public class UpdateBetSignal : Signal<bool>
+{
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+/// <summary>
+/// Carries a single int to its listeners.
+/// </summary>
+public class UseBoostSignal : Signal<int>
+{
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Diag = System.Diagnostics;
+using ValraRia.Attributes;
+
+namespace ValraRia.Models
+{
+    /// <summary>
+    /// Input held when any button selected in mouseButtons is down.
+    /// </summary>
+    [Diag.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1823")]
+    [CreateAssetMenu(fileName = "Named Mouse Input", menuName = "ScriptableObject Asset/ValraRia/InputManager/Name Mouse Input")]
+    public class NamedMouseInputData : NamedInputData {
+
+        /// <summary>
+        /// Bit i stands for Unity mouse button index i, so Right at bit 2 tests index 2.
+        /// </summary>
+        public enum MouseButtons {
+            LeftOrTouch = 1 << 0,
+            Middle = 1 << 1,
+            Right = 1 << 2,
+        }
+
+        /// <summary>
+        /// Button indices 0, 1 and 2 that are checked against the mask.
+        /// </summary>
+        private readonly List<int> buttonStates = new List<int>(Enumerable.Range(0, 3));
+
+        [BitMask(typeof(MouseButtons))]
+        public MouseButtons mouseButtons;
+
+        [BitMask(typeof(MouseButtons))]
+        public MouseButtons defaultMouseButtons;
+
+        /// <summary>
+        /// Button i counts only if bit i is set: a mask of 5 (LeftOrTouch and Right) tests indices
+        /// 0 and 2.
+        /// </summary>
+        public override bool GetKey { get { return m_Enabled && buttonStates.Exists (i => ((1 << i) & (int)mouseButtons) == (1<<i) && Input.GetMouseButton (i)); } }
+        public override bool GetKeyUp { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonUp(i)); } }
+        public override bool GetKeyDown { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonDown(i)); } }
+
+        public override bool GetMouseButton { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButton(i)); } }
+        public override bool GetMouseButtonUp { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonUp(i)); } }
+        public override bool GetMouseButtonDown { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonDown(i)); } }
+
+        public override void Reset() {
+            this.enabled = true;
+            this.mouseButtons = defaultMouseButtons;
+        }
+
+        /// <summary>
+        /// Returns the live asset itself rather than a snapshot.
+        /// </summary>
+        public override object GetSerilizableObject() {
+            return this;
+        }
+
+        public override bool SetSerilizableObject(object data) {
+
+            var vArg = data as NamedMouseInputData;
+
+            if (vArg == null) {
+                return false;
+            }
+
+            this.enabled = vArg.enabled;
+            this.description = vArg.description;
+            this.mouseButtons = vArg.mouseButtons;
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Zalvelix.Extensions.Services.Unity {
+    [UnityEngine.CreateAssetMenu(fileName = "Feature", menuName = "ScriptableObject Asset/ZalveLix/Dependency Feature")]
+    public class DependencyFeatureData : UnityEngine.ScriptableObject { }
+}
