@@ -361,7 +361,7 @@ public static class DateTimeFormatProvider
     }
     private static bool FormatMonths(int months, int count)
     {
-        months = Modulus(months, 12);
+        months = Modulus(months - 1, 12) + 1;
         switch (count)
         {
             case 1:

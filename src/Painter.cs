@@ -1,6 +1,7 @@
 using ValraRia.Events;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UIElements;
 using UnityEngine.UI;
 using ValraRia.Attributes;
 using ValraRia.Utilities;

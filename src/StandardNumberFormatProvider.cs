@@ -13,9 +13,8 @@ public static class StandardNumberFormatProvider
     private static List<char> preStore = new List<char>();
 
     /// <summary>
-    /// Only the format letter and up to two following digits count, so "F12" gives precision 21
-    /// because the second digit is weighted by ten. Returns true when the buffer had to be
-    /// reallocated.
+    /// Only the format letter and up to two following digits count. Returns true when the buffer
+    /// had to be reallocated.
     /// </summary>
     public static bool ToDistinctCharArray(double value, string format, ref char[] charArray)
     {
@@ -32,7 +31,7 @@ public static class StandardNumberFormatProvider
         {
             int digit;
             if (TryParseInt(format[i], out digit))
-                precision = Mathf.Max(0, precision) + digit * (int)Mathf.Pow(10, i - 1);
+                precision = Mathf.Max(0, precision) * 10 + digit;
         }
 
         switch (formatLiteral)

@@ -11,7 +11,7 @@ namespace ValraRia.Utilities
     public static class CachedInvoker
     {
         private static readonly Dictionary<MethodInfo, ICachedReflectionMethod> cachedMethods = new Dictionary<MethodInfo, ICachedReflectionMethod>();
-        public static ICachedReflectionMethod GetCachedMethod(MethodInfo method)
+        public static ICachedReflectionMethod GetCachedMethod(this MethodInfo method)
         {
             ICachedReflectionMethod cachedMethod;
 

@@ -43,7 +43,7 @@ namespace ValraRia.Utilities
             return InverseLerp(from * Vector3.forward, to * Vector3.forward, current * Vector3.forward);
         }
 
-        public static Vector2 Modulus(Vector2 baseVector, Vector2 modulus)
+        public static Vector2 Modulus(this Vector2 baseVector, Vector2 modulus)
         {
             baseVector.x = Modulus(baseVector.x, modulus.x);
             baseVector.y = Modulus(baseVector.y, modulus.y);

@@ -777,7 +777,7 @@ namespace ValraRia.Utilities
         /// <param name="type">Type of Interplation between the values. *Default is Lerp*</param>
         /// <param name="curve">Curved used if using AnimationCurve type. *Not used otherwise*</param>
         /// <returns>Lerp value between the From and To values as clamped by Time</returns>
-        public static Vector3 Interpelate(Vector3 from, Vector3 to, float time,
+        public static Vector3 Interpelate(this Vector3 from, Vector3 to, float time,
             InterpelationType type = InterpelationType.Lerp, AnimationCurve curve = null)
         {
             // This follows the float dispatch, so the vector results match it per component.
@@ -1355,7 +1355,7 @@ namespace ValraRia.Utilities
         /// Color.Lerp clamps time itself, which is why Lerp and Slerp pass time straight through.
         /// The types that overshoot use LerpUnclamped, so channels can briefly leave 0..1.
         /// </summary>
-        public static Color Interpelate(Color from, Color to, float time, InterpelationType type = InterpelationType.Lerp,
+        public static Color Interpelate(this Color from, Color to, float time, InterpelationType type = InterpelationType.Lerp,
             AnimationCurve curve = null)
         {
             switch (type)

@@ -4,6 +4,7 @@ using strange.extensions.command.impl;
 using Zalvelix.Extensions;
 using Zalvelix.Extensions.ResettablePromise;
 using Zalvelix.Seed;
+using Zalvelix.Seed.Context;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using RSG;

@@ -1,0 +1,2 @@
+// Namespace imported by AccountServiceContext that holds no type.
+namespace Torrolix.Kylin { }

@@ -1,0 +1,66 @@
+// Stand-in for UnityEngine (engine): WWW, AssetBundle(Manifest), UnityException, Android Java calls, ISerializationCallbackReceiver,
+// and the namespaces the code only imports (UnityEngine.AI, UnityEngine.Rendering) or names once (UnityEngine.UIElements).
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+
+    // Android Java calls answered by a device stand-in: Settings.Secure "android_id" is SystemInfo.deviceUniqueIdentifier.
+    public class AndroidJavaObject
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+        public T GetStatic<T>(string fieldName) => Answer<T>(fieldName, new object[0]);
+        static T Answer<T>(string member, object[] args)
+        {
+            if (member == "getString" && args.Length > 1 && Equals(args[1], "android_id")) return (T)(object)SystemInfo.deviceUniqueIdentifier;
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member) : default;
+        }
+    }
+    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
+    // A GET over HttpClient; a coroutine that yields it resumes when the request has finished.
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        readonly Task<byte[]> task;
+        public WWW(string url)
+        {
+            task = client.GetByteArrayAsync(url);
+        }
+        public bool isDone => task.IsCompleted;
+        public override bool keepWaiting => !isDone;
+        public float progress => isDone ? 1f : 0f;
+        public float uploadProgress => isDone ? 1f : 0f;
+        public string text => task.IsCompletedSuccessfully ? Encoding.UTF8.GetString(task.Result) : "";
+        // Images are not decoded: the texture is a blank 8x8 placeholder.
+        public Texture2D texture => new Texture2D(8, 8);
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
+        public void Dispose() { }
+    }
+
+    // A bundle's assets are looked up like Resources (blank placeholders for art).
+    public class AssetBundle : Object
+    {
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = Resources.Load(name, type) };
+    }
+    public class AssetBundleManifest : Object { }
+}
+
+namespace UnityEngine.UIElements
+{
+    public enum MouseButton { LeftMouse = 0, RightMouse = 1, MiddleMouse = 2 }
+}
+namespace UnityEngine.AI { }
+namespace UnityEngine.Rendering { }
