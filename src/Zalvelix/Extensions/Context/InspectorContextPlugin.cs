@@ -12,6 +12,7 @@ using strange.extensions.mediation.api;
 using strange.extensions.signal.api;
 using strange.extensions.signal.impl;
 using strange.framework.impl;
+using Binder = strange.framework.impl.Binder;
 using System;
 using System.Collections.Generic;
 using System.Linq;

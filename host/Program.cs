@@ -1,0 +1,109 @@
+// The start: plays Unity's part (the player loop, the scenes' content, input) and nothing more.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int seed = 1;
+            for (int i = 0; i + 1 < args.Length; i++)
+                if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
+            Start(seed);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+                if (!Execute(line, Console.Out)) break;
+        }
+
+        /// <summary>A fresh world: registers the scene builders and loads the first scene.</summary>
+        public static void Start(int seed = 1)
+        {
+            PlayerLoop.Reset();
+            UnityEngine.Random.InitState(seed);
+            Scenes.Register();
+            SceneManager.LoadScene("Intro");
+            PlayerLoop.Step();
+        }
+
+        /// <summary>Runs one typed command; false on quit.</summary>
+        public static bool Execute(string line, TextWriter output)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            float F(int i) => float.Parse(words[i], System.Globalization.CultureInfo.InvariantCulture);
+            switch (words[0])
+            {
+                case "quit": return false;
+                case "look": Look(output); return true;
+                case "wait": PlayerLoop.Run(F(1)); return true;
+                case "click":
+                    var target = Find(string.Join(" ", words.Skip(1)));
+                    if (target == null || !EventSystem.Click(target)) output.WriteLine("cannot click " + string.Join(" ", words.Skip(1)));
+                    break;
+                case "type":
+                    var field = Find(words[1]);
+                    if (field == null || !EventSystem.Type(field, string.Join(" ", words.Skip(2)))) output.WriteLine("cannot type into " + words[1]);
+                    break;
+                case "key": Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+                case "touch": EventSystem.Touch(new Vector2(F(1), F(2))); break;
+                case "drag":
+                    Vector2 from = new Vector2(F(1), F(2)), to = new Vector2(F(3), F(4));
+                    EventSystem.PointerDown(from);
+                    for (int i = 1; i <= 10; i++) { PlayerLoop.Step(); EventSystem.PointerMove(Vector2.Lerp(from, to, i / 10f)); }
+                    EventSystem.PointerUp();
+                    break;
+                default: output.WriteLine("unknown command " + words[0]); return true;
+            }
+            PlayerLoop.Step();
+            return true;
+        }
+
+        static IEnumerable<GameObject> All()
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+                foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+                    foreach (var t in root.GetComponentsInChildren<Transform>(true)) yield return t.gameObject;
+        }
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        /// <summary>An active GameObject by name or by path ("Parent/Child").</summary>
+        public static GameObject Find(string name)
+        {
+            var found = All().Where(g => g.name == name || PathOf(g.transform).EndsWith("/" + name) || PathOf(g.transform) == name).ToList();
+            return found.FirstOrDefault(g => g.activeInHierarchy) ?? found.FirstOrDefault();
+        }
+
+        /// <summary>The renderer's stand-in: scenes, contexts, the showing windows and their texts and buttons.</summary>
+        public static void Look(TextWriter output)
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+                output.WriteLine("scene " + SceneManager.GetSceneAt(i).name);
+            foreach (var view in All().SelectMany(g => g.GetComponents<Zalvelix.Seed.Context.SeedContextView>()))
+                output.WriteLine("context " + PathOf(view.transform) + ": " + (view.OnContextReady.CurState == RSG.PromiseState.Resolved ? "ready" : "starting")
+                    + "; launched " + string.Join(", ", view.Launched.Select(p => p.GetType().Name)));
+            foreach (var go in All().Where(g => g.activeInHierarchy))
+            {
+                var window = go.GetComponents<Component>().FirstOrDefault(c => IsWindow(c.GetType()));
+                if (window != null && !(bool)window.GetType().GetProperty("IsShowing").GetValue(window)) continue;
+                if (window != null) output.WriteLine("window " + go.name);
+                if (go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
+                if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
+                if (go.GetComponent<Selectable>() is Selectable s)
+                    output.WriteLine("  " + s.GetType().Name.ToLowerInvariant() + " " + go.name + (s.IsInteractable() ? "" : " (disabled)")
+                        + (s is Toggle toggle ? (toggle.isOn ? " [on]" : " [off]") : "") + (s is InputField input ? " [" + input.text + "]" : ""));
+            }
+        }
+
+        static bool IsWindow(Type t) => t != null && (t.Name == "WindowView" || IsWindow(t.BaseType));
+    }
+}
