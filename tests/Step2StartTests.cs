@@ -96,4 +96,32 @@ public class Step2StartTests
         Assert.Same(view, PanelMediator.Registered);
         Assert.Equal(1, view.loaded);
     }
+
+    [Fact]
+    public void ASceneLoaderSceneLoadedThroughTheSceneServiceJoinsTheRootContext()
+    {
+        PlayerLoop.Reset();
+        PanelMediator.Registered = null;
+        PlayerLoop.Build(() =>
+        {
+            var root = new GameObject("Root");
+            root.AddComponent<SeedContextView>();
+            root.AddComponent<PanelPlugin>();
+        });
+        PlayerLoop.RegisterScene("Child", () =>
+        {
+            var root = new GameObject("ChildRoot");
+            root.AddComponent<SceneLoader>().context = root.AddComponent<ReferenceContext>();
+            new GameObject("Panel").transform.SetParent(root.transform);
+            root.transform.GetChild(0).gameObject.AddComponent<PanelView>();
+        });
+        PlayerLoop.Run(0.1f);
+        var service = ((strange.extensions.context.impl.CrossContext)strange.extensions.context.impl.Context.firstContext)
+            .InjectionBinder.GetInstance<Zalvelix.Seed.Context.SceneService.ISceneService>();
+        Zalvelix.Seed.Context.SceneService.Scene loaded = null;
+        service.InstantiateScene("Child").Then(scene => loaded = scene);
+        PlayerLoop.Run(0.1f);
+        Assert.IsType<SceneLoader>(loaded);
+        Assert.Equal(1, PanelMediator.Registered.loaded);
+    }
 }

@@ -30,7 +30,7 @@ namespace Zalvelix.Seed.Context
         {
             ctx = new StandardContext(this);
             if (StrangeContext.firstContext == ctx)
-                ctx.InjectionBinder.Bind<ISceneService>().ToValue(new SceneManagerService()).CrossContext();
+                ctx.InjectionBinder.Bind<ISceneService>().ToValue(new SceneManagerService(ctx, ready)).CrossContext();
             context = ctx;
             plugins = GetComponents<ContextPlugin>();
             Promise.Resolved()

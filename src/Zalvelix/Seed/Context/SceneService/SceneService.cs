@@ -1,5 +1,6 @@
 using System;
 using RSG;
+using strange.extensions.context.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UScene = UnityEngine.SceneManagement.Scene;
@@ -39,6 +40,16 @@ namespace Zalvelix.Seed.Context.SceneService
     /// </summary>
     public class SceneManagerService : ISceneService
     {
+        readonly IContext context;
+        readonly IPromise onContextReady;
+
+        /// <summary>An IConfigurable scene gets the context and its ready promise (SceneLoaderSettings).</summary>
+        public SceneManagerService(IContext context, IPromise onContextReady)
+        {
+            this.context = context;
+            this.onContextReady = onContextReady;
+        }
+
         public IPromise<Scene> InstantiateScene(string sceneName)
         {
             var result = new Promise<Scene>();
@@ -56,7 +67,9 @@ namespace Zalvelix.Seed.Context.SceneService
                 foreach (var root in roots)
                     if ((scene = root.GetComponentInChildren<Scene>()) != null) break;
                 if (scene == null) scene = roots[0].AddComponent<Scene>();
-                return scene.Load().Then(() => result.Resolve(scene));
+                var configurable = scene as IConfigurable;
+                return (configurable != null ? configurable.Configure(new SceneLoaderSettings { context = context, onContextReady = onContextReady }) : Promise.Resolved())
+                    .Then(() => scene.Load()).Then(() => result.Resolve(scene));
             }, result.Reject);
             return result;
         }
