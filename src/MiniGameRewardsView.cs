@@ -87,7 +87,7 @@ public class MiniGameRewardsView : View
 
 			// The sprite arrives through a callback, so the image may stay empty until the asset
 			// lookup completes.
-			this.GameResources.FindAsset<Sprite>("Rewards", path, val =>
+			this.GameResources.FindAsset("Rewards", path, val =>
 			{
 				miniGameRewardRowView.CenterImage.sprite = val;
 			});

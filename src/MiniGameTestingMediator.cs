@@ -144,8 +144,8 @@ public class MiniGameTestingMediator : Mediator
         ExecuteCloudScriptRequest Request = new ExecuteCloudScriptRequest();
         Request.FunctionName = "GrantMiniGameReward";
         Request.FunctionParameter = new Dictionary<string, object>();
-        Request.FunctionParameter["ItemId"] = boostID;
-        Request.FunctionParameter["Amount"] = amount;
+        ((Dictionary<string, object>)Request.FunctionParameter)["ItemId"] = boostID;
+        ((Dictionary<string, object>)Request.FunctionParameter)["Amount"] = amount;
         Request.GeneratePlayStreamEvent = true;
 
         PlayFabClientAPI.ExecuteCloudScript(Request, (ExecuteCloudScriptResult result) => { }, PlayFabErrorHandler.HandlePlayFabError);

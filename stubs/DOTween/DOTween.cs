@@ -262,5 +262,5 @@ namespace DG.Tweening
     }
 }
 
-namespace DG.Tweening.Core { }
-namespace DG.Tweening.Plugins.Options { }
+namespace DG.Tweening.Core { internal static class NamespaceMark { } }
+namespace DG.Tweening.Plugins.Options { internal static class NamespaceMark { } }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RSG.Promises { }
+namespace RSG.Promises { internal static class NamespaceMark { } }
 
 namespace RSG
 {

@@ -42,7 +42,7 @@ namespace MemoryGame.views
 
             // The chord is the diagonal of one card plus its spread. It is recomputed every frame,
             // so changes to cardSize or cardSpread take effect right away.
-            chord = (cardSize + cardSpread).Hypotenuse();
+            chord = Utilities.Hypotenuse(cardSize + cardSpread);
             // For a chord c that subtends angle a, the radius is c / (2 sin(a/2)). Here the full
             // step angle is used instead, which gives chord2Radius = 1 / (2 sin(angle)).
             chord2Radius = 1/ (2f * Mathf.Sin(angle * Mathf.Deg2Rad));

@@ -10,7 +10,7 @@ namespace NinjaGame.ext
 		/// Also catches destroyed Unity objects, whose overridden Equals reports equality with null
 		/// even when the reference is still set.
 		/// </summary>
-		public static bool IsNull(object obj)
+		public static bool IsNull(this object obj)
 		{
 			if (obj == null)
 				return true;

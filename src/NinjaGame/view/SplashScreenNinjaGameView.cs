@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace NinjaGame.view {
-  public class SplashScreenNinjaGameView : SplashScreenView {
+  public class SplashScreenNinjaGameView : MainGame.view.SplashScreenView {
     public CanvasGroup mainGameCanvas;
     protected bool showMainGame;
     public override void Splash (SplashScreen screen) {

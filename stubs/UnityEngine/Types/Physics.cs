@@ -1,5 +1,8 @@
-// Stand-in for UnityEngine (engine): colliders and rigidbodies (state only), Physics.Raycast over box colliders.
+// Stand-in for UnityEngine (engine): colliders and rigidbodies (state only), Physics.Raycast over box colliders,
+// Physics2D's trigger messages from a simple overlap check at the end of each frame.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,6 +22,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
+        static Collider2D() { PlayerLoop.FrameEnded += Physics2D.Step; }
         public Vector2 offset { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
     }
@@ -72,6 +76,43 @@ namespace UnityEngine
                 if (tmin <= tmax && tmin < best) { best = tmin; hit = new RaycastHit { collider = c, distance = tmin, point = origin + dir * tmin }; }
             }
             return hit.collider != null;
+        }
+    }
+
+    public static class Physics2D
+    {
+        static readonly HashSet<(int, int)> s_ignored = new HashSet<(int, int)>();
+        static HashSet<(Collider2D, Collider2D)> s_touching = new HashSet<(Collider2D, Collider2D)>();
+
+        // The project's layer collision matrix (set by the host).
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var k = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) s_ignored.Add(k); else s_ignored.Remove(k);
+        }
+
+        // Enabled colliders of different objects whose bounds begin to overlap (x, y) both get OnTriggerEnter2D(other).
+        internal static void Step()
+        {
+            var cs = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            var enter = new List<(Collider2D, Collider2D)>();
+            for (int i = 0; i < cs.Length; i++)
+                for (int j = i + 1; j < cs.Length; j++)
+                {
+                    Collider2D a = cs[i], b = cs[j];
+                    if (a.gameObject == b.gameObject || s_ignored.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))) continue;
+                    Bounds p = a.bounds, q = b.bounds;
+                    if (p.min.x > q.max.x || q.min.x > p.max.x || p.min.y > q.max.y || q.min.y > p.max.y) continue;
+                    now.Add((a, b));
+                    if (!s_touching.Contains((a, b)) && !s_touching.Contains((b, a))) enter.Add((a, b));
+                }
+            s_touching = now;
+            foreach (var (a, b) in enter)
+            {
+                if (a && b && a.enabled && b.enabled) a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                if (a && b && a.enabled && b.enabled) b.gameObject.SendMessage("OnTriggerEnter2D", a);
+            }
         }
     }
 }
