@@ -67,7 +67,7 @@ public class HelpMenuMediator : Mediator
 
     void ShowLoginWindow()
     {
-        HideWindowSignal.Dispatch(windowName: "HelpMenuWindow");
+        HideWindowSignal.Dispatch("HelpMenuWindow");
         ShowWindowSignal.Dispatch("LoginWindow");
     }
 
@@ -222,6 +222,6 @@ public class HelpMenuMediator : Mediator
 
         HelpMenuView.BackButtonText.text = "Back";
 
-		HideWindowSignal.Dispatch(windowName: "HelpMenuWindow");
+		HideWindowSignal.Dispatch("HelpMenuWindow");
     }
 }

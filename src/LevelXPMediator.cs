@@ -89,7 +89,7 @@ public class LevelXPMediator : Mediator
 			ExecuteCloudScriptRequest Request = new ExecuteCloudScriptRequest();
 			Request.FunctionName = "CheckIfThisIsAThresholdWin";
 			Request.FunctionParameter = new Dictionary<string, object>();
-			Request.FunctionParameter["WinAmount"] = spinResultsData.Winnings;
+			((Dictionary<string, object>)Request.FunctionParameter)["WinAmount"] = spinResultsData.Winnings;
 			Request.GeneratePlayStreamEvent = true;
 
 			PlayFabClientAPI.ExecuteCloudScript(Request, HandleResult, PlayFabErrorHandler.HandlePlayFabError);

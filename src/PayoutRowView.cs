@@ -181,7 +181,7 @@ public class PayoutRowView : View
 		payoutText.verticalOverflow = VerticalWrapMode.Overflow;
 		amountRoot.transform.localScale = Vector3.one;
 		payoutText.color = FontColor_Current * tint;
-		var layE = amountRoot.RequireComponent<LayoutElement>();
+		var layE = amountRoot.AddComponent<LayoutElement>();
 		layE.flexibleHeight = 1;
 		layE.preferredHeight = 30;
 	}

@@ -77,8 +77,8 @@ public class SlotGameSetup : ScriptableObject
 
             TextReference item = textSwapChecker.reference;
             item.SetData(tp, PrimaryTextColor, SecondaryTextColor, TournamentPrimaryTextColor, TournamentSecondaryTextColor, ButtonTextColor);
-            // Texts resolved as Not_Used are left out of TextAssets.
-            if (item.Type != TextReference.TextType.Not_Used)
+            // Texts resolved as None are left out of TextAssets.
+            if (item.Type != TextReference.TextType.None)
             {
                 TextAssets.Add(item);
                 visitedTexts[tp] = textSwapChecker;

@@ -103,7 +103,7 @@ public class TextSwapChecker : strange.extensions.mediation.impl.View,IThemeSwap
 			reference.SetData(tmpText, Type);
 		}
 
-		if (reference.Type != TextReference.TextType.Not_Used)
+		if (reference.Type != TextReference.TextType.None)
             References.Add(reference);
         else if (References.Contains(reference))
             References.Remove(reference);

@@ -125,7 +125,7 @@ namespace Zalvelix.ZalneZo.Mediators
             { return; }
 
             Stand();
-            InternalChangeState(OnNextGameState);
+            InternalChangeState.Invoke(OnNextGameState);
         }
 
         public override void OnExitState()
@@ -288,7 +288,7 @@ namespace Zalvelix.ZalneZo.Mediators
                 { ExitMiniGameSignal.Dispatch(new MiniGameEndModel(null)); }
             }
             else
-            { InternalChangeState(OnNextGameState); }
+            { InternalChangeState.Invoke(OnNextGameState); }
         }
 
         void OnExitMiniGame(MiniGameEndModel miniGameEndModel)
@@ -314,7 +314,7 @@ namespace Zalvelix.ZalneZo.Mediators
 
             AudioService.PlayStaticClip("Music", View.SceneMusicName);
 
-            InternalChangeState(OnNextGameState);
+            InternalChangeState.Invoke(OnNextGameState);
 
             View.UpdateUI();
         }

@@ -202,7 +202,7 @@ namespace Zalvelix.ZalneZo.Mediators
             bool canMatch = this.ReelJudge.IsMatchable(
                 this.CoreSlotsSettings.NudgesPerSpin,
                 this.ReelManager.Slots.Count,
-                tryVertical: true);
+                includeInactive: true);
 
             // Valid only when there is no win yet but a match can still be reached with the
             // allowed nudges.

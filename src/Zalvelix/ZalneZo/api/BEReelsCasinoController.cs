@@ -9,8 +9,6 @@ using Tournaments.Event;
 using Tournaments.Event.Models;
 using UnityEngine;
 using UnityEngine.Events;
-using Utility;
-using Utility.Extensions;
 using ValraRia.Attributes;
 using ValraRia.Modules;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BE;
 using UnityEngine;
-using Utility;
 using ValraRia.Modules;
 namespace Zalvelix.ZalneZo.api
 {
