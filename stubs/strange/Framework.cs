@@ -13,7 +13,8 @@ public class InjectAttribute : Attribute
 [AttributeUsage(AttributeTargets.Method)]
 public class PostConstructAttribute : Attribute { }
 
-namespace strange.extensions.pool.api { }
+// An empty namespace leaves no trace in Stubs.dll; one internal type makes `using` of it resolve in Game.dll.
+namespace strange.extensions.pool.api { internal static class NamespaceMark { } }
 
 namespace strange.framework.api
 {

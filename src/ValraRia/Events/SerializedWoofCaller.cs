@@ -161,6 +161,7 @@ namespace ValraRia.Events {
             // when the size is unchanged.
             m_dynamicMapping = new int[types.Length];
             for (int i = 0; i < types.Length; i++) {
+                m_woofArguments[i] ??= new WoofArgumentCache();
                 m_woofArguments[i].WoofArgumentType = types[i];
                 DynamicMap[i] = -1; // Set to no Map
             }
@@ -185,6 +186,7 @@ namespace ValraRia.Events {
                 Arguments = new WoofArgumentCache[count];
                 Args.CopyTo(Arguments, 0);
             }
+            for (int i = 0; i < count; i++) m_woofArguments[i] ??= new WoofArgumentCache();
 
             // The map is grown on its own check so it catches up even when the arguments array was
             // already long enough.

@@ -99,24 +99,14 @@ namespace ValraRia.Models
                 switch (type)
                 {
                     case InputType.SceneIndex:
-                        // GetSceneAt indexes the scenes currently loaded, not the build list; an
-                        // invalid scene makes this a no-op apart from the events.
-                        var scene = SceneManager.GetSceneAt(SceneIndex);
-                        if (scene.IsValid())
-                        {
-                            SceneManager.LoadScene(scene.buildIndex, mode);
-                        }
+                        SceneManager.LoadScene(SceneIndex, mode);
                         break;
                     case InputType.SceneName:
-                        scene = SceneManager.GetSceneByName(SceneName);
-                        if (scene.IsValid())
-                        {
-                            SceneManager.LoadScene(scene.buildIndex, mode);
-                        }
+                        SceneManager.LoadScene(SceneName, mode);
                         break;
                     case InputType.ReloadCurrent:
                     default:
-                        scene = SceneManager.GetActiveScene();
+                        var scene = SceneManager.GetActiveScene();
                         SceneManager.LoadScene(scene.buildIndex, mode);
                         break;
                 }
@@ -132,22 +122,14 @@ namespace ValraRia.Models
             switch(type)
             {
                 case InputType.SceneIndex:
-                    var scene = SceneManager.GetSceneAt(SceneIndex);
-                    if (scene.IsValid())
-                    {
-                        async = SceneManager.LoadSceneAsync(scene.buildIndex, mode);
-                    }
+                    async = SceneManager.LoadSceneAsync(SceneIndex, mode);
                     break;
                 case InputType.SceneName:
-                    scene = SceneManager.GetSceneByName(SceneName);
-                    if (scene.IsValid())
-                    {
-                        async = SceneManager.LoadSceneAsync(scene.buildIndex, mode);
-                    }
+                    async = SceneManager.LoadSceneAsync(SceneName, mode);
                     break;
                 case InputType.ReloadCurrent:
                 default:
-                    scene = SceneManager.GetActiveScene();
+                    var scene = SceneManager.GetActiveScene();
                     async = SceneManager.LoadSceneAsync(scene.buildIndex, mode);
                     break;
             }

@@ -48,14 +48,20 @@ namespace ValraRia.Models
 
         public void Log(string message, Object caller)
         {
+            if (enableLogging)
+                Debug.Log(message, caller);
         }
 
         public void Warning(string message, Object caller)
         {
+            if (enableLogging)
+                Debug.LogWarning(message, caller);
         }
 
         public void Error(string message, Object caller)
         {
+            if (enableLogging)
+                Debug.LogError(message, caller);
         }
 
         //

@@ -4,7 +4,7 @@ using ValraRia.Events;
 
 namespace ValraRia.MonoBehaviours
 {
-    public class PoolableBehaviour : MonoBehaviour
+    public class PoolableBehaviour : MonoBehaviour, IPoolable
     {
         [SerializeField]
         protected IPoolableEvent m_OnActivation;
@@ -39,6 +39,11 @@ namespace ValraRia.MonoBehaviours
         public virtual void Deactivate()
         {
             gameObject.SetActive(false);
+        }
+
+        public virtual void Destroy()
+        {
+            Destroy(gameObject);
         }
 
         virtual public IPoolableEvent OnActivation

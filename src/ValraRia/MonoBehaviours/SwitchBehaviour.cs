@@ -94,7 +94,7 @@ namespace ValraRia.MonoBehaviours
                 // Pingpong keeps its direction in reverse: it becomes true on reaching the last
                 // index and false on reaching 0, and Previous walks against Next.
                 case WrapMode.Pingpong:
-                    index = Mathf.Clamp(m_index + (reverse ? 1 : -1), 0, Group.Count);
+                    index = Mathf.Clamp(m_index + (reverse ? 1 : -1), 0, Group.Count - 1);
                     if (index == Group.Count - 1) reverse = true;
                     if (index == 0) reverse               = false;
                     break;
@@ -129,7 +129,7 @@ namespace ValraRia.MonoBehaviours
                     reverse = false;
                     break;
                 case WrapMode.Pingpong:
-                    index = Mathf.Clamp(m_index + (reverse ? -1 : 1), 0, Group.Count);
+                    index = Mathf.Clamp(m_index + (reverse ? -1 : 1), 0, Group.Count - 1);
                     if (index == Group.Count - 1) reverse = true;
                     if (index == 0) reverse               = false;
                     break;

@@ -21,6 +21,7 @@ namespace UnityEngine
         Texture2D() : this(8, 8) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
         public void Apply() { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
@@ -207,8 +208,8 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    // A placeholder camera: a blank 640x480 frame, no device behind it.
-    public class WebCamTexture : Texture
+    // A placeholder camera: a blank 640x480 frame until the device part (stubs/QR/WebCam.cs) reads an image.
+    public partial class WebCamTexture : Texture
     {
         public WebCamTexture() { width = 640; height = 480; }
         public int videoRotationAngle => 0;

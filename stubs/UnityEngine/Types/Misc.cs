@@ -62,5 +62,6 @@ namespace UnityEngine.UIElements
 {
     public enum MouseButton { LeftMouse = 0, RightMouse = 1, MiddleMouse = 2 }
 }
-namespace UnityEngine.AI { }
-namespace UnityEngine.Rendering { }
+// An empty namespace leaves no trace in Stubs.dll; one internal type makes `using` of it resolve in Game.dll.
+namespace UnityEngine.AI { internal static class NamespaceMark { } }
+namespace UnityEngine.Rendering { internal static class NamespaceMark { } }
