@@ -37,6 +37,8 @@ namespace PlayFab
         public static Func<string, bool> IsIssuedReceipt;
         public static PlayFabBackEnd Instance => s_instance ?? (s_instance = new PlayFabBackEnd());
         public static void Reset() => s_instance = null;
+        /// <summary>A plain GET on the service's own host (the reachability check reads its cross-domain policy).</summary>
+        public static byte[] Answer(string url) => System.Text.Encoding.UTF8.GetBytes("<cross-domain-policy><allow-access-from domain=\"*\"/></cross-domain-policy>");
 
         // ---- state ----
         public readonly Dictionary<string, ObnerexWallet> ObnerexWallets = new Dictionary<string, ObnerexWallet>();

@@ -37,7 +37,8 @@ namespace UnityEngine
         readonly Task<byte[]> task;
         public WWW(string url)
         {
-            task = client.GetByteArrayAsync(url);
+            // The game's back end is the PlayFab stand-in on this machine: its host answers from there.
+            task = new Uri(url).Host.EndsWith(".playfabapi.com") ? Task.FromResult(PlayFab.PlayFabBackEnd.Answer(url)) : client.GetByteArrayAsync(url);
         }
         public bool isDone => task.IsCompleted;
         public override bool keepWaiting => !isDone;

@@ -1,0 +1,6 @@
+public enum PlatformTypes
+{
+    Desktop,
+    Android,
+    Ios
+}
