@@ -38,7 +38,8 @@ namespace UnityEngine
         public WWW(string url)
         {
             // The game's back end is the PlayFab stand-in on this machine: its host answers from there.
-            task = new Uri(url).Host.EndsWith(".playfabapi.com") ? Task.FromResult(PlayFab.PlayFabBackEnd.Answer(url)) : client.GetByteArrayAsync(url);
+            task = !Uri.TryCreate(url, UriKind.Absolute, out var uri) ? Task.FromException<byte[]>(new UriFormatException(url))
+                : uri.Host.EndsWith(".playfabapi.com") ? Task.FromResult(PlayFab.PlayFabBackEnd.Answer(url)) : client.GetByteArrayAsync(url);
         }
         public bool isDone => task.IsCompleted;
         public override bool keepWaiting => !isDone;

@@ -12,8 +12,8 @@ namespace Zalvelix.Seed.Context
 {
     /// <summary>
     /// Starts a StandardContext on Start (once the scene has woken) and runs the ContextPlugins on
-    /// its GameObject phase by phase in component order. Views are mediated before Launch; after
-    /// Launch OnContextReady resolves and the views get Loaded(). A failed phase stops the start
+    /// its GameObject phase by phase in component order. After Launch the views are mediated,
+    /// then OnContextReady resolves and the views get Loaded(). A failed phase stops the start
     /// and is logged. The root context also binds the scene service cross-context.
     /// </summary>
     public class SeedContextView : ContextView, IContextView
@@ -39,8 +39,8 @@ namespace Zalvelix.Seed.Context
                 .Then(() => Phase(p => p.Prelaunch(ctx)))
                 .Then(() =>
                 {
-                    ctx.MediateViews();
                     foreach (var p in plugins) { p.Launch(ctx); Launched.Add(p); }
+                    ctx.MediateViews();
                     ready.Resolve();
                     ctx.ViewsLoaded();
                 })
