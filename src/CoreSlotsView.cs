@@ -54,6 +54,7 @@ public class CoreSlotsView : SceneSlotGame
     [Inject] public PayoutGroupPressSignal PayoutGroupPressSignal { get; set; }
     [Inject] public ShowWindowSignal ShowWindowSignal { get; set; }
     [Inject] public ToggleLineSlideMenuSignal ToggleLineSlideMenuSignal { get; set; }
+    [Inject] public UseBoostSignal UseBoostSignal { get; set; }
     #endregion routed Signals
 
     #region Onclicks
@@ -92,6 +93,12 @@ public class CoreSlotsView : SceneSlotGame
     public void OnPayoutGroupPress(int payoutGroupInd)
     {
         PayoutGroupPressSignal.Dispatch(payoutGroupInd);
+    }
+
+    //onclick
+    public void OnBoostPress(int boostID)
+    {
+        UseBoostSignal.Dispatch(boostID);
     }
     #endregion Onclicks
 

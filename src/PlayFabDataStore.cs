@@ -28,9 +28,9 @@ public class PlayFabDataStore : MonoBehaviour
     public string GameCenterPlayerId;
 
     public int ObnerexBalance;
-    public Dictionary<string, string> TitleData;
+    public Dictionary<string, string> TitleData = new Dictionary<string, string>();
     public Dictionary<string, UserDataRecord> UserData;
-    public Dictionary<string, int> UserStatistics;
+    public Dictionary<string, int> UserStatistics = new Dictionary<string, int>();
     public Dictionary<string, int> VirtualCurrency;
     public Dictionary<string, ItemInstance> UserInventory = new Dictionary<string, ItemInstance>();
     public Dictionary<string, Dictionary<string, CatalogItem>> Catalog = new Dictionary<string, Dictionary<string, CatalogItem>>();

@@ -134,13 +134,19 @@ namespace strange.extensions.context.impl
             var list = new List<View>(pending);
             pending.Clear();
             if (firstContext == this) list.AddRange(TakeOrphans());
-            foreach (var v in list) AddView(v);
+            // Each view registers on its own, as Unity's views do: one that throws does not stop the others.
+            foreach (var v in list) Guard(() => AddView(v));
+        }
+
+        static void Guard(Action a)
+        {
+            try { a(); } catch (Exception ex) { UnityEngine.Debug.LogException(ex); }
         }
 
         public void ViewsLoaded()
         {
             loaded = true;
-            foreach (var v in views.ToArray()) if (v != null) v.Loaded();
+            foreach (var v in views.ToArray()) if (v != null) Guard(v.Loaded);
         }
 
         public override void Remove()

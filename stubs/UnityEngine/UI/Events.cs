@@ -16,14 +16,16 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        readonly List<(Object target, string method)> m_Persistent = new List<(Object, string)>();
+        readonly List<(Object target, string method, object arg)> m_Persistent = new List<(Object, string, object)>();
         protected readonly List<Delegate> m_Calls = new List<Delegate>();
 
         public int GetPersistentEventCount() => m_Persistent.Count;
         public Object GetPersistentTarget(int index) => m_Persistent[index].target;
         public string GetPersistentMethodName(int index) => m_Persistent[index].method;
         // Host hook: a listener wired in the scene (called by name on its target, as the inspector's calls are).
-        public void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName));
+        public void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName, null));
+        // ... with the fixed argument the inspector gave it (a string, number or object).
+        public void AddPersistentListener(Object target, string methodName, object argument) => m_Persistent.Add((target, methodName, argument));
         public void RemoveAllListeners() => m_Calls.Clear();
 
         protected void AddCall(Delegate d) { if (d != null) m_Calls.Add(d); }
@@ -31,15 +33,16 @@ namespace UnityEngine.Events
 
         protected void InvokeAll(object[] args, Action<Delegate> call)
         {
-            foreach (var (target, method) in m_Persistent.ToArray())
+            foreach (var (target, method, arg) in m_Persistent.ToArray())
             {
                 if (!target) continue;
+                var a = arg == null ? args : new[] { arg };
                 var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
                 MethodInfo m = null;
                 for (var t = target.GetType(); t != null && m == null; t = t.BaseType)
                     foreach (var c in t.GetMethods(flags | BindingFlags.DeclaredOnly))
-                        if (c.Name == method && (c.GetParameters().Length == args.Length || c.GetParameters().Length == 0)) { m = c; if (c.GetParameters().Length == args.Length) break; }
-                if (m != null) m.Invoke(m.IsStatic ? null : target, m.GetParameters().Length == 0 ? null : args);
+                        if (c.Name == method && (c.GetParameters().Length == a.Length || c.GetParameters().Length == 0)) { m = c; if (c.GetParameters().Length == a.Length) break; }
+                if (m != null) m.Invoke(m.IsStatic ? null : target, m.GetParameters().Length == 0 ? null : a);
             }
             foreach (var d in m_Calls.ToArray()) call(d);
         }

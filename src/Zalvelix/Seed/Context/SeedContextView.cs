@@ -30,7 +30,11 @@ namespace Zalvelix.Seed.Context
         {
             ctx = new StandardContext(this);
             if (StrangeContext.firstContext == ctx)
+            {
+                // The root context outlives the scene it came in: scene swaps (ButtonView) dispose the scene they start from.
+                DontDestroyOnLoad(gameObject);
                 ctx.InjectionBinder.Bind<ISceneService>().ToValue(new SceneManagerService(ctx, ready)).CrossContext();
+            }
             context = ctx;
             plugins = GetComponents<ContextPlugin>();
             Promise.Resolved()

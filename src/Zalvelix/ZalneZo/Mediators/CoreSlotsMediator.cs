@@ -178,6 +178,11 @@ namespace Zalvelix.ZalneZo.Mediators
         /// </summary>
         public override void OnRegister ()
 		{
+            // The machine's parts take the settings before the Standard mode builds the deck from them.
+            CasinoHouse.SetSlotSettings(CoreSlotsSettings);
+            ReelJudge.SetSlotSettings(CoreSlotsSettings);
+            ReelDealer.SetSlotSettings(CoreSlotsSettings);
+            ReelManager.SetSlotSettings(CoreSlotsSettings);
             View.CasinoHouse = CasinoHouse;
             View.AudioService = AudioService;
             AudioService.PlayStaticClip("Music", View.SceneMusicName);
@@ -696,6 +701,8 @@ namespace Zalvelix.ZalneZo.Mediators
                 InjectionBinder.Injector.Inject(gameMode);
             }
             
+            // The serialized debug field starts out holding a blank mode that was never entered.
+            CurrentMode = null;
             SetGameMode("Standard");
         }
         

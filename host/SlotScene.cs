@@ -1,0 +1,257 @@
+// The slot scene ("Classic") and the lobby's slot loader: the objects, references and inspector data the scenes held.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalvelix.Extensions.Context;
+using Zalvelix.Extensions.Services.Unity;
+using Zalvelix.Seed.Context;
+using Zalvelix.ZalneZo.Behaviours;
+using Zalvelix.ZalneZo.Context;
+using Zalvelix.ZalneZo.Models;
+using Zalvelix.ZalneZo.Views;
+using static Zalvelix.Extensions.Context.InspectorContextPlugin;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The slot scene's ready feature: title and user data set; the lobby's loader waits on it too.</summary>
+        static DependencyFeatureData s_slotReady;
+        static DependencyFeatureData SlotReady => s_slotReady ? s_slotReady : (s_slotReady = Feature("SlotReady"));
+
+        static partial void RegisterMore()
+        {
+            PlayerLoop.RegisterScene("Classic", SlotGame);
+            PlayerLoop.RegisterScene("Loading", () => Child(new GameObject("Loading"), "LoadingText").AddComponent<Text>().text = "Loading...");
+        }
+
+        static partial void LobbySlotLoader(GameObject root, InspectorContextPlugin inspector)
+        {
+            // Signals the slot scene hears from the lobby's services: one instance for every context.
+            Inject(inspector, "VirtualCurrencyChangedSignal", singleton: true);
+            Inject(inspector, "UserVirtualGoodGrantedSignal", singleton: true);
+            var loader = new GameObject("SlotLoader", typeof(RectTransform));
+            var gate = loader.AddComponent<LevelGateView>();
+            gate.SceneLoaders = new LevelGateView.SlotLoaderButtons();
+            foreach (var scene in new[] { "Classic", "Tournament" })
+            {
+                var button = Btn(loader, scene + "Slot");
+                Child(button.gameObject, "LockNotice").AddComponent<CanvasGroup>();
+                Child(button.gameObject, "LockText").AddComponent<TMPro.TextMeshProUGUI>();
+                var view = button.gameObject.AddComponent<ButtonView>();
+                view.button = button;
+                view.targetScene = scene;
+                view.loadingSceneName = "Loading";
+                view.HideLoadingScreenWhen = SlotReady;
+                gate.SceneLoaders[scene] = button;
+            }
+        }
+
+        static Button Btn(GameObject parent, string name, string label = null)
+        {
+            var button = Child(parent, name).AddComponent<Button>();
+            if (label != null) Child(button.gameObject, "Label").AddComponent<TMPro.TextMeshProUGUI>().text = label;
+            return button;
+        }
+
+        static T Comp<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+
+        static ValraRia.UI.InterpelatedTextCounter Counter(GameObject parent, string name)
+        {
+            var counter = Comp<ValraRia.UI.InterpelatedTextCounter>(parent, name);
+            counter.text = counter.gameObject.AddComponent<Text>();
+            return counter;
+        }
+
+        static ValraRia.MonoBehaviours.SwitchBehaviour Switch(GameObject parent, string name) => Comp<ValraRia.MonoBehaviours.SwitchBehaviour>(parent, name);
+
+        static SplashScreenData Splash(string name, string title, string info, bool autoClose = false)
+        {
+            var splash = ScriptableObject.CreateInstance<SplashScreenData>();
+            splash.name = name;
+            Set(splash, "title", title);
+            Set(splash, "info", info);
+            splash.autoClose = autoClose;
+            splash.autoCloseDelay = 3;
+            return splash;
+        }
+
+        /// <summary>The slot game: a child context with the slot plugins and the machine.</summary>
+        static void SlotGame()
+        {
+            var root = new GameObject("SlotContext", typeof(RectTransform));
+            root.AddComponent<SeedContextView>();
+            root.AddComponent<ContextReadyDependencyContextPlugin>();
+            var inspector = root.AddComponent<InspectorContextPlugin>();
+            var slots = root.AddComponent<PlayfabSlotsContextPlugin>();
+            slots.AutoAuthenticate = false; // the player signed in in the lobby
+            root.AddComponent<TitleContextPlugin>().stallFeaturesTillReady = new[] { SlotReady };
+            root.AddComponent<UserDataContextPlugin>().stallFeaturesTillReady = new[] { SlotReady };
+            root.AddComponent<SymbolsDataContextPlugin>();
+            var splashes = root.AddComponent<SplashScreenServiceContextPlugin>();
+            root.AddComponent<Obnerex.ZalneZo.Context.HelpMenuContextPlugin>();
+            root.AddComponent<Obnerex.ZalneZo.Context.NudgeContextPlugin>();
+            root.AddComponent<MiniGamesContextPlugin>();
+            root.AddComponent<SYRINIACoreContextPlugin>();
+            root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
+
+            // The machine's behaviours, bound by value.
+            var machine = Child(root, "Machine");
+            var house = machine.AddComponent<CasinoHouse>();
+            var judge = machine.AddComponent<ReelJudge>();
+            var dealer = machine.AddComponent<FixedReelDealer>();
+            var reels = machine.AddComponent<ReelManager>();
+            reels.secondsStopSpread = 0.2f;
+            Inject(inspector, "Zalvelix.ZalneZo.Behaviours.CasinoHouse", house);
+            Inject(inspector, "Zalvelix.ZalneZo.Behaviours.ReelJudge", judge);
+            Inject(inspector, "Zalvelix.ZalneZo.Behaviours.ReelDealer", dealer);
+            Inject(inspector, "Zalvelix.ZalneZo.Behaviours.ReelManager", reels);
+            var theme = ScriptableObject.CreateInstance<SlotGameTheme>();
+            Inject(inspector, "SlotGameTheme", theme);
+            foreach (var signal in new[] { "MainButtonPressSignal", "PayoutGroupPressSignal", "OnLevelChangeSignal",
+                "ToggleLineSlideMenuSignal", "ToggleBetSlideMenuSignal", "SelectPaylineSignal", "SelectBetSignal", "UpdatePaylineSignal",
+                "UpdateBetSignal", "ForceSpinDeactiveSignal",
+                "ForceReenableSpinSignal", "UseBoostSignal", "RaiseReelPressSignal", "LowerReelPressSignal", "SymbolClickedSignal",
+                "OpenHelpMenuSignal", "EndSplashScreenSignal", "StartupFinishedSignal" })
+                Command(inspector, signal);
+            Mediate(inspector, "CoreSlotsView", "Zalvelix.ZalneZo.Mediators.CoreSlotsMediator");
+            Mediate(inspector, "PaylinesSlideMenuView", "PaylinesSlideMenuMediator");
+            Mediate(inspector, "LevelXPView", "LevelXPMediator");
+            Mediate(inspector, "WinTextView", "WinTextMediator");
+            Mediate(inspector, "Zalvelix.ZalneZo.Views.SlotGameTextMeshView", "Zalvelix.ZalneZo.Mediators.SlotGameTextMeshMediator");
+            // StartupFinishedSignal goes out when the title and user data are set.
+            Append(Get<FeatureProviderList>(inspector, "featuresToLoad"), new FeatureProvider { feature = SlotReady, signalsToDispatchWhenReady = new[] { "StartupFinishedSignal" } });
+
+            // The reels: three ReelSlots of five SymbolViews each.
+            var reelsRoot = Child(root, "Reels");
+            reels.Slots = new List<ReelSlot>();
+            for (int r = 1; r <= 3; r++)
+            {
+                var slot = Comp<ReelSlot>(reelsRoot, "Reel" + r);
+                for (int s = 1; s <= 5; s++)
+                {
+                    var symbol = Comp<SymbolView>(slot.gameObject, "Reel" + r + "Symbol" + s);
+                    symbol.symbolGO = symbol.gameObject;
+                    symbol.symbolTransform = (RectTransform)symbol.transform;
+                    symbol.symbolImage = symbol.gameObject.AddComponent<Image>();
+                    symbol.symbolButton = symbol.gameObject.AddComponent<Button>();
+                }
+                reels.Slots.Add(slot);
+            }
+
+            // The slot screen.
+            var viewGo = Child(root, "SlotMachine");
+            var view = viewGo.AddComponent<CoreSlotsView>();
+            view.GameTitle = "Classic";
+            view.btnSpin = Btn(viewGo, "Spin");
+            view.btnSpin.onClick.AddPersistentListener(view, "OnMainButtonPress");
+            view.SpinButtonText = Child(view.btnSpin.gameObject, "SpinText").AddComponent<TMPro.TextMeshProUGUI>();
+            view.SpinButtonText.text = "SPIN";
+            view.btnLines = Btn(viewGo, "Lines");
+            view.PaylinesButtonText = Child(view.btnLines.gameObject, "LinesText").AddComponent<TMPro.TextMeshProUGUI>();
+            view.btnBet = Btn(viewGo, "Bet");
+            view.BetButtonText = Child(view.btnBet.gameObject, "BetText").AddComponent<TMPro.TextMeshProUGUI>();
+            view.LineUI = Counter(viewGo, "LineCount");
+            view.BetUI = Counter(viewGo, "BetAmount");
+            view.TotalBetUI = Counter(viewGo, "TotalBet");
+            view.LastWinUI = Counter(viewGo, "LastWin");
+            view.GoldUI = Counter(viewGo, "Credits");
+            view.TimerUI = Counter(viewGo, "Timer");
+            Btn(viewGo, "Help").onClick.AddPersistentListener(view, "OnHelpMenu");
+            view.PaylinesSwitch = Switch(viewGo, "PaylinesSwitch");
+            view.SpinButtonSwitch = Switch(viewGo, "SpinButtonSwitch");
+            view.PayoutGroupSwitch = Switch(viewGo, "PayoutGroupSwitch");
+            view.PayoutGroupViews = new PayoutGroupView[2];
+            for (int g = 0; g < 2; g++)
+            {
+                var group = Comp<PayoutGroupView>(viewGo, "PayoutGroup" + (g + 1));
+                group.SymbolsRoot = Child(group.gameObject, "Symbols");
+                group.AmountsRoot = Child(group.gameObject, "Amounts");
+                group.CoverButton = Btn(group.gameObject, "PayoutGroup" + (g + 1) + "Toggle");
+                group.CoverButton.onClick.AddPersistentListener(view, "OnPayoutGroupPress", g);
+                view.PayoutGroupViews[g] = group;
+            }
+
+            var nudge = Comp<NudgeView>(viewGo, "Nudges");
+            nudge.HintBestNudgeButton = Btn(nudge.gameObject, "BestNudge");
+            nudge.BackgroundForReels = Enumerable.Range(1, 3).Select(r => Comp<Image>(nudge.gameObject, "ReelBackground" + r)).ToArray();
+            nudge.TopReviewArrows = Arrows(nudge.gameObject, "Up", "NudgeUp");
+            nudge.BottomReviewArrows = Arrows(nudge.gameObject, "Down", "NudgeDown");
+            view.NudgeView = nudge;
+
+            var boost = Comp<BoostView>(viewGo, "Boosts");
+            boost.SingleMultiButton = Btn(boost.gameObject, "MultiBoost");
+            boost.SingleMultiButton.onClick.AddPersistentListener(view, "OnBoostPress", 0);
+            boost.BombBoostButton = Btn(boost.gameObject, "BombBoost");
+            boost.BombBoostButton.onClick.AddPersistentListener(view, "OnBoostPress", 1);
+            boost.MultiBoostUI = Counter(boost.gameObject, "MultiBoostCount");
+            boost.BombBoostUI = Counter(boost.gameObject, "BombBoostCount");
+            view.BoostView = boost;
+
+            var skill = Comp<SkillBasedInfoView>(viewGo, "Skill");
+            skill.LastScores = Enumerable.Range(1, 5).Select(i => Comp<Text>(skill.gameObject, "Score" + i)).ToArray();
+            skill.LastImages = Enumerable.Range(1, 5).Select(i => Comp<Image>(skill.gameObject, "ScoreImage" + i)).ToArray();
+            view.SkillBasedInfoView = skill;
+
+            var win = Comp<WinTextView>(viewGo, "WinText");
+            win.WinText = win.gameObject.AddComponent<Text>();
+            win.BestWinStrings = new[] { "WIN {0}", "WIN {0} + SKILL BONUS {1}", "WIN {0}" };
+            Comp<LevelXPView>(viewGo, "Level");
+
+            var lines = Comp<PaylinesSlideMenuView>(viewGo, "LinesMenu");
+            lines.PaylineButtons = new[] { 1, 3, 5 }.Select(n => Btn(lines.gameObject, n + "Lines")).ToArray();
+            lines.CoverButtons = new[] { 1, 3, 5 }.Select(n => Btn(lines.gameObject, n + "LinesLocked")).ToArray();
+            lines.PaylineImages = lines.PaylineButtons.Select(b => b.gameObject.AddComponent<Image>()).ToArray();
+
+            // The splash dialog and its eleven screens.
+            var servicer = Comp<SplashScreenServicer>(root, "Splash");
+            servicer.title = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashTitle");
+            servicer.info = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashInfo");
+            servicer.info2 = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashInfo2");
+            servicer.dialog = Comp<Image>(servicer.gameObject, "Dialog");
+            servicer.buttonsContainer = Child(servicer.gameObject, "SplashButtons").transform;
+            servicer.DismissButon = Btn(servicer.gameObject, "SplashDismiss");
+            splashes.splashScreenServicer = servicer;
+            splashes.m_freeSpinSplash = Splash("FreeSpinSplash", "FREE SPIN!", "Five perfect scores earn you a free spin", true);
+            splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "{0}", true);
+            splashes.m_freeSpinEndSplash = Splash("FreeSpinEndSplash", "FREE SPIN OVER", "{0}", true);
+            splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win {0}", true);
+            splashes.m_newLevelMessage = Splash("NewLevelMessage", "NEW LEVEL!", "More lines and bets are unlocked");
+            splashes.m_outOfCreditsStandardMessage = Splash("OutOfCreditsStandardMessage", "OUT OF CREDITS", "Get more coins in the store");
+            splashes.m_outOfCreditsTournamentMessage = Splash("OutOfCreditsTournamentMessage", "OUT OF TOKENS", "The tournament is over for you");
+            splashes.m_spinErrorMessage = Splash("SpinErrorMessage", "SPIN FAILED", "Your bet was refunded");
+            splashes.m_bombBoostActivatedMessage = Splash("BombBoostActivatedMessage", "BOMB BOOST", "Click a symbol to blow it up", true);
+            splashes.m_multiBoostActivatedMessage = Splash("MultiBoostActivatedMessage", "MULTI BOOST", "Your next win is multiplied", true);
+            splashes.m_miniGameXPTestMessage = Splash("MiniGameXPTestMessage", "MINI GAME", "{0}", true);
+            servicer.splashScreens = new SplashScreenServicer.SplashList();
+            servicer.splashScreens.SetList(new List<SplashScreenData> { splashes.m_freeSpinSplash, splashes.m_bigWinSplash, splashes.m_freeSpinEndSplash });
+
+            SlotMiniGames(root, inspector);
+            SlotTournament(root, inspector);
+            Placeholders(root);
+            var animation = ScriptableObject.CreateInstance<AnimationData>();
+            animation.PulseDuration = animation.PopupMoveDuration = animation.ScreenShakeDuration = 0.3f;
+            animation.TimeBetweenPulses = 2;
+            foreach (var a in root.GetComponentsInChildren<AnimationBase>(true)) a.data = animation;
+        }
+
+        static ReviewArrowView[] Arrows(GameObject parent, string dir, string method) =>
+            Enumerable.Range(1, 3).Select(r =>
+            {
+                var button = Btn(parent, dir + r);
+                var arrow = button.gameObject.AddComponent<ReviewArrowView>();
+                arrow.main_canvasGroup = button.gameObject.AddComponent<CanvasGroup>();
+                button.onClick.AddPersistentListener(arrow, method, r - 1);
+                return arrow;
+            }).ToArray();
+
+        /// <summary>Mini-game windows of the slot scene (a later helper's part).</summary>
+        static partial void SlotMiniGames(GameObject contextRoot, InspectorContextPlugin inspector);
+        /// <summary>Tournament part of the slot scene (a later helper's part).</summary>
+        static partial void SlotTournament(GameObject contextRoot, InspectorContextPlugin inspector);
+    }
+}
