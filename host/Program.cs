@@ -22,6 +22,8 @@ namespace Host
             string line;
             while ((line = Console.ReadLine()) != null)
                 if (!Execute(line, Console.Out)) break;
+            // Quitting: as Unity does on exit, every object is disabled and destroyed (assets save their state).
+            PlayerLoop.Reset();
         }
 
         /// <summary>A fresh world: registers the scene builders and loads the first scene.</summary>
@@ -69,8 +71,12 @@ namespace Host
 
         static IEnumerable<GameObject> All()
         {
-            for (int i = 0; i < SceneManager.sceneCount; i++)
-                foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+            var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
+            // The root context lives on in the DontDestroyOnLoad scene, which SceneManager does not list.
+            foreach (var view in UnityEngine.Object.FindObjectsOfType<Zalvelix.Seed.Context.SeedContextView>())
+                if (!scenes.Contains(view.gameObject.scene)) scenes.Add(view.gameObject.scene);
+            foreach (var scene in scenes)
+                foreach (var root in scene.GetRootGameObjects())
                     foreach (var t in root.GetComponentsInChildren<Transform>(true)) yield return t.gameObject;
         }
 
