@@ -32,6 +32,16 @@ public class SYRINIACoreContextPlugin : ContextPlugin {
 		ctx.CommandBinder.Bind<HideWindowSignal>().To<HideWindowCommand>();
         ctx.MediationBinder.Bind<WindowServiceAPIView>().To<WindowServiceAPIMediator>();
 
+        //Dialogs: one command fills the dialog, modal or progress view the WindowData asks for
+        ctx.CommandBinder.Bind<ShowDialogSignal>().To<ShowDialogCommand>();
+        ctx.CommandBinder.Bind<ShowModalDialogSignal>().To<ShowDialogCommand>();
+        ctx.CommandBinder.Bind<ShowProgressDialogSignal>().To<ShowDialogCommand>();
+        ctx.CommandBinder.Bind<ProgressDialogUpdateSignal>();
+        ctx.MediationBinder.Bind<DialogWindowView>().To<DialogWindowMediator>();
+        ctx.MediationBinder.Bind<ModalDialogWindowView>().To<ModalDialogWindowMediator>();
+        ctx.MediationBinder.Bind<ProgressWindowView>().To<ProgressWindowMediator>();
+        ctx.MediationBinder.Bind<MusicToggleView>().To<MusicToggleMediator>();
+
         ctx.MediationBinder.Bind<TournamentMiniView>().To<TournamentMiniMediator>();
         ctx.MediationBinder.Bind<TournamentPopUpView>().To<TournamentPopUpMediator>();
         ctx.CommandBinder.Bind<GetLeaderboardCompleteSignal>();

@@ -70,8 +70,8 @@ public class ShowDialogCommand : Command {
 			}
 		}
 
-		// The root is always activated here, even when the window has inner content.
-		window.gameObject.SetActive( true );
+		// Inner content if set, else the root object, as ShowWindowCommand does.
+		( window.InnerContent != null ? window.InnerContent : window.gameObject ).SetActive( true );
 
 		var anim = window.GetComponent<UnityEngine.Animator>();
 		if ( anim != null ) {

@@ -28,6 +28,12 @@ public class TournamentContext : ContextPlugin
 
 		ctx.CommandBinder.Bind<GetTournamentRunningInfo>();
 
+		// The slot scene's game mode and states hear the start and the end through the same instances.
+		ctx.InjectionBinder.Bind<OnTournamentHasStartedSignal>().ToSingleton().CrossContext();
+		ctx.CommandBinder.Bind<OnTournamentHasStartedSignal>();
+		ctx.InjectionBinder.Bind<OnExitTournamentSignal>().ToSingleton().CrossContext();
+		ctx.CommandBinder.Bind<OnExitTournamentSignal>();
+
 
 
 		ctx.MediationBinder.Bind<TournamentRewardLeaderBoardsView> ().To<TournamentRewardLeaderBoardsMediator> ();
@@ -67,6 +73,10 @@ public class TournamentContext : ContextPlugin
 
 		ctx.CommandBinder.Unbind<PlayerHasJoinedRoomSignal>();
 		ctx.CommandBinder.Unbind<GetTournamentRunningInfo>();
+		ctx.CommandBinder.Unbind<OnTournamentHasStartedSignal>();
+		ctx.InjectionBinder.Unbind<OnTournamentHasStartedSignal>();
+		ctx.CommandBinder.Unbind<OnExitTournamentSignal>();
+		ctx.InjectionBinder.Unbind<OnExitTournamentSignal>();
 
 		base.UnbindComponents (ctx);
 	}

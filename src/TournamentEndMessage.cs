@@ -29,8 +29,7 @@ public class TournamentEndMessage : ServerUpdatedLeaderboardMessage {
 		string amt = JsonWrapper.SerializeObject(Amount);
 		writer.Write(amt);
 
-		string item = JsonWrapper.SerializeObject(ItemID);
-		writer.Write(item);
+		writer.Write(ItemID);
 
 		base.Serialize(writer);
     }

@@ -131,6 +131,9 @@ public class TournamentLoginPanelMediator : Mediator
         {
             Debug.Log(error.errorCode);
         }
+        // A refused or lost connection shows the error on this panel, ready to join again.
+        ShowWindowSignal.Dispatch("TournamentLoginWindow");
+        ConnectionFailed(null);
     }
 
     /// <summary>

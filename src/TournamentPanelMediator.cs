@@ -77,7 +77,7 @@ public class TournamentPanelMediator : Mediator {
 
 	public override void OnRegister()
 	{
-		View.BuyTicketButton.onClick.AddListener(()=>{ShowWindowSignal.Dispatch("StorePanel");});
+		View.BuyTicketButton.onClick.AddListener(()=>{ShowWindowSignal.Dispatch("StoreWindow");});
 		View.EnterButton.onClick.AddListener(OnEnterTournamentClicked);
 		View.JoinButton.onClick.AddListener(OnJoinTournamentClicked);
 
@@ -247,6 +247,8 @@ public class TournamentPanelMediator : Mediator {
 			TournamentData.EntryTicket = null;
 			_isJoined = true;
 			View.JoinButton.gameObject.SetActive(false);
+			// The first keep-alive ping; each pong answers with the next.
+			SendPingToServerSignal.Dispatch(true, new PingKeepAliveMessage { PlayerId = PlayFabDataStore.PlayFabId });
 		}
 		else
 		{

@@ -43,10 +43,14 @@ namespace Obnerex
     {
         class Account { public string Email, Password, PlayerId, Name; }
 
-        static readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
+        // Kept in a file, so a restarted game finds its accounts; read on first use.
+        static Dictionary<string, Account> s_accounts;
+        static string FilePath => System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "Obnerex.json");
+        static Dictionary<string, Account> accounts => s_accounts ??= new Dictionary<string, Account>(System.IO.File.Exists(FilePath)
+            ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Account>>(System.IO.File.ReadAllText(FilePath)) : new Dictionary<string, Account>(), StringComparer.OrdinalIgnoreCase);
 
         // Fresh service (tests).
-        public static void Reset() { lock (accounts) accounts.Clear(); }
+        public static void Reset() { s_accounts = null; System.IO.File.Delete(FilePath); }
 
         public static void Login(LoginGSRequest request, Action<GSPlayerResponse> onSuccess, Action<ObnerexApiError> onError)
         {
@@ -66,6 +70,7 @@ namespace Obnerex
                         Email = request.email, Password = request.password,
                         PlayerId = "GS" + (accounts.Count + 1).ToString("D6"), Name = (request.first_name + " " + request.last_name).Trim()
                     };
+            if (a != null) System.IO.File.WriteAllText(FilePath, Newtonsoft.Json.JsonConvert.SerializeObject(accounts));
             if (a == null) Answer(onError, new ObnerexApiError { message = "This email is already registered." });
             else SignedIn(a, onSuccess, "Registration successful.");
         }

@@ -35,10 +35,46 @@ namespace PlayFab
         public static int TournamentPort { get => s_port ?? (int)D["TournamentPort"]; set => s_port = value; }
         // Set by the billing stand-in: true only for a receipt it issued for a paid purchase. Null refuses every receipt.
         public static Func<string, bool> IsIssuedReceipt;
-        public static PlayFabBackEnd Instance => s_instance ?? (s_instance = new PlayFabBackEnd());
-        public static void Reset() => s_instance = null;
+        public static PlayFabBackEnd Instance => s_instance ?? (s_instance = Load());
+        public static void Reset() { s_instance = null; File.Delete(StateFile); }
         /// <summary>A plain GET on the service's own host (the reachability check reads its cross-domain policy).</summary>
         public static byte[] Answer(string url) => System.Text.Encoding.UTF8.GetBytes("<cross-domain-policy><allow-access-from domain=\"*\"/></cross-domain-policy>");
+
+        // ---- state: the players' side is kept in a file, so a restarted game finds its accounts ----
+        class Saved
+        {
+            public Dictionary<string, Account> Accounts;
+            public Dictionary<string, string> Links;
+            public Dictionary<string, ObnerexWallet> Wallets;
+            public HashSet<string> Receipts;
+            public int Ids;
+        }
+        static string StateFile => Path.Combine(UnityEngine.Application.persistentDataPath, "PlayFabBackEnd.json");
+
+        static PlayFabBackEnd Load()
+        {
+            var b = new PlayFabBackEnd();
+            if (!File.Exists(StateFile)) return b;
+            var s = JsonConvert.DeserializeObject<Saved>(File.ReadAllText(StateFile));
+            b.m_accounts.Clear();
+            foreach (var a in s.Accounts) b.m_accounts[a.Key] = a.Value;
+            foreach (var l in s.Links) b.m_links[l.Key] = b.m_accounts[l.Value];
+            foreach (var w in s.Wallets) b.ObnerexWallets[w.Key] = w.Value;
+            b.m_usedReceipts.UnionWith(s.Receipts);
+            b.m_ids = s.Ids;
+            return b;
+        }
+
+        public static void Save()
+        {
+            var b = s_instance;
+            if (b == null) return;
+            File.WriteAllText(StateFile, JsonConvert.SerializeObject(new Saved
+            {
+                Accounts = b.m_accounts, Links = b.m_links.ToDictionary(l => l.Key, l => l.Value.PlayFabId),
+                Wallets = b.ObnerexWallets, Receipts = b.m_usedReceipts, Ids = b.m_ids,
+            }));
+        }
 
         // ---- state ----
         public readonly Dictionary<string, ObnerexWallet> ObnerexWallets = new Dictionary<string, ObnerexWallet>();
@@ -81,6 +117,7 @@ namespace PlayFab
             var a = new Account { PlayFabId = (0x5A3C0000 + ++m_ids).ToString("X8") + "F00D" + m_ids.ToString("X4") };
             foreach (var c in (JObject)D["StartingCurrency"]) a.Currency[c.Key] = (int)c.Value;
             a.Tags.AddRange(D["PlayerTags"].ToObject<List<string>>());
+            UpdateData(a, a.Data, D["StartingUserData"].ToObject<Dictionary<string, string>>());
             m_accounts[a.PlayFabId] = a;
             return a;
         }
@@ -177,6 +214,8 @@ namespace PlayFab
         }
 
         // ---- data and statistics ----
+        // The title manager's change of a title-data key (tests: the version and terms gates).
+        public void SetTitleData(string key, string value) => m_titleData[key] = value;
         public Dictionary<string, string> TitleData(List<string> keys) => m_titleData.Where(k => keys == null || keys.Contains(k.Key)).ToDictionary(k => k.Key, k => k.Value);
 
         static Dictionary<string, UserDataRecord> Records(Dictionary<string, UserDataRecord> d, List<string> keys) =>
@@ -313,6 +352,7 @@ namespace PlayFab
         {
             if (!ObnerexWallets.TryGetValue(playerId, out var w)) ObnerexWallets[playerId] = w = new ObnerexWallet { Balance = (int)D["ObnerexStartingBalance"] };
             w.Name = name ?? w.Name;
+            Save();
             return w;
         }
 
@@ -391,7 +431,8 @@ namespace PlayFab
                     UpdateData(a, a.ReadOnlyData, new Dictionary<string, string> { ["LastLoginBonus"] = today });
                 }
             }
-            if (change > 0) AddCurrency(a, "CD", change);
+            // The login bonus is committed by the client: it sets its balance to CurrencyAmount, which sends the difference (UpdateUserCurrency).
+            if (change > 0 && !loginBonus) AddCurrency(a, "CD", change);
             int line = Highest("PayLineLevels", level), bet = Highest("BetLevels", level);
             var betTable = JsonConvert.DeserializeObject<List<List<float>>>(m_titleData["BetTable"]);
             return new
@@ -400,7 +441,7 @@ namespace PlayFab
                 NextLevel = new { Level = level + 1, rangeStart = end, rangeEnd = LevelOf(end).end },
                 CurrentLevelData = new { Level = level, rangeStart = start, rangeEnd = end },
                 MaxBetIndex = new { index = bet, newBetIndex = new { Amount = (int)betTable[line][Math.Min(bet, betTable[line].Count - 1)], Level = (int)D["BetLevels"][bet] } },
-                CurrentPayLineIndex = line, CurrencyAmount = CD(a), CurrencyChangeAmount = change,
+                CurrentPayLineIndex = line, CurrencyAmount = CD(a) + (loginBonus ? change : 0), CurrencyChangeAmount = change,
             };
         }
 

@@ -57,6 +57,7 @@ namespace PlayFab
             TRes res = null; PlayFabError e = null;
             try { res = handler(request); }
             catch (PlayFabException x) { e = x.Error; e.CustomData = customData; }
+            PlayFabBackEnd.Save();
             if (res != null) { res.Request = request; res.CustomData = customData; }
             UnityEngine.PlayerLoop.Post(() => { if (e != null) err?.Invoke(e); else ok?.Invoke(res); });
         }

@@ -351,6 +351,20 @@ namespace Zalvelix.AudioServices
         private Dictionary<AudioSource, Coroutine> m_poolHandles = new Dictionary<AudioSource, Coroutine>();
 
         
+        /// <summary>
+        /// Each channel starts from its stored volume and mute, so they outlive a restart.
+        /// </summary>
+        private void Awake()
+        {
+            foreach (var channelId in m_sourceChannels.Keys)
+            {
+                var channel = GetAudioChannel(channelId);
+                if (channel == null || !m_audioPreferences) { continue; }
+                channel.Mute = GetMute(channelId);
+                if (GetVolume(channelId) >= 0) { channel.ChannelVolume = GetVolume(channelId); }
+            }
+        }
+
         public AudioClipSettings GetAudioClipData(string audioclipId)
         {
             if (!m_audioClips) { return null; };

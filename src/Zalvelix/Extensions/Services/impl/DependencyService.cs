@@ -101,6 +101,9 @@ namespace Zalvelix.Extensions.Services.impl {
             /// </summary>
             public IPromise Load() {
                 Promise currentReady = this.OnReady;
+                // A feature loaded again (PlayFabContext and a scene's FeatureProvider both load the login feature)
+                // waits on the same readiness instead of resolving it twice.
+                if (m_load) return currentReady;
                 m_load = true;
                 // An empty dependency list resolves at once; a failed dependency is logged and
                 // onReady is left pending.
