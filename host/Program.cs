@@ -30,6 +30,9 @@ namespace Host
         public static void Start(int seed = 1)
         {
             PlayerLoop.Reset();
+            // The tournament game server's stand-in starts with the host, on a free port that Matchmake answers.
+            GameServer.TournamentServer.Start(0);
+            PlayFab.PlayFabBackEnd.TournamentPort = GameServer.TournamentServer.Port;
             UnityEngine.Random.InitState(seed);
             Scenes.Register();
             SceneManager.LoadScene("Intro");
@@ -97,18 +100,22 @@ namespace Host
             foreach (var view in All().SelectMany(g => g.GetComponents<Zalvelix.Seed.Context.SeedContextView>()))
                 output.WriteLine("context " + PathOf(view.transform) + ": " + (view.OnContextReady.CurState == RSG.PromiseState.Resolved ? "ready" : "starting")
                     + "; launched " + string.Join(", ", view.Launched.Select(p => p.GetType().Name)));
-            foreach (var go in All().Where(g => g.activeInHierarchy))
+            foreach (var go in All().Where(g => g.activeInHierarchy && !Invisible(g.transform)))
             {
                 var window = go.GetComponents<Component>().FirstOrDefault(c => IsWindow(c.GetType()));
                 if (window != null && !(bool)window.GetType().GetProperty("IsShowing").GetValue(window)) continue;
                 if (window != null) output.WriteLine("window " + go.name);
                 if (go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
                 if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
+                if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) output.WriteLine("  image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
                 if (go.GetComponent<Selectable>() is Selectable s)
                     output.WriteLine("  " + s.GetType().Name.ToLowerInvariant() + " " + go.name + (s.IsInteractable() ? "" : " (disabled)")
                         + (s is Toggle toggle ? (toggle.isOn ? " [on]" : " [off]") : "") + (s is InputField input ? " [" + input.text + "]" : ""));
             }
         }
+
+        // A CanvasGroup faded out to nothing hides what is under it.
+        static bool Invisible(Transform t) => t != null && (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha <= 0 || Invisible(t.parent));
 
         static bool IsWindow(Type t) => t != null && (t.Name == "WindowView" || IsWindow(t.BaseType));
     }
