@@ -80,7 +80,7 @@ namespace Host
             account.TransferButton = LButton(Child(content, "TransferGroup"), "TransferButton");
             account.GoToStore = LButton(Child(content, "StoreGroup"), "GoToStore");
             account.CreateAccountButton = LButton(Child(content, "CreateAccountGroup"), "CreateAccountButton");
-            account.QRScanner = LButton(content, "QRScanner");
+            account.QRScanner = LButton(content, "ScanQR");
             account.QRImage = Child(content, "QRImage").AddComponent<RawImage>();
             account.QRCodeEncodeController = account.gameObject.AddComponent<QRCodeEncodeController>();
             account.LockOut = LockOut(content);

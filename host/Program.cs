@@ -66,6 +66,7 @@ namespace Host
                     for (int i = 1; i <= 10; i++) { PlayerLoop.Step(); EventSystem.PointerMove(Vector2.Lerp(from, to, i / 10f)); }
                     EventSystem.PointerUp();
                     break;
+                case "push": Firebase.Messaging.FirebaseMessaging.Deliver(words.Length > 1 ? words[1] : "", string.Join(" ", words.Skip(2))); break;
                 default: output.WriteLine("unknown command " + words[0]); return true;
             }
             PlayerLoop.Step();

@@ -85,11 +85,11 @@ public class GSAccountWindowMediator : LobbyWindowMediator
 		if (AccountService.UserLoggedIn)
 		{
 			// A logged-in user gets a fresh balance fetch; otherwise the id is still used for the
-			// QR code when one exists.
-			QRSharedData.QRAcctString = PlayFabDataStore.PlayFabId;
+			// QR code when one exists. A string just scanned is kept.
+			if (string.IsNullOrEmpty(QRSharedData.QRAcctString)) QRSharedData.QRAcctString = PlayFabDataStore.PlayFabId;
 			AccountService.GetObnerexBalance(null);
 		}
-		else if (!string.IsNullOrEmpty(PlayFabDataStore.PlayFabId))
+		else if (!string.IsNullOrEmpty(PlayFabDataStore.PlayFabId) && string.IsNullOrEmpty(QRSharedData.QRAcctString))
 		{
 			QRSharedData.QRAcctString = PlayFabDataStore.PlayFabId;
 		}

@@ -33,6 +33,7 @@ public class PushMessageMediator : WindowMediator
         View.CloseButton.onClick.AddListener(CloseButtonOnClick);
 
         PopUpMessageSignal.AddListener(OnPopUpMessage);
+        PushNotificationsService.OnMessageReceivedEvent += PushNotification;
 
         base.OnRegister();
     }
@@ -42,6 +43,7 @@ public class PushMessageMediator : WindowMediator
         View.CloseButton.onClick.RemoveListener(CloseButtonOnClick);
 
         PopUpMessageSignal.RemoveListener(OnPopUpMessage);
+        PushNotificationsService.OnMessageReceivedEvent -= PushNotification;
         base.OnRemove();
     }
 
