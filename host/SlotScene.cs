@@ -111,6 +111,9 @@ namespace Host
             Inject(inspector, "Zalvelix.ZalneZo.Behaviours.ReelDealer", dealer);
             Inject(inspector, "Zalvelix.ZalneZo.Behaviours.ReelManager", reels);
             var theme = ScriptableObject.CreateInstance<SlotGameTheme>();
+            // The theme's art: a blank sprite per symbol, named as the catalog's sprite paths.
+            foreach (var name in new[] { "Sym_Cherry", "Sym_Lemon", "Sym_Orange", "Sym_Plum", "Sym_Bell", "Sym_Bar", "Sym_Seven", "Sym_Star", "Sym_Any" })
+                theme.spriteMap[name] = new Sprite { name = name };
             Inject(inspector, "SlotGameTheme", theme);
             foreach (var signal in new[] { "MainButtonPressSignal", "PayoutGroupPressSignal", "OnLevelChangeSignal",
                 "ToggleLineSlideMenuSignal", "ToggleBetSlideMenuSignal", "SelectPaylineSignal", "SelectBetSignal", "UpdatePaylineSignal",
@@ -141,6 +144,7 @@ namespace Host
                     symbol.symbolButton = symbol.gameObject.AddComponent<Button>();
                 }
                 reels.Slots.Add(slot);
+                slot.gameObject.AddComponent<ReelLabel>().text = Comp<Text>(reelsRoot, "Reel" + r + "Rows");
             }
 
             // The slot screen.
@@ -154,6 +158,7 @@ namespace Host
             view.btnLines = Btn(viewGo, "Lines");
             view.PaylinesButtonText = Child(view.btnLines.gameObject, "LinesText").AddComponent<TMPro.TextMeshProUGUI>();
             view.btnBet = Btn(viewGo, "Bet");
+            view.btnBet.onClick.AddPersistentListener(view, "OnButtonBet"); // one bet step up, to the level's limit
             view.BetButtonText = Child(view.btnBet.gameObject, "BetText").AddComponent<TMPro.TextMeshProUGUI>();
             view.LineUI = Counter(viewGo, "LineCount");
             view.BetUI = Counter(viewGo, "BetAmount");
@@ -200,7 +205,35 @@ namespace Host
             var win = Comp<WinTextView>(viewGo, "WinText");
             win.WinText = win.gameObject.AddComponent<Text>();
             win.BestWinStrings = new[] { "WIN {0}", "WIN {0} + SKILL BONUS {1}", "WIN {0}" };
-            Comp<LevelXPView>(viewGo, "Level");
+            var level = Comp<LevelXPView>(viewGo, "Level");
+            level.LevelUI = Counter(level.gameObject, "PlayerLevel");
+            level.XPSlider = Comp<Slider>(level.gameObject, "XPSlider");
+
+            // The help menu window: four pages whose texts come from title data, and the paytable.
+            var helpGo = Child(root, "HelpMenuWindow");
+            var helpWindow = helpGo.AddComponent<WindowView>();
+            var help = helpGo.AddComponent<HelpMenuView>();
+            var page = helpWindow.InnerContent = Child(helpGo, "HelpContent");
+            help.HelpPanel = Child(page, "HelpPanel");
+            help.PaytablePanel = Child(page, "PaytablePanel");
+            help.BoostPanel = Child(page, "BoostPanel");
+            help.LevelingPanel = Child(page, "LevelingPanel");
+            help.HowToPlay = Comp<Text>(help.HelpPanel, "HowToPlay");
+            help.WatchYourSkill = Comp<Text>(help.HelpPanel, "WatchYourSkill");
+            help.HotStreak = Comp<Text>(help.HelpPanel, "HotStreak");
+            help.PaylinesText = Comp<Text>(help.HelpPanel, "Paylines");
+            help.BombBoostText = Comp<Text>(help.BoostPanel, "BombBoost");
+            help.MultiBoostText = Comp<Text>(help.BoostPanel, "MultiBoost");
+            help.LevelAndXPText = Comp<Text>(help.LevelingPanel, "LevelAndXP");
+            foreach (var column in new[] { "PayoutSymbols", "MatchColumn", "PlusSigns", "TopSkill", "MaxAwards" })
+                typeof(HelpMenuView).GetField(column).SetValue(help, Child(help.PaytablePanel, column));
+            help.LeftArrow = Btn(page, "HowToPlayButton");
+            help.RightArrow = Btn(page, "PaytableButton");
+            help.LeveleingButton = Btn(page, "LevelingButton");
+            help.BoostsButton = Btn(page, "BoostsButton");
+            help.BackButton = Btn(page, "HelpBackButton");
+            help.BackButtonText = Comp<Text>(help.BackButton.gameObject, "HelpBackText");
+            page.SetActive(false);
 
             var lines = Comp<PaylinesSlideMenuView>(viewGo, "LinesMenu");
             lines.PaylineButtons = new[] { 1, 3, 5 }.Select(n => Btn(lines.gameObject, n + "Lines")).ToArray();
@@ -209,12 +242,19 @@ namespace Host
 
             // The splash dialog and its eleven screens.
             var servicer = Comp<SplashScreenServicer>(root, "Splash");
-            servicer.title = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashTitle");
-            servicer.info = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashInfo");
-            servicer.info2 = Comp<TMPro.TextMeshProUGUI>(servicer.gameObject, "SplashInfo2");
-            servicer.dialog = Comp<Image>(servicer.gameObject, "Dialog");
-            servicer.buttonsContainer = Child(servicer.gameObject, "SplashButtons").transform;
-            servicer.DismissButon = Btn(servicer.gameObject, "SplashDismiss");
+            var shown = servicer.gameObject.AddComponent<CanvasContent>();
+            shown.canvas = servicer.gameObject.AddComponent<Canvas>();
+            shown.canvas.enabled = false;
+            var dialog = shown.content = Child(servicer.gameObject, "SplashDialog");
+            servicer.title = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashTitle");
+            servicer.info = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashInfo");
+            servicer.info2 = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashInfo2");
+            servicer.dialog = Comp<Image>(dialog, "Dialog");
+            servicer.buttonsContainer = Child(dialog, "SplashButtons").transform;
+            servicer.DismissButon = Btn(dialog, "SplashDismiss");
+            var prefabs = Child(root, "Prefabs"); // assets, out of sight
+            prefabs.SetActive(false);
+            servicer.buttonPrefab = Btn(prefabs, "SplashButton", "").gameObject; // cloned per splash button
             splashes.splashScreenServicer = servicer;
             splashes.m_freeSpinSplash = Splash("FreeSpinSplash", "FREE SPIN!", "Five perfect scores earn you a free spin", true);
             splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "{0}", true);
@@ -233,6 +273,16 @@ namespace Host
             SlotMiniGames(root, inspector);
             SlotTournament(root, inspector);
             Placeholders(root);
+            // The payout row prefab (an asset in Unity): kept inactive, cloned by each PayoutGroupView.
+            var rowPF = Child(root, "PayoutRowPF");
+            rowPF.AddComponent<PayoutRowView>();
+            rowPF.SetActive(false);
+            foreach (var group in view.PayoutGroupViews) group.PayoutRowPF = rowPF;
+            help.SymbolsPF = Child(root, "PaytableRowPF");
+            help.SymbolsPF.AddComponent<PayoutRowView>();
+            help.SymbolsPF.SetActive(false);
+            help.PayoutTextPF = Child(root, "PaytableTextPF");
+            help.PayoutTextPF.SetActive(false);
             var animation = ScriptableObject.CreateInstance<AnimationData>();
             animation.PulseDuration = animation.PopupMoveDuration = animation.ScreenShakeDuration = 0.3f;
             animation.TimeBetweenPulses = 2;
@@ -248,6 +298,22 @@ namespace Host
                 button.onClick.AddPersistentListener(arrow, method, r - 1);
                 return arrow;
             }).ToArray();
+
+        /// <summary>The renderer's part for a reel: names the symbols in its three visible rows, top to bottom.</summary>
+        public class ReelLabel : MonoBehaviour
+        {
+            public Text text;
+            void LateUpdate() => text.text = string.Join(" / ", GetComponentsInChildren<SymbolView>().OrderByDescending(v => v.transform.localPosition.y)
+                .Skip(1).Take(3).Select(v => v.symbolImage.sprite ? v.symbolImage.sprite.name.Replace("Sym_", "") : "-"));
+        }
+
+        /// <summary>The renderer's part for a canvas: what is under it shows only while the canvas is enabled.</summary>
+        public class CanvasContent : MonoBehaviour
+        {
+            public Canvas canvas;
+            public GameObject content;
+            void LateUpdate() => content.SetActive(canvas.enabled);
+        }
 
         /// <summary>Mini-game windows of the slot scene (a later helper's part).</summary>
         static partial void SlotMiniGames(GameObject contextRoot, InspectorContextPlugin inspector);

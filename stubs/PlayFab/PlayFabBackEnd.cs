@@ -33,10 +33,12 @@ namespace PlayFab
         static readonly string DataFile = Path.Combine(Path.GetDirectoryName(typeof(PlayFabBackEnd).Assembly.Location), "PlayFab", "title-data.json");
         static JObject D => s_data ?? (s_data = JObject.Parse(File.ReadAllText(DataFile)));
         public static int TournamentPort { get => s_port ?? (int)D["TournamentPort"]; set => s_port = value; }
+        // A test's clock for the schedule: when set, the next tournament starts about this many minutes from now.
+        public static int? TournamentInMinutes;
         // Set by the billing stand-in: true only for a receipt it issued for a paid purchase. Null refuses every receipt.
         public static Func<string, bool> IsIssuedReceipt;
         public static PlayFabBackEnd Instance => s_instance ?? (s_instance = Load());
-        public static void Reset() { s_instance = null; File.Delete(StateFile); }
+        public static void Reset() { s_instance = null; TournamentInMinutes = null; File.Delete(StateFile); }
         /// <summary>A plain GET on the service's own host (the reachability check reads its cross-domain policy).</summary>
         public static byte[] Answer(string url) => System.Text.Encoding.UTF8.GetBytes("<cross-domain-policy><allow-access-from domain=\"*\"/></cross-domain-policy>");
 
@@ -453,7 +455,8 @@ namespace PlayFab
             return LevelResult(a, LevelOf(xp).end - xp, false);
         }
 
-        object Cs_GetTournementSchedule(Account a, JObject p) => new { schedule = D["TournamentSchedule"] };
+        object Cs_GetTournementSchedule(Account a, JObject p) => new { schedule = TournamentInMinutes is int m
+            ? JToken.FromObject(new[] { new { Type = 0, Every = 1, Increment = DateTime.Now.Minute + m } }) : D["TournamentSchedule"] };
 
         object Cs_GenerateUsername(Account a, JObject p)
         {
