@@ -115,8 +115,9 @@ namespace Host
             }
         }
 
-        // A CanvasGroup faded out to nothing hides what is under it.
-        static bool Invisible(Transform t) => t != null && (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha <= 0 || Invisible(t.parent));
+        // A CanvasGroup faded out to nothing, or a disabled Canvas, hides what is under it.
+        static bool Invisible(Transform t) => t != null && (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha <= 0
+            || t.GetComponent<Canvas>() is Canvas c && !c.enabled || Invisible(t.parent));
 
         static bool IsWindow(Type t) => t != null && (t.Name == "WindowView" || IsWindow(t.BaseType));
     }
