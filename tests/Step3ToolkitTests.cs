@@ -247,6 +247,7 @@ public class Step3ToolkitTests
     public void SaveManagerSavesLoadsAndDeletesItsSavableAssets()
     {
         string dir = Path.Combine(Path.GetTempPath(), "woofsave-" + Guid.NewGuid().ToString("N"));
+        string before = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         try
         {
@@ -268,7 +269,7 @@ public class Step3ToolkitTests
         }
         finally
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", before);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
     }

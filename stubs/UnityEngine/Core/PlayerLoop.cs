@@ -90,7 +90,15 @@ namespace UnityEngine
                 if (iv.mb) Send(iv.mb, iv.method);
             }
             s_phase = 6;
+            // Objects made during this frame's updates get their Start before LateUpdate (the delayed startup pass).
+            foreach (var c in s_comps.ToArray())
+                if (c.m_on && !c.m_started && !c.m_destroyed) { c.m_started = true; Send(c, "Start"); }
             Call("LateUpdate");
+            // The renderer: every enabled camera's GameObject gets OnPostRender once the frame is drawn.
+            foreach (var cam in s_comps.OfType<Camera>().ToArray())
+                if (cam.m_on && !cam.m_destroyed)
+                    foreach (var c in cam.m_go.m_comps.ToArray())
+                        if (c.m_on && !c.m_destroyed) Send(c, "OnPostRender");
             s_phase = 7;
             RunCoroutines();
             Guard(() => FrameEnded?.Invoke());

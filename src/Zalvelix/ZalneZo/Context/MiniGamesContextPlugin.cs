@@ -42,6 +42,8 @@ namespace Zalvelix.ZalneZo.Context
             ctx.InjectionBinder.Bind<MiniGamesManager>().ToValue(miniGamesManager);
             ctx.MediationBinder.BindView<MiniGameRewardsView>();
             ctx.CommandBinder.Bind<ExitMiniGameSignal>();
+            ctx.MediationBinder.Bind<MiniGameTestingView>().To<MiniGameTestingMediator>();
+            ctx.MediationBinder.BindView<MiniGameTools>();
             return base.BindComponents(ctx);
         }
 
@@ -119,6 +121,8 @@ namespace Zalvelix.ZalneZo.Context
             ctx.InjectionBinder.Unbind<MiniGamesManager>();
             ctx.MediationBinder.Unbind<MiniGameRewardsView>();
             ctx.CommandBinder.Unbind<ExitMiniGameSignal>();
+            ctx.MediationBinder.Unbind<MiniGameTestingView>();
+            ctx.MediationBinder.Unbind<MiniGameTools>();
             ResettablePromiseDictionary promDic = ctx.InjectionBinder.GetInstance<ResettablePromiseDictionary>();
             IDependencyService dependencyService = ctx.InjectionBinder.GetInstance<IDependencyService>();
             

@@ -125,7 +125,6 @@ namespace Zalvelix.ZalneZo.Mediators
             { return; }
 
             Stand();
-            InternalChangeState.Invoke(OnNextGameState);
         }
 
         public override void OnExitState()
