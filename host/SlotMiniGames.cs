@@ -30,6 +30,8 @@ namespace Host
             s_prefabs.SetActive(false);
 
             Memory(root, games);
+            NinjaAndRoulette(root, games);
+            CandyAndWhackAMole(root, games);
             TestingPanel(root, games.GetComponentsInChildren<IMiniGameSettings>(true).Length);
 
             // EvtaVik: its plugin binds its data, views and signals (nothing dispatches them).
@@ -40,6 +42,10 @@ namespace Host
             Fill(games);
             Fill(s_prefabs);
         }
+
+        // The other games' windows, each pair in its own file.
+        static partial void NinjaAndRoulette(GameObject root, GameObject games);
+        static partial void CandyAndWhackAMole(GameObject root, GameObject games);
 
         /// <summary>A mini-game window: WindowView (its own content), CanvasGroup, Canvas.</summary>
         static GameObject MiniWindow(GameObject parent, string name)
