@@ -101,6 +101,7 @@ namespace DailyScratcher.Services
 
         public void SetLockGame(bool @lock)
         {
+            m_locked = @lock;
             OnLockStateChange.Invoke(@lock);
         }
 

@@ -188,6 +188,7 @@ namespace UnityEngine.EventSystems
         public static GameObject PointerDown(Vector2 position, GameObject target = null)
         {
             var go = target ? target : Raycast(position);
+            Input.SimulateTouch(0, position, TouchPhase.Began); // the pointer is the first finger for scripts reading Input
             var p = s_Pointer = new PointerEventData(current)
             {
                 button = PointerEventData.InputButton.Left, position = position, pressPosition = position,
@@ -211,6 +212,7 @@ namespace UnityEngine.EventSystems
             if (p == null) return;
             p.delta = position - p.position;
             p.position = position;
+            Input.SimulateTouch(0, position, TouchPhase.Moved);
             p.pointerCurrentRaycast = new RaycastResult { gameObject = Raycast(position), screenPosition = position };
             if (!p.pointerDrag) return;
             if (!p.dragging)
@@ -233,6 +235,7 @@ namespace UnityEngine.EventSystems
             var p = s_Pointer;
             if (p == null) return;
             s_Pointer = null;
+            Input.SimulateTouch(0, p.position, TouchPhase.Ended);
             var over = p.pointerCurrentRaycast.gameObject;
             Send<IPointerUpHandler>(p.pointerPress, h => h.OnPointerUp(p));
             var click = Handler<IPointerClickHandler>(over);
