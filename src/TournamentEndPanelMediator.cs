@@ -165,12 +165,11 @@ public class TournamentEndPanelMediator : Mediator
     }
 
     /// <summary>
-    /// Rows are only built on first use, sized to that first top list; a later, longer list would
-    /// overrun them.
+    /// Rows are built on first use (the serialized arrays start empty) and rebuilt for a longer top list.
     /// </summary>
     public void UpdateLeaderboards(LeaderboardEntry mine, List<LeaderboardEntry> top, List<LeaderboardEntry> surr)
     {
-        if (_topLeaderboards == null || _surroundingLeaderboards == null)
+        if (_topLeaderboards == null || _surroundingLeaderboards == null || _topLeaderboards.Length < top.Count)
         {
             CreateInitialLeaderboards(top.Count, top.Count);
         }

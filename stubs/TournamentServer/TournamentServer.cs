@@ -111,9 +111,12 @@ namespace GameServer
                     string playerId = r.ReadString(), ticket = r.ReadString();
                     var player = s_room.Find(p => p.Id == playerId);
                     if (player != null && player.Conn != conn && !player.Conn.Closed) { Send(conn, AlreadyInRoom, w => { }); break; }
-                    string fail = conn.PlayerId == null ? "Not authenticated." : string.IsNullOrEmpty(ticket) ? "No tournament entry." : null;
+                    // The entry item (its instance id is the ticket) is spent on joining, as the server API would.
+                    var entries = PlayFab.PlayFabBackEnd.Instance.Find(playerId).Inventory;
+                    string fail = conn.PlayerId == null ? "Not authenticated." : !entries.Any(i => i.ItemInstanceId == ticket) ? "No tournament entry." : null;
                     if (fail == null)
                     {
+                        entries.RemoveAll(i => i.ItemInstanceId == ticket);
                         if (player == null) s_room.Add(player = new Player { Id = playerId });
                         player.Conn = conn;
                         if (s_startAt < 0 && s_endAt < 0) s_startAt = s_clock + StartDelay;

@@ -35,6 +35,7 @@ namespace Zalvelix.ZalneZo.Mediators
 
 		public override void OnEnterGameMode()
 		{
+			base.OnEnterGameMode();
 			OnExitTournamentSignal.AddListener(OnExitTournament);
 			Mediator.ChangeActivationOfPayoutGroup(2);
 			Currency = 0 + BonusCurrency;
