@@ -34,6 +34,7 @@ namespace Host
             // Signals the slot scene hears from the lobby's services: one instance for every context.
             Inject(inspector, "VirtualCurrencyChangedSignal", singleton: true);
             Inject(inspector, "UserVirtualGoodGrantedSignal", singleton: true);
+            root.GetComponentInChildren<CoreSlotsSettings>(true).NumOfBoosts = new int[2]; // boost counts by ENUM_BoostTypes
             var loader = new GameObject("SlotLoader", typeof(RectTransform));
             var gate = loader.AddComponent<LevelGateView>();
             gate.SceneLoaders = new LevelGateView.SlotLoaderButtons();
@@ -67,7 +68,12 @@ namespace Host
             return counter;
         }
 
-        static ValraRia.MonoBehaviours.SwitchBehaviour Switch(GameObject parent, string name) => Comp<ValraRia.MonoBehaviours.SwitchBehaviour>(parent, name);
+        static ValraRia.MonoBehaviours.SwitchBehaviour Switch(GameObject parent, string name, int elements)
+        {
+            var sw = Comp<ValraRia.MonoBehaviours.SwitchBehaviour>(parent, name);
+            sw.Group.SetList(Enumerable.Range(0, elements).Select(_ => new ValraRia.MonoBehaviours.SwitchBehaviour.SwitchElement()).ToList());
+            return sw;
+        }
 
         static SplashScreenData Splash(string name, string title, string info, bool autoClose = false)
         {
@@ -167,9 +173,15 @@ namespace Host
             view.GoldUI = Counter(viewGo, "Credits");
             view.TimerUI = Counter(viewGo, "Timer");
             Btn(viewGo, "Help").onClick.AddPersistentListener(view, "OnHelpMenu");
-            view.PaylinesSwitch = Switch(viewGo, "PaylinesSwitch");
-            view.SpinButtonSwitch = Switch(viewGo, "SpinButtonSwitch");
-            view.PayoutGroupSwitch = Switch(viewGo, "PayoutGroupSwitch");
+            view.PaylinesSwitch = Switch(viewGo, "PaylinesSwitch", 3);
+            view.SpinButtonSwitch = Switch(viewGo, "SpinButtonSwitch", 4);
+            view.PayoutGroupSwitch = Switch(viewGo, "PayoutGroupSwitch", 2); // one element per payout group
+            // The bet menu (one entry per bet of the table's row) and the bet and line steppers.
+            var betMenu = Child(viewGo, "BetMenu");
+            foreach (var (bet, i) in new[] { 1, 2, 5, 10, 20 }.Select((b, i) => (b, i)))
+                Btn(betMenu, "BetX" + bet).onClick.AddPersistentListener(view, "OnSelectBet", i);
+            foreach (var (name, method, up) in new[] { ("BetDown", "OnUpdateBet", false), ("BetUp", "OnUpdateBet", true), ("LinesDown", "OnUpdatePayline", false), ("LinesUp", "OnUpdatePayline", true) })
+                Btn(viewGo, name).onClick.AddPersistentListener(view, method, up);
             view.PayoutGroupViews = new PayoutGroupView[2];
             for (int g = 0; g < 2; g++)
             {
@@ -242,10 +254,8 @@ namespace Host
 
             // The splash dialog and its eleven screens.
             var servicer = Comp<SplashScreenServicer>(root, "Splash");
-            var shown = servicer.gameObject.AddComponent<CanvasContent>();
-            shown.canvas = servicer.gameObject.AddComponent<Canvas>();
-            shown.canvas.enabled = false;
-            var dialog = shown.content = Child(servicer.gameObject, "SplashDialog");
+            servicer.gameObject.AddComponent<Canvas>().enabled = false; // the servicer shows the dialog by enabling it
+            var dialog = Child(servicer.gameObject, "SplashDialog");
             servicer.title = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashTitle");
             servicer.info = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashInfo");
             servicer.info2 = Comp<TMPro.TextMeshProUGUI>(dialog, "SplashInfo2");
@@ -260,7 +270,7 @@ namespace Host
             splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "{0}", true);
             splashes.m_freeSpinEndSplash = Splash("FreeSpinEndSplash", "FREE SPIN OVER", "{0}", true);
             splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win {0}", true);
-            splashes.m_newLevelMessage = Splash("NewLevelMessage", "NEW LEVEL!", "More lines and bets are unlocked");
+            splashes.m_newLevelMessage = Splash("NewLevelMessage", "NEW LEVEL!", "{0}, {1}. {2}");
             splashes.m_outOfCreditsStandardMessage = Splash("OutOfCreditsStandardMessage", "OUT OF CREDITS", "Get more coins in the store");
             splashes.m_outOfCreditsTournamentMessage = Splash("OutOfCreditsTournamentMessage", "OUT OF TOKENS", "The tournament is over for you");
             splashes.m_spinErrorMessage = Splash("SpinErrorMessage", "SPIN FAILED", "Your bet was refunded");
@@ -286,7 +296,7 @@ namespace Host
             var animation = ScriptableObject.CreateInstance<AnimationData>();
             animation.PulseDuration = animation.PopupMoveDuration = animation.ScreenShakeDuration = 0.3f;
             animation.TimeBetweenPulses = 2;
-            foreach (var a in root.GetComponentsInChildren<AnimationBase>(true)) a.data = animation;
+            foreach (var a in root.GetComponentsInChildren<AnimationBase>(true)) if (!a.data) a.data = animation;
         }
 
         static ReviewArrowView[] Arrows(GameObject parent, string dir, string method) =>
@@ -305,14 +315,6 @@ namespace Host
             public Text text;
             void LateUpdate() => text.text = string.Join(" / ", GetComponentsInChildren<SymbolView>().OrderByDescending(v => v.transform.localPosition.y)
                 .Skip(1).Take(3).Select(v => v.symbolImage.sprite ? v.symbolImage.sprite.name.Replace("Sym_", "") : "-"));
-        }
-
-        /// <summary>The renderer's part for a canvas: what is under it shows only while the canvas is enabled.</summary>
-        public class CanvasContent : MonoBehaviour
-        {
-            public Canvas canvas;
-            public GameObject content;
-            void LateUpdate() => content.SetActive(canvas.enabled);
         }
 
         /// <summary>Mini-game windows of the slot scene (a later helper's part).</summary>

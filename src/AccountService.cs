@@ -544,6 +544,7 @@ public class AccountService : MonoBehaviour
             {
                 SpritePath = item.ItemId,
                 SpriteWidthHeight = new Vector2((float)spriteWidthHeight[0], (float)spriteWidthHeight[1]) * aspect,
+                frequency = customDataDictionary.TryGetValue("Frequency", out propValue) ? int.Parse(propValue) : 0,
             };
         }
     }

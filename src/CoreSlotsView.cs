@@ -55,6 +55,9 @@ public class CoreSlotsView : SceneSlotGame
     [Inject] public ShowWindowSignal ShowWindowSignal { get; set; }
     [Inject] public ToggleLineSlideMenuSignal ToggleLineSlideMenuSignal { get; set; }
     [Inject] public UseBoostSignal UseBoostSignal { get; set; }
+    [Inject] public SelectBetSignal SelectBetSignal { get; set; }
+    [Inject] public UpdateBetSignal UpdateBetSignal { get; set; }
+    [Inject] public UpdatePaylineSignal UpdatePaylineSignal { get; set; }
     #endregion routed Signals
 
     #region Onclicks
@@ -100,6 +103,11 @@ public class CoreSlotsView : SceneSlotGame
     {
         UseBoostSignal.Dispatch(boostID);
     }
+
+    //onclick: a bet menu entry, and the bet and line steppers
+    public void OnSelectBet(int betIndex) { SelectBetSignal.Dispatch(betIndex); }
+    public void OnUpdateBet(bool increase) { UpdateBetSignal.Dispatch(increase); }
+    public void OnUpdatePayline(bool increase) { UpdatePaylineSignal.Dispatch(increase); }
     #endregion Onclicks
 
     /// <summary>

@@ -28,7 +28,7 @@ public class MiniGameRewardBucket
         int minCheck = 0;
         for (int i = 0; i < miniGameRewardBucket.Length; i++)
         {
-            bool inRangeCheck = pts >= minCheck && pts < minCheck + miniGameRewardBucket[i].RangeOfPoints;
+            bool inRangeCheck = pts < minCheck + miniGameRewardBucket[i].RangeOfPoints; // below 0 (a bomb) is the first range
             minCheck += miniGameRewardBucket[i].RangeOfPoints;
             if (inRangeCheck) return i;
         }

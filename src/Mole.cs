@@ -98,8 +98,7 @@ public class Mole : View
         switch (type)
         {
             case MoleType.Common:
-                // The sprite is set in a callback. Kill picks the alien hit path by comparing
-                // Moleimage.sprite with EvilMole, not by currentType.
+                // The sprite is set in a callback.
                 GameResources.FindAsset("WhackAMole", "CommonMole", (val) => { Moleimage.sprite = val; });
                 GhostIdleAnimation.Play();
                 break;
@@ -156,7 +155,7 @@ public class Mole : View
             AlienIdleAnimation.Stop();
             GhostIdleAnimation.Stop();
 
-            if (Moleimage.sprite == EvilMole)
+            if (currentType == MoleType.Evil)
             {
                 transform.SetParent(AlienHitParent);
                 MoleMask.GetComponent<Image>().enabled = false;

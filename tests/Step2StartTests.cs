@@ -13,6 +13,7 @@ public class Step2StartTests
     [Fact]
     public void TheStartRunsIntroThenTheLobbyContextToReadyWithItsPluginsInOrder()
     {
+        TestWorld.Fresh();
         Host.Program.Start();
         PlayerLoop.Run(2);
         Assert.Equal("Intro", SceneManager.GetSceneAt(0).name);
@@ -42,7 +43,7 @@ public class Step2StartTests
     [Fact]
     public void APluginWhoseBindComponentsRejectsStopsTheLaterPhases()
     {
-        PlayerLoop.Reset();
+        TestWorld.Fresh();
         Recorder.Log = "";
         PlayerLoop.Build(() =>
         {
@@ -81,7 +82,7 @@ public class Step2StartTests
     [Fact]
     public void AViewInTheLoadedSceneGetsItsMediatorAndLoaded()
     {
-        PlayerLoop.Reset();
+        TestWorld.Fresh();
         PanelMediator.Registered = null;
         PlayerLoop.RegisterScene("Panel", () =>
         {
@@ -100,7 +101,7 @@ public class Step2StartTests
     [Fact]
     public void ASceneLoaderSceneLoadedThroughTheSceneServiceJoinsTheRootContext()
     {
-        PlayerLoop.Reset();
+        TestWorld.Fresh();
         PanelMediator.Registered = null;
         PlayerLoop.Build(() =>
         {

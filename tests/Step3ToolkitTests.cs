@@ -17,7 +17,7 @@ using Object = UnityEngine.Object;
 /// <summary>Step 3 jobs 6, 8 and 9: animations, timers and counters; the ValraRia toolkit; the Obvelor utility service.</summary>
 public class Step3ToolkitTests
 {
-    public Step3ToolkitTests() { PlayerLoop.Reset(); }
+    public Step3ToolkitTests() { TestWorld.Fresh(); }
 
     public class Receiver : MonoBehaviour
     {

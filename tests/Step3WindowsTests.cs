@@ -13,13 +13,7 @@ public class Step3WindowsTests
     /// <summary>From a fresh start (PlayerPrefs and back ends cleared) to the lobby's ready context.</summary>
     static void Lobby(bool fresh = true)
     {
-        if (fresh)
-        {
-            PlayerLoop.Reset(); // the old world saves its preferences now, so they are cleared after it
-            PlayerPrefs.DeleteAll();
-            PlayFab.PlayFabBackEnd.Reset();
-            Obnerex.ObnerexAPI.Reset();
-        }
+        if (fresh) TestWorld.Fresh();
         Host.Program.Start();
         Run("wait 4");
     }
@@ -162,7 +156,7 @@ public class Step3WindowsTests
     [Fact]
     public void ACheckerAppliesTheBoundThemeToItsImage()
     {
-        PlayerLoop.Reset();
+        TestWorld.Fresh();
         var theme = ScriptableObject.CreateInstance<SlotGameTheme>();
         theme.ThemeName = "Night";
         theme.spriteMap.Add("bg", Resources.Load<Sprite>("Night/bg"));

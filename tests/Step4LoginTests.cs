@@ -12,11 +12,7 @@ public class Step4LoginTests
 {
     public Step4LoginTests()
     {
-        // A private data folder: the saved login and the back ends' files of this run only.
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "step4-" + Environment.ProcessId));
-        PlayerPrefs.DeleteAll();
-        PlayFab.PlayFabBackEnd.Reset();
-        Obnerex.ObnerexAPI.Reset();
+        TestWorld.Fresh();
     }
 
     static PlayFabDataStore Store => Object.FindObjectOfType<PlayFabDataStore>();

@@ -20,7 +20,7 @@ public static class MiniGameRun
     /// <summary>A signed-in guest enters the slot game.</summary>
     public static void Slot()
     {
-        PlayFab.PlayFabBackEnd.Reset();
+        TestWorld.Fresh();
         Host.Program.Start();
         Do("wait 4");
         Object.FindObjectOfType<AccountService>().OnLoginDataCollected(new LoginData { DeviceOnly = true });
@@ -65,7 +65,7 @@ public class Step6MiniGamesTests : System.IDisposable
         MiniGameRun.StarSpin();
         Assert.DoesNotContain("Game Window", MiniGameRun.Look());
         Assert.Equal(0, MiniGameRun.State);
-        Assert.Equal(coins - 10, MiniGameRun.Coins);   // the bet only
+        Assert.Equal(coins - 15, MiniGameRun.Coins);   // the total bet only (both payout groups on)
     }
 
     [Theory]

@@ -16,6 +16,7 @@ public class Step7MiniGamesTests : System.IDisposable
     public void TestingPanelLocksGamesAndForcesAMiniGameSpin()
     {
         MiniGameRun.Slot();
+        MiniGameRun.Only("MemoryCardGame");
         Object.FindObjectOfType<CoreSlotsSettings>().Testing = true;
         MiniGameRun.Do("click MiniGameToolsButton");
         Assert.Contains("toggle MiniGameUnlocked1 [on]", MiniGameRun.Look());

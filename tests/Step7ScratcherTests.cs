@@ -22,7 +22,7 @@ public class Step7ScratcherTests
     // From the start to the logged-in lobby; a restart keeps the back end (the same device signs in again).
     static void Start(bool restart = false)
     {
-        if (!restart) { PlayerPrefs.DeleteAll(); PlayFab.PlayFabBackEnd.Reset(); Obnerex.ObnerexAPI.Reset(); }
+        if (!restart) TestWorld.Fresh();
         UnityEngine.Purchasing.FakeStore.PayNextPurchases = false;
         foreach (var name in new[] { "_StoreController", "_StoreExtensionProvider" })
             typeof(UnityIAPPlugin.UnityIAPService).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

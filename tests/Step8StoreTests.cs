@@ -37,13 +37,7 @@ public class Step8StoreTests
     /// <summary>From the start to the signed-in guest in the lobby, with fresh back ends and a fresh billing store.</summary>
     void Lobby()
     {
-        PlayerPrefs.DeleteAll();
-        PlayFabBackEnd.Reset();
-        Obnerex.ObnerexAPI.Reset();
-        FakeStore.PayNextPurchases = false;
-        FakeStore.Pending.Clear();
-        foreach (var name in new[] { "_StoreController", "_StoreExtensionProvider" })
-            typeof(UnityIAPService).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        TestWorld.Fresh();
         Host.Program.Start();
         Run("wait 8");
         Assert.True(UnityEngine.Object.FindObjectOfType<AccountService>().UserLoggedIn);

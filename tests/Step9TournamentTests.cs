@@ -39,7 +39,7 @@ public class Step9TournamentTests : IDisposable
     /// <summary>From the start to the signed-in lobby, the next tournament about `minutes` from now (join window: 300 s).</summary>
     void Lobby(int? minutes = 3)
     {
-        PlayFabBackEnd.Reset();
+        TestWorld.Fresh();
         PlayFabBackEnd.TournamentInMinutes = minutes;
         Host.Program.Start();
         Run("wait 8");
@@ -67,7 +67,7 @@ public class Step9TournamentTests : IDisposable
     [Fact]
     public void WithNoTicketBuyOpensTheStore()
     {
-        PlayFabBackEnd.Reset();
+        TestWorld.Fresh();
         Host.Program.Start();
         Until(() => { try { return Me.Currency["TK"] == 1; } catch (PlayFabException) { return false; } });
         Me.Currency["TK"] = 0;
@@ -146,7 +146,7 @@ public class Step9TournamentTests : IDisposable
     [Fact]
     public void GeoLeaderboardsAndATicketBoughtWithCoins()
     {
-        PlayFabBackEnd.Reset();
+        TestWorld.Fresh();
         Host.Program.Start();
         Until(() => { try { return Me != null; } catch (PlayFabException) { return false; } });
         Me.Stats["geo_Global_Score"] = 5000;

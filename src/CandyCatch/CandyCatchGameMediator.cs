@@ -58,6 +58,7 @@ namespace CandyCatch
 		public override void OnEnabled()
 		{
 			View.WindowViewObj.transform.localPosition = Vector3.zero;
+			Reset();
 			OnOpenGame.Dispatch();
 		}
 

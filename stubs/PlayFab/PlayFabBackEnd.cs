@@ -455,8 +455,9 @@ namespace PlayFab
             return LevelResult(a, LevelOf(xp).end - xp, false);
         }
 
+        // The schedule counts whole minutes from the hour: the nearest one, so the start is within half a minute of m.
         object Cs_GetTournementSchedule(Account a, JObject p) => new { schedule = TournamentInMinutes is int m
-            ? JToken.FromObject(new[] { new { Type = 0, Every = 1, Increment = DateTime.Now.Minute + m } }) : D["TournamentSchedule"] };
+            ? JToken.FromObject(new[] { new { Type = 0, Every = 1, Increment = (int)Math.Round(DateTime.Now.TimeOfDay.TotalMinutes % 60) + m } }) : D["TournamentSchedule"] };
 
         object Cs_GenerateUsername(Account a, JObject p)
         {

@@ -45,8 +45,8 @@ namespace RouletteGame.mediator
 
             if (OnOpen != null)
             {
-                // The first enable is skipped. Each later enable raises open again, so a reused
-                // window starts a fresh round.
+                // The view's enable at scene start comes before its mediator registers, so every
+                // enable seen here is the window being shown: each starts a fresh round.
                 if (!firstOpen)
                 {
                     OnOpen.Dispatch();
@@ -68,7 +68,7 @@ namespace RouletteGame.mediator
             StopRouletteSignal.RemoveListener(StopWheel);
         }
 
-        private bool firstOpen = true;
+        private bool firstOpen = false;
 
         public override void OnStartupFinished()
         {

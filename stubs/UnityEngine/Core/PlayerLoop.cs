@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> s_posted = new ConcurrentQueue<Action>();
         static readonly List<Component> s_pending = new List<Component>();
         internal static int s_defer, s_phase = 9; // 9: outside a frame
+        internal static int s_world; // counts Resets: a socket thread of an older world posts nothing into this one
 
         public static void Post(Action a) => s_posted.Enqueue(a);
 
@@ -30,6 +31,7 @@ namespace UnityEngine
         {
             s_defer = 0;
             s_phase = 9;
+            s_world++;
             s_pending.Clear();
             foreach (var g in s_objects.Where(g => g.transform.m_parent == null).ToArray()) g.DestroyNow();
             foreach (var so in s_assets.ToArray()) so.DestroyNow();

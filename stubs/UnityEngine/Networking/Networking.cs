@@ -98,7 +98,7 @@ namespace UnityEngine.Networking
         {
             Disconnect();
             var tcp = m_tcp = new TcpClient(AddressFamily.InterNetwork) { NoDelay = true };
-            int gen = m_generation;
+            int gen = m_generation, world = PlayerLoop.s_world;
             new Thread(() =>
             {
                 // A refused connection or a lost server raises Error (a SocketError code), then Disconnect.
@@ -106,15 +106,15 @@ namespace UnityEngine.Networking
                 try
                 {
                     tcp.Connect(serverIp, serverPort);
-                    PlayerLoop.Post(() => { if (gen == m_generation) isConnected = true; });
-                    Raise(gen, MsgType.Connect, null);
+                    PlayerLoop.Post(() => { if (Live(gen, world)) isConnected = true; });
+                    Raise(gen, world, MsgType.Connect, null);
                     var reader = new BinaryReader(tcp.GetStream());
-                    while (NetworkWriter.ReadFrame(reader) is { } f) Deliver(gen, f.type, f.payload);
+                    while (NetworkWriter.ReadFrame(reader) is { } f) Deliver(gen, world, f.type, f.payload);
                 }
                 catch (Exception e) { if (e is SocketException s) error = s.SocketErrorCode; }
-                PlayerLoop.Post(() => { if (gen == m_generation) isConnected = false; });
-                Raise(gen, MsgType.Error, new NetworkSystem.ErrorMessage { errorCode = (int)error });
-                Raise(gen, MsgType.Disconnect, null);
+                PlayerLoop.Post(() => { if (Live(gen, world)) isConnected = false; });
+                Raise(gen, world, MsgType.Error, new NetworkSystem.ErrorMessage { errorCode = (int)error });
+                Raise(gen, world, MsgType.Disconnect, null);
             }) { IsBackground = true }.Start();
         }
 
@@ -134,18 +134,21 @@ namespace UnityEngine.Networking
             m_tcp = null;
         }
 
-        void Raise(int gen, short msgType, MessageBase msg)
+        void Raise(int gen, int world, short msgType, MessageBase msg)
         {
             var body = new NetworkWriter();
             msg?.Serialize(body);
-            Deliver(gen, msgType, body.ToArray());
+            Deliver(gen, world, msgType, body.ToArray());
         }
 
-        void Deliver(int gen, short msgType, byte[] payload)
+        // Still this connection, in the world that made it (a Reset ends the old world's connections, as quitting would).
+        bool Live(int gen, int world) => gen == m_generation && world == PlayerLoop.s_world;
+
+        void Deliver(int gen, int world, short msgType, byte[] payload)
         {
             PlayerLoop.Post(() =>
             {
-                if (gen == m_generation && m_handlers.TryGetValue(msgType, out var handler))
+                if (Live(gen, world) && m_handlers.TryGetValue(msgType, out var handler))
                     handler(new NetworkMessage { msgType = msgType, reader = new NetworkReader(payload) });
             });
         }

@@ -164,6 +164,8 @@ namespace Zalvelix.ZalneZo.Behaviours
 
         public void DisplayFlaggedScreens()
         {
+            // A single splash that is showing closes by itself; restarting the shared handle would cut it.
+            if (current && !AnySplashesInQueue) return;
             this.RestartCoroutine(DisplayFlaggedScreensRoutine(), ref handle);
         }
 

@@ -450,11 +450,9 @@ namespace Zalvelix.ZalneZo.Mediators
             View.UpdateUI();
         }
         
-        /// <summary>
-        /// The betSetTo argument is not read here; only the sound and the UI refresh happen.
-        /// </summary>
         public void SetBetTo(int betSetTo)
         {
+            CasinoHouse.BetIndex = betSetTo;
             AudioService.PlayPooledClip("Noise", "BUTTON_PRESS");
             View.UpdateUI();
         }

@@ -372,7 +372,7 @@ namespace Zalvelix.ZalneZo.Mediators
 			var wasPartOfReward		= CoreSlotsSettings.ScoreWasPartOfWin;
 			var length				= Mathf.Min(values.Length, wasPartOfReward.Length);
 
-			for (var i = length - 1; i >= 1; --i)
+			for (var i = length - 1; i >= 0; --i)
 			{
 				if (values[i] != 100)
 				{ return false; }

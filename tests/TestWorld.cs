@@ -1,0 +1,33 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Every test's start: a fresh world as a new app process on a fresh device finds it. The old world ends first
+/// (what it saves on its way out is wiped after it), then the data folder, the back ends, the billing store and
+/// the statics of src/ that a real process would start with afresh.
+/// </summary>
+public static class TestWorld
+{
+    public static void Fresh()
+    {
+        PlayerLoop.Reset();
+        foreach (var file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
+        PlayFab.PlayFabBackEnd.Reset();
+        Obnerex.ObnerexAPI.Reset();
+        UnityEngine.Purchasing.FakeStore.PayNextPurchases = false;
+        UnityEngine.Purchasing.FakeStore.Pending.Clear();
+        // The statics of src/ that outlive a world: the billing connection, a scene change left in flight,
+        // the signed-in Obnerex player, and the card shuffler's generator (seeded, as the host seeds Random).
+        Static(typeof(UnityIAPPlugin.UnityIAPService), "_StoreController", null);
+        Static(typeof(UnityIAPPlugin.UnityIAPService), "_StoreExtensionProvider", null);
+        Static(typeof(ButtonView), "LoadingASceneMutex", false);
+        Obnerex.Settings.PlayerId = null;
+        Obnerex.Settings.DeviceOnlyAuth = false;
+        Static(typeof(ValraRia.Utilities.LinqExtensions), "rng", new System.Random(1));
+        UnityEngine.Random.InitState(1);
+    }
+
+    static void Static(System.Type type, string name, object value) =>
+        type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
+}
