@@ -252,4 +252,33 @@ public class Step5SlotTests
         Assert.All(deck, id => Assert.InRange(id, 0, 7));
         Assert.True(deck.Count(id => id == 0) > 2 * deck.Count(id => id == 6)); // Cherry 10, Seven 2
     }
+
+    [Fact]
+    public void NudgesRunOutAtTheTitleDataLimitAndTheGameStands()
+    {
+        Enter(() => PlayFabBackEnd.Instance.SetTitleData("NudgesPerSpin", "3"));
+        Run("click Spin", "wait 3", "click Up1", "wait 0.5", "click Up1", "wait 0.5"); // Bell stays on reel 3: no win
+        Assert.Equal(2, Slot.CurrentState.StateID); // two nudges (the usual limit) are not the limit here
+        var reel2 = Text("Reel2Rows");
+        Run("click Up1", "click Up2", "wait 3"); // the third nudge is the last: the fourth is refused, the game stands
+        Assert.Equal(reel2, Text("Reel2Rows"));
+        Assert.Equal(0, Slot.CurrentState.StateID);
+        Assert.Equal(10485, Me.Currency["CD"]);
+    }
+
+    [Fact]
+    public void TheBetMultipliesTheLinePayoutAndTheTopBonusIsPaidOnTopForTheLine()
+    {
+        Enter(() => Me.Stats["XP"] = 1000); // level 2: bet x2
+        Run("click BetX2", "wait 1", "click Spin", "wait 3", "click Up3", "wait 5"); // Plum Plum Cherry, as at bet 1 (25)
+        Assert.Contains("WIN 45 + SKILL BONUS 5", Look()); // 20 x 2, then the line's top bonus 5
+        Assert.Equal(10500 - 30 + 45, Me.Currency["CD"]);
+
+        Enter(() => Me.Stats["XP"] = 1500); // level 3: three lines
+        Run("click Lines", "wait 1", "click 3Lines", "wait 1", "click Spin", "wait 3", "click Up3", "wait 5");
+        Assert.Equal("Orange Lemon Lemon, Lemon Orange Cherry", string.Join(", ", new[] { 0, 2 }.Select(row => string.Join(" ",
+            new[] { "Reel1Rows", "Reel2Rows", "Reel3Rows" }.Select(r => Text(r).Split(" / ")[row])))));
+        Assert.Contains("WIN 56 + SKILL BONUS 16", Look()); // two fruit lines pay 20 each, and each its top bonus at three lines, 8
+        Assert.Equal(10500 - 45 + 56, Me.Currency["CD"]);
+    }
 }
