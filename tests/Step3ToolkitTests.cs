@@ -300,4 +300,24 @@ public class Step3ToolkitTests
         Assert.NotNull(coin);
         Assert.Same(coin, again);
     }
+
+    [Fact]
+    public void AnImagePulledFromAnAssetBundleGetsItsArtThroughTheUtilityService()
+    {
+        UnityEngine.UI.Image image = null;
+        PlayerLoop.Build(() =>
+        {
+            var root = new GameObject("Root");
+            root.AddComponent<Zalvelix.Seed.Context.SeedContextView>();
+            root.AddComponent<ObvelorUtilitesContextPlugin>().utilites = root.AddComponent<Utilites>();
+            var pulled = new GameObject("Pulled");
+            pulled.transform.SetParent(root.transform);
+            image = pulled.AddComponent<UnityEngine.UI.Image>();
+            var view = pulled.AddComponent<PullImageFromAssetPack>();
+            view.nameThing = "wheel";
+            view.textureWidthHeight = new Vector2(8, 8);
+        });
+        PlayerLoop.Run(0.2f);
+        Assert.NotNull(image.sprite);     // missing art is a blank placeholder from the bundle on this machine
+    }
 }

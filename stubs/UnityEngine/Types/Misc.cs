@@ -55,7 +55,9 @@ namespace UnityEngine
     // A bundle's assets are looked up like Resources (blank placeholders for art).
     public class AssetBundle : Object
     {
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = Resources.Load(name, type) };
+        // No bundle is built here: one named by its file holds blank placeholders (art asked as a plain Object is a texture).
+        public static AssetBundle LoadFromFile(string path) => new AssetBundle { name = System.IO.Path.GetFileName(path) };
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = Resources.Load(name, type == typeof(Object) ? typeof(Texture2D) : type) };
     }
     public class AssetBundleManifest : Object { }
 }
