@@ -33,15 +33,15 @@ namespace Host
             var rowPrefab = Row(prefabs, "TournamentRow").gameObject;
             var rewardPrefab = Child(prefabs, "RewardRow");
             var reward = rewardPrefab.AddComponent<MiniGameRewardRowView>();
-            reward.LeftText = TText(rewardPrefab, "Place", "");
+            reward.LeftText = LText(rewardPrefab, "Place", "");
             reward.CenterImage = Child(rewardPrefab, "Icon").AddComponent<Image>();
-            reward.RightText = TText(rewardPrefab, "Amount", "");
+            reward.RightText = LText(rewardPrefab, "Amount", "");
 
             // The panel: countdown, Enter (spend a ticket) / Buy (store) / Join (join window), and the running tournament.
             var panel = Child(root, "TournamentPanel").AddComponent<TournamentPanelView>();
             var p = panel.gameObject;
-            panel.TimerLabel = TText(p, "TimerLabel", "NEXT TOURNAMENT");
-            panel.TimerStatus = TText(p, "TimerStatus", "");
+            panel.TimerLabel = LText(p, "TimerLabel", "NEXT TOURNAMENT");
+            panel.TimerStatus = LText(p, "TimerStatus", "");
             (panel.EnterButton, panel.EnterButtonText) = TButton(p, "EnterTournamentButton", "Enter (1 ticket)");
             (panel.BuyTicketButton, _) = TButton(p, "BuyTicketButton", "Buy tickets");
             (panel.JoinButton, panel.JoinButtonText) = TButton(p, "JoinTournamentButton", "Join");
@@ -53,10 +53,10 @@ namespace Host
             panel.StandardTimerColor = panel.HasJoinedFontColor = Color.white;
             var playing = panel.PlayingTournamentRoot = Child(p, "PlayingTournament");
             var info = Child(playing, "TournamentInfo").AddComponent<TournamentBasicInfoView>();
-            info.ScoreText = TText(info.gameObject, "TournamentScore", "");
-            info.StandingText = TText(info.gameObject, "TournamentRank", "");
-            info.LeaderText = TText(info.gameObject, "TournamentLeader", "");
-            info.TimeText = TText(info.gameObject, "TournamentTime", "");
+            info.ScoreText = LText(info.gameObject, "TournamentScore", "");
+            info.StandingText = LText(info.gameObject, "TournamentRank", "");
+            info.LeaderText = LText(info.gameObject, "TournamentLeader", "");
+            info.TimeText = LText(info.gameObject, "TournamentTime", "");
             panel.MyLeaderBoardRowView = Row(playing, "MyTournamentRow");
             panel.LeaderboardRoot = Child(playing, "TournamentLeaderboard");
             panel.TournamentScrollRect = panel.LeaderboardRoot.AddComponent<ScrollRect>();
@@ -69,12 +69,12 @@ namespace Host
             panel.RewardsRowPF = rewardPrefab;
 
             // The join window (shown by the panel's Join): display name, Join, Back, X.
-            var loginWindow = TWindow(root, "TournamentLoginWindow");
+            var loginWindow = LWindow<WindowView>(root, "TournamentLoginWindow", false);
             var login = loginWindow.gameObject.AddComponent<TournamentLoginPanelView>();
             var lc = loginWindow.InnerContent;
-            TText(lc, "TournamentLoginTitle", "Choose your tournament name");
+            LText(lc, "TournamentLoginTitle", "Choose your tournament name");
             login.DisplayNameField = Child(lc, "DisplayNameField").AddComponent<InputField>();
-            login.ErrorText = TText(lc, "TournamentLoginMessage", "");
+            login.ErrorText = LText(lc, "TournamentLoginMessage", "");
             (login.JoinButton, login.JoinText) = TButton(lc, "JoinRoomButton", "Join");
             (login.BackButton, login.BackText) = TButton(lc, "TournamentLoginBack", "Back");
             (login.XButton, _) = TButton(lc, "TournamentLoginClose", "X");
@@ -85,7 +85,7 @@ namespace Host
             var end = Child(root, "TournamentEndPanel").AddComponent<TournamentEndPanelView>();
             end.RootGO = Child(end.gameObject, "TournamentEnd");
             end.RootGO.SetActive(false);
-            end.TopText = TText(end.RootGO, "TournamentEndTitle", "");
+            end.TopText = LText(end.RootGO, "TournamentEndTitle", "");
             (end.ContinueButton, _) = TButton(end.RootGO, "TournamentEndContinue", "Continue");
             (end.CloseButton, _) = TButton(end.RootGO, "TournamentEndClose", "X");
             end.MyLeaderBoardRowView = Row(end.RootGO, "MyFinalRow");
@@ -101,22 +101,22 @@ namespace Host
             // Geo leaderboards: the pop-up window (buys a ticket with coins), and the mini board on the main menu.
             var boardPrefab = Child(prefabs, "GeoLeaderboard");
             var board = boardPrefab.AddComponent<LeaderboardPanelElement>();
-            board.LeaderboardTitle = TText(boardPrefab, "BoardTitle", "");
+            board.LeaderboardTitle = LText(boardPrefab, "BoardTitle", "");
             board.LeaderboardRankRoot = Child(boardPrefab, "Ranks").transform;
             board.UserRankRoot = Child(boardPrefab, "YourRank").transform;
             board.BackgroundImage = boardPrefab.AddComponent<Image>();
             var rankPrefab = Rank(prefabs, "GeoRank").gameObject;
 
-            var popUp = TWindow<TournamentPopUpView>(root, "TournamentPopUpWindow");
+            var popUp = LWindow<TournamentPopUpView>(root, "TournamentPopUpWindow", false);
             var pc = popUp.InnerContent;
-            popUp.FetchingMask = TText(pc, "FetchingScores", "Fetching scores...").gameObject;
+            popUp.FetchingMask = LText(pc, "FetchingScores", "Fetching scores...").gameObject;
             popUp.PrizeValueText = Child(Child(pc, "Prize"), "PrizeValue").AddComponent<TMPro.TextMeshProUGUI>();
             popUp.PrizeValueText.text = "Prize: {0} coins";
             var buyRow = Child(pc, "BuyTicket");
             (popUp.BuyTicketButton, _) = TButton(buyRow, "BuyTicketWithCoins", "Buy a ticket");
-            popUp.BuyTicketText = TText(buyRow, "TicketPrice", "A ticket costs {0} coins");
-            popUp.CopyText = TText(buyRow, "TicketCopy", "Spend {0} coins for a tournament entry");
-            popUp.YouTicketCount = TText(buyRow, "YourTickets", "");
+            popUp.BuyTicketText = LText(buyRow, "TicketPrice", "A ticket costs {0} coins");
+            popUp.CopyText = LText(buyRow, "TicketCopy", "Spend {0} coins for a tournament entry");
+            popUp.YouTicketCount = LText(buyRow, "YourTickets", "");
             (popUp.SwapLeaderboardButton, _) = TButton(pc, "SwapLeaderboard", "Swap");
             (popUp.CloseButton, _) = TButton(pc, "TournamentPopUpClose", "X");
             popUp.LeaderboardPanelRoot = Child(Child(pc, "Boards"), "BoardList").transform;
@@ -125,7 +125,7 @@ namespace Host
             popUp.YouRoot = Child(pc, "You");
             popUp.YouRank = Rank(popUp.YouRoot, "YouRank");
             popUp.TournamentPurchaseConfirmationWindow = Child(pc, "TicketBought");
-            popUp.TournamentPurchaseConfirmationText = TText(popUp.TournamentPurchaseConfirmationWindow, "TicketBoughtText", "You bought a tournament ticket for {0} coins!");
+            popUp.TournamentPurchaseConfirmationText = LText(popUp.TournamentPurchaseConfirmationWindow, "TicketBoughtText", "You bought a tournament ticket for {0} coins!");
             (popUp.TournamentPurchaseConfirmationButton, _) = TButton(popUp.TournamentPurchaseConfirmationWindow, "TicketBoughtOk", "OK");
             popUp.NormalLeaderboardColor = Color.white;
             popUp.UserLeaderboardColor = new Color(1, 0.9f, 0.2f);
@@ -134,8 +134,8 @@ namespace Host
             var menu = root.GetComponentsInChildren<WindowView>(true).FirstOrDefault(w => w.name == "MainMenu");
             if (menu == null) return;
             var mini = Child(menu.InnerContent ? menu.InnerContent : menu.gameObject, "TournamentMini").AddComponent<TournamentMiniView>();
-            mini.FetchingMask = TText(mini.gameObject, "MiniFetching", "Fetching scores...").gameObject;
-            mini.PrizeValueText = TText(Child(mini.gameObject, "MiniPrize"), "MiniPrizeValue", "");
+            mini.FetchingMask = LText(mini.gameObject, "MiniFetching", "Fetching scores...").gameObject;
+            mini.PrizeValueText = LText(Child(mini.gameObject, "MiniPrize"), "MiniPrizeValue", "");
             (mini.BuyTicketButton, _) = TButton(Child(mini.gameObject, "MiniBuy"), "TournamentTicketsButton", "Tournament tickets");
             (mini.SwapLeaderboardButton, _) = TButton(mini.gameObject, "MiniSwap", "Swap");
             mini.LeaderboardPanelRoot = Child(Child(mini.gameObject, "MiniBoards"), "MiniBoardList").transform;
@@ -145,44 +145,27 @@ namespace Host
             mini.UserLeaderboardColor = new Color(1, 0.9f, 0.2f);
         }
 
-        static Text TText(GameObject parent, string name, string text)
-        {
-            var label = Child(parent, name).AddComponent<Text>();
-            label.text = text;
-            return label;
-        }
-
         static (Button, Text) TButton(GameObject parent, string name, string label)
         {
             var button = Child(parent, name).AddComponent<Button>();
-            return (button, TText(button.gameObject, name + "Label", label));
-        }
-
-        static WindowView TWindow(GameObject parent, string name) => TWindow<WindowView>(parent, name);
-
-        static T TWindow<T>(GameObject parent, string name) where T : WindowView
-        {
-            var view = Child(parent, name).AddComponent<T>();
-            view.InnerContent = Child(view.gameObject, "Content");
-            view.InnerContent.SetActive(false);
-            return view;
+            return (button, LText(button.gameObject, name + "Label", label));
         }
 
         static LeaderBoardRowView Row(GameObject parent, string name)
         {
             var row = Child(parent, name).AddComponent<LeaderBoardRowView>();
-            row.Position = TText(row.gameObject, "Place", "");
-            row.DisplayName = TText(row.gameObject, "Name", "");
-            row.Score = TText(row.gameObject, "Score", "");
+            row.Position = LText(row.gameObject, "Place", "");
+            row.DisplayName = LText(row.gameObject, "Name", "");
+            row.Score = LText(row.gameObject, "Score", "");
             return row;
         }
 
         static LeaderboardRankElement Rank(GameObject parent, string name)
         {
             var rank = Child(parent, name).AddComponent<LeaderboardRankElement>();
-            rank.UserRank = TText(rank.gameObject, "Rank", "");
-            rank.UserName = TText(rank.gameObject, "Player", "");
-            rank.UserScore = TText(rank.gameObject, "Points", "");
+            rank.UserRank = LText(rank.gameObject, "Rank", "");
+            rank.UserName = LText(rank.gameObject, "Player", "");
+            rank.UserScore = LText(rank.gameObject, "Points", "");
             return rank;
         }
     }

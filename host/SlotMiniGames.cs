@@ -167,17 +167,12 @@ namespace Host
             for (int pass = 0; pass < 3; pass++)
                 foreach (var behaviour in go.GetComponentsInChildren<MonoBehaviour>(true))
                     for (var t = behaviour.GetType(); t != null && t.Assembly == s_game; t = t.BaseType)
+                    {
                         foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        {
-                            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                            if (f.GetValue(behaviour) as UnityEngine.Object) continue;
-                            var type = f.FieldType;
-                            if (type == typeof(AnimationData)) f.SetValue(behaviour, s_animation ??= ScriptableObject.CreateInstance<AnimationData>());
-                            else if (type == typeof(GameObject)) f.SetValue(behaviour, Child(behaviour.gameObject, f.Name));
-                            else if (type == typeof(Transform) || type == typeof(RectTransform)) f.SetValue(behaviour, Child(behaviour.gameObject, f.Name).transform);
-                            else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(strange.extensions.mediation.impl.Mediator).IsAssignableFrom(type))
-                                f.SetValue(behaviour, Child(behaviour.gameObject, f.Name).AddComponent(type));
-                        }
+                            if (f.FieldType == typeof(AnimationData) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !(f.GetValue(behaviour) as AnimationData))
+                                f.SetValue(behaviour, s_animation ??= ScriptableObject.CreateInstance<AnimationData>());
+                        FillFields(behaviour, t);
+                    }
         }
     }
 }

@@ -281,7 +281,6 @@ namespace Host
             servicer.splashScreens.SetList(new List<SplashScreenData> { splashes.m_freeSpinSplash, splashes.m_bigWinSplash, splashes.m_freeSpinEndSplash });
 
             SlotMiniGames(root, inspector);
-            SlotTournament(root, inspector);
             Placeholders(root);
             // The payout row prefab (an asset in Unity): kept inactive, cloned by each PayoutGroupView.
             var rowPF = Child(root, "PayoutRowPF");
@@ -317,9 +316,7 @@ namespace Host
                 .Skip(1).Take(3).Select(v => v.symbolImage.sprite ? v.symbolImage.sprite.name.Replace("Sym_", "") : "-"));
         }
 
-        /// <summary>Mini-game windows of the slot scene (a later helper's part).</summary>
+        /// <summary>Mini-game windows of the slot scene (host/SlotMiniGames.cs).</summary>
         static partial void SlotMiniGames(GameObject contextRoot, InspectorContextPlugin inspector);
-        /// <summary>Tournament part of the slot scene (a later helper's part).</summary>
-        static partial void SlotTournament(GameObject contextRoot, InspectorContextPlugin inspector);
     }
 }

@@ -14,4 +14,3 @@ namespace Core.Extensions.System.Collections { }
 namespace Assets.Scripts.Tools.Modules { }
 namespace Tournaments.Event.Models { }
 namespace Rewards.Linkable.StandAlone { }
-namespace PhotonPlayFab { }
