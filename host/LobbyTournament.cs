@@ -16,7 +16,7 @@ namespace Host
             root.GetComponent<NetworkingContext>().networkSettings = new NetworkingSettings { IsLocalNetwork = false };
             root.GetComponent<TournamentContext>().tournamentData = new TournamentData
             {
-                ServerBuildVersion = "1.0", GameMode = "Tournament", ServerRegion = PlayFab.ClientModels.Region.USCentral, TimeForJoinInSec = 300,
+                ServerBuildVersion = "1.0", GameMode = "Tournament", ServerRegion = PlayFab.ClientModels.Region.USCentral,
             };
             // Signals the slot machine dispatches and the lobby's tournament views hear (one instance, cross-context),
             // and the reward art the tournament views look up (no art here: blank).

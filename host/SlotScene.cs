@@ -1,4 +1,4 @@
-// The slot scene ("Classic") and the lobby's slot loader: the objects, references and inspector data the scenes held.
+// The slot scenes ("Classic", "Tournament") and the lobby's slot loader: the objects, references and inspector data the scenes held.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace Host
 
         static partial void RegisterMore()
         {
-            PlayerLoop.RegisterScene("Classic", SlotGame);
+            foreach (var title in new[] { "Classic", "Tournament" }) PlayerLoop.RegisterScene(title, () => SlotGame(title));
             PlayerLoop.RegisterScene("Loading", () => Child(new GameObject("Loading"), "LoadingText").AddComponent<Text>().text = "Loading...");
         }
 
@@ -86,8 +86,8 @@ namespace Host
             return splash;
         }
 
-        /// <summary>The slot game: a child context with the slot plugins and the machine.</summary>
-        static void SlotGame()
+        /// <summary>The slot game (one builder for each slot scene, by its title): a child context with the slot plugins and the machine.</summary>
+        static void SlotGame(string title)
         {
             var root = new GameObject("SlotContext", typeof(RectTransform));
             root.AddComponent<SeedContextView>();
@@ -156,7 +156,7 @@ namespace Host
             // The slot screen.
             var viewGo = Child(root, "SlotMachine");
             var view = viewGo.AddComponent<CoreSlotsView>();
-            view.GameTitle = "Classic";
+            view.GameTitle = title;
             view.btnSpin = Btn(viewGo, "Spin");
             view.btnSpin.onClick.AddPersistentListener(view, "OnMainButtonPress");
             view.SpinButtonText = Child(view.btnSpin.gameObject, "SpinText").AddComponent<TMPro.TextMeshProUGUI>();

@@ -337,6 +337,7 @@ public class TournamentPanelMediator : Mediator {
 	// Can be updated from purchasing
 	void OnFinishedLoading()
 	{
+		TournamentData.SetData(PlayFabDataStore.TitleData);
 		View.EnterButton.gameObject.SetActive(false);
 		View.BuyTicketButton.gameObject.SetActive(false);
 		_JoinButtonColor = View.JoinButtonText.color;

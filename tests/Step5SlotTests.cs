@@ -63,6 +63,27 @@ public class Step5SlotTests
     }
 
     [Fact]
+    public void ALevel3PlayerPlaysTheTournamentSlotThenTheClassicOne()
+    {
+        TestWorld.Fresh();
+        Host.Program.Start();
+        Run("wait 8");
+        Me.Stats["PlayerLevel"] = 3;
+        Host.Program.Start();                           // the next start signs the level-3 player in
+        Run("wait 8", "click TournamentSlot", "wait 4");
+        Assert.StartsWith("scene Tournament", Look());
+        Assert.Equal("Tournament", Object.FindObjectOfType<CoreSlotsView>().GameTitle);
+        int coins = Me.Currency["CD"];
+        Run("click Spin", "wait 3", "click Spin", "wait 5");
+        Assert.NotEqual(coins, Me.Currency["CD"]);
+        // No part of the game leads from a slot scene back to the lobby: the next start does, and the scene change
+        // that loaded the tournament slot has let go, so the classic one loads.
+        Host.Program.Start();
+        Run("wait 8", "click ClassicSlot", "wait 4");
+        Assert.StartsWith("scene Classic", Look());
+    }
+
+    [Fact]
     public void SpinNudgeStandAndGetPaid()
     {
         Enter();

@@ -61,8 +61,8 @@ public class Step6NinjaRouletteTests : System.IDisposable
         Assert.Equal(Ninja.FruitsSlashed, combos.Sum(c => c.fruits));
         Assert.True(Ninja.FruitsSlashed >= 4);
         Assert.Contains(combos, c => c.fruits > 1);
-        // A combo scores its fruits' points times the number of fruits in it.
-        Assert.Equal(combos.Sum(c => c.points * c.fruits), Ninja.Points);
+        // A combo scores points per fruit times the number of fruits: its fruits' summed points.
+        Assert.Equal(combos.Sum(c => c.points), Ninja.Points);
         MiniGameRun.Do("wait 30");                  // the timer ends it
         int points = Ninja.Points;
         Assert.Contains("text NinjaFinalScore: " + points, MiniGameRun.Look());

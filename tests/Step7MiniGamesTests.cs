@@ -13,22 +13,21 @@ public class Step7MiniGamesTests : System.IDisposable
     public void Dispose() => log.WriteLine(console.ToString());
 
     [Fact]
-    public void TestingPanelLocksGamesAndForcesAMiniGameSpin()
+    public void TestingPanelLocksGamesAndForcesAMiniGameSpin() => TestWorld.WithTitleData("{\"Testing\": \"true\"}", () =>
     {
         MiniGameRun.Slot();
-        MiniGameRun.Only("MemoryCardGame");
-        Object.FindObjectOfType<CoreSlotsSettings>().Testing = true;
         MiniGameRun.Do("click MiniGameToolsButton");
         Assert.Contains("toggle MiniGameUnlocked1 [on]", MiniGameRun.Look());
         Assert.Equal("MemoryCardGame", Host.Program.Find("MiniGameUnlocked1Label").GetComponent<TMPro.TMP_Text>().text);
-        MiniGameRun.Do("click MiniGameUnlocked1");                  // Memory locked: the offer has nothing to open
+        MiniGameRun.Do("click MiniGameUnlocked1");                  // Memory locked
         Assert.True(MiniGameRun.Manager["MemoryCardGame"].locked);
-        Assert.False(MiniGameRun.Manager.TryOpenRandomMinigame());
-        MiniGameRun.Do("click MiniGameUnlocked1", "click ForceMiniGame");   // unlocked again; the reels rigged with stars
-        Object.FindObjectOfType<CoreSlotsView>().PayoutGroupViews[1].TogglePayout(true);
-        MiniGameRun.Do("click Spin", "wait 6", "click Spin", "wait 2");
+        MiniGameRun.Do("click MiniGameUnlocked1");                  // and unlocked again; every other game locked
+        for (int i = 2; i <= MiniGameRun.Manager.Count; i++) MiniGameRun.Do("click MiniGameUnlocked" + i);
+        Assert.Equal(new[] { "MemoryCardGame" }, Enumerable.Range(0, MiniGameRun.Manager.Count)
+            .Where(i => !MiniGameRun.Manager[i].locked).Select(i => MiniGameRun.Manager[i].MinigameSettings.MiniGameTitle));
+        MiniGameRun.Do("click ForceMiniGame", "click Spin", "wait 6", "click Spin", "wait 2");   // the reels rigged with stars
         Assert.Contains("window Memory Game Window", MiniGameRun.Look());
-    }
+    });
 
     [Fact]
     public void EvtaVikIsBound()

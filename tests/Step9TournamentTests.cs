@@ -36,7 +36,7 @@ public class Step9TournamentTests : IDisposable
     static TournamentData Data => UnityEngine.Object.FindObjectOfType<TournamentContext>().tournamentData;
     static TournamentPanelMediator Panel => UnityEngine.Object.FindObjectOfType<TournamentPanelMediator>();
 
-    /// <summary>From the start to the signed-in lobby, the next tournament about `minutes` from now (join window: 300 s).</summary>
+    /// <summary>From the start to the signed-in lobby, the next tournament about `minutes` from now (join window: the title data's 300 s).</summary>
     void Lobby(int? minutes = 3)
     {
         TestWorld.Fresh();
@@ -63,6 +63,15 @@ public class Step9TournamentTests : IDisposable
         Assert.Equal(0, Me.Currency["TK"]);
         Assert.Equal("TournementEntry", Data.EntryTicket.ItemId);
     }
+
+    [Fact]
+    public void TheJoinWindowFollowsTheTitleData() => TestWorld.WithTitleData("{\"TimeForJoinInSec\": \"120\"}", () =>
+    {
+        Lobby(3);                                       // about 3 minutes off: outside a 2-minute window
+        Assert.Matches("text TimerStatus: STARTS IN 0:0[23]", Look());
+        Lobby(1);                                       // about a minute off: inside it
+        Assert.Contains("text TimerStatus: Join! STARTS IN", Look());
+    });
 
     [Fact]
     public void WithNoTicketBuyOpensTheStore()

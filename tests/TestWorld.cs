@@ -28,6 +28,16 @@ public static class TestWorld
         UnityEngine.Random.InitState(1);
     }
 
+    /// <summary>Runs a test with the run's title data keys overridden, as the GAME_TITLE_DATA setting names them.</summary>
+    public static void WithTitleData(string json, System.Action test)
+    {
+        var file = Path.Combine(Path.GetTempPath(), "title-data-" + System.Environment.ProcessId + ".json");
+        File.WriteAllText(file, json);
+        System.Environment.SetEnvironmentVariable("GAME_TITLE_DATA", file);
+        try { test(); }
+        finally { System.Environment.SetEnvironmentVariable("GAME_TITLE_DATA", null); }
+    }
+
     static void Static(System.Type type, string name, object value) =>
         type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
 }

@@ -93,6 +93,10 @@ namespace PlayFab
         PlayFabBackEnd()
         {
             m_titleData = D["TitleData"].ToObject<Dictionary<string, string>>();
+            // GAME_TITLE_DATA names a JSON file whose keys override the title data for a run ({"Testing": "true"}).
+            var overrides = Environment.GetEnvironmentVariable("GAME_TITLE_DATA");
+            if (!string.IsNullOrEmpty(overrides))
+                foreach (var o in JObject.Parse(File.ReadAllText(overrides))) m_titleData[o.Key] = (string)o.Value;
             m_catalogs = new Dictionary<string, List<CatalogItem>>();
             foreach (var c in (JObject)D["Catalogs"])
                 m_catalogs[c.Key] = c.Value.ToObject<List<CatalogItem>>().Select(i => { i.CatalogVersion = c.Key; return i; }).ToList();

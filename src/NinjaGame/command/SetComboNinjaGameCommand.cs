@@ -15,9 +15,9 @@ namespace NinjaGame.command
 
         public override void Execute()
         {
-            // A combo's score is its fruits' summed points times the number of fruits, so 3 fruits
-            // at 10 points each add 90.
-            Settings.Points += ComboPayload.PointsAwarded * ComboPayload.FruitsSlashed;
+            // A combo's score is points per fruit times the number of fruits, so 3 fruits at 10
+            // points each add 30.
+            Settings.Points += ComboPayload.PointsAwarded;
 
             OnRepaint.Dispatch();
         }
