@@ -110,6 +110,7 @@ public class Step9TournamentTests : IDisposable
             Until(() => Look().Contains("text TournamentRank: RANK 1"));
             Run("wait 1");
             Assert.Contains("text TournamentScore: 20", Look());
+            Assert.Contains("text TournamentLeader: " + Me.DisplayName, Look()); // the name joined with, as the back end holds it
             Run("click LeaderboardRewardsToggle", "wait 1");
             Assert.Contains("text Place: 10th", Look()); // the board is padded with bots to ten rows
             Run("click LeaderboardRewardsToggle", "wait 1");

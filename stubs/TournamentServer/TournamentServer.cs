@@ -173,11 +173,13 @@ namespace GameServer
         static List<Player> Ranked() => s_room.OrderByDescending(p => p.Score).ToList();
 
         // The 1005 payload: this player's entry, the top ten and the two places either side, each as JSON.
+        // A player is named by the display name the back end holds, else by the id.
         static void WriteBoard(NetworkWriter w, Player me)
         {
             var ranked = Ranked();
             int mine = ranked.IndexOf(me);
-            object Entry(int i) => new { PlayerId = ranked[i].Id, Position = i, PlayerName = ranked[i].Id, ScoreValue = ranked[i].Score };
+            object Entry(int i) => new { PlayerId = ranked[i].Id, Position = i,
+                PlayerName = PlayFab.PlayFabBackEnd.Instance.Find(ranked[i].Id).DisplayName ?? ranked[i].Id, ScoreValue = ranked[i].Score };
             w.Write(JsonConvert.SerializeObject(Entry(mine)));
             w.Write(JsonConvert.SerializeObject(Enumerable.Range(0, Math.Min(10, ranked.Count)).Select(Entry)));
             int from = Math.Max(0, mine - 2), to = Math.Min(ranked.Count, mine + 3);
