@@ -193,19 +193,57 @@ namespace UnityEngine
         public bool hasBecomeVisible => isVisible && !wasVisible;
         public bool hasBecomeInvisible => !isVisible && wasVisible;
     }
-    // Nothing is rendered here, so visibility never changes and onStateChanged is never raised.
+    // Each frame's end, every sphere of the first count gets its distance band (how many bounding distances its
+    // nearest point, seen from the reference point, lies at or beyond) and its visibility (inside the target camera's
+    // box where one is set, else true); a sphere whose band or visibility changed raises onStateChanged.
     public class CullingGroup : IDisposable
     {
         public delegate void StateChanged(CullingGroupEvent sphere);
         public StateChanged onStateChanged;
         public bool enabled { get; set; } = true;
         public Camera targetCamera { get; set; }
-        public void SetBoundingSpheres(BoundingSphere[] array) { }
-        public void SetBoundingSphereCount(int count) { }
-        public void SetBoundingDistances(float[] distances) { }
-        public void SetDistanceReferencePoint(Vector3 point) { }
-        public void SetDistanceReferencePoint(Transform transform) { }
-        public void Dispose() { }
+        BoundingSphere[] spheres = new BoundingSphere[0];
+        float[] distances = new float[0];
+        int[] bands = new int[0];
+        bool[] visible = new bool[0];
+        Vector3 point;
+        Transform pointTransform;
+
+        public CullingGroup() { PlayerLoop.FrameEnded += Cull; }
+        public void SetBoundingSpheres(BoundingSphere[] array) { spheres = array; }
+        public void SetBoundingSphereCount(int count) { Array.Resize(ref bands, count); Array.Resize(ref visible, count); }
+        public void SetBoundingDistances(float[] distances) { this.distances = (float[])distances.Clone(); }
+        public void SetDistanceReferencePoint(Vector3 point) { this.point = point; pointTransform = null; }
+        public void SetDistanceReferencePoint(Transform transform) { pointTransform = transform; }
+        public void Dispose() { PlayerLoop.FrameEnded -= Cull; }
+
+        void Cull()
+        {
+            if (!enabled) return;
+            var from = pointTransform ? pointTransform.position : point;
+            for (int i = 0; i < bands.Length && i < spheres.Length; i++)
+            {
+                var s = spheres[i];
+                float near = Vector3.Distance(from, s.position) - s.radius;
+                int band = 0;
+                while (band < distances.Length && near >= distances[band]) band++;
+                bool seen = !targetCamera || Seen(targetCamera, s);
+                if (band == bands[i] && seen == visible[i]) continue;
+                var e = new CullingGroupEvent { index = i, isVisible = seen, wasVisible = visible[i], currentDistance = band };
+                bands[i] = band;
+                visible[i] = seen;
+                try { onStateChanged?.Invoke(e); } catch (Exception x) { Debug.LogException(x); }
+            }
+        }
+
+        // The camera's box as ViewportToWorldPoint maps it: half height orthographicSize, from near to far along +z.
+        static bool Seen(Camera c, BoundingSphere s)
+        {
+            var p = c.transform.position;
+            float h = c.orthographicSize, w = h * Screen.width / Screen.height, r = s.radius;
+            return Math.Abs(s.position.x - p.x) <= w + r && Math.Abs(s.position.y - p.y) <= h + r
+                && s.position.z + r >= p.z + c.nearClipPlane && s.position.z - r <= p.z + c.farClipPlane;
+        }
     }
 
     // A placeholder camera: a blank 640x480 frame until the device part (stubs/QR/WebCam.cs) reads an image.
