@@ -55,8 +55,14 @@ namespace UnityEngine
     // A bundle's assets are looked up like Resources (blank placeholders for art).
     public class AssetBundle : Object
     {
-        // No bundle is built here: one named by its file holds blank placeholders (art asked as a plain Object is a texture).
-        public static AssetBundle LoadFromFile(string path) => new AssetBundle { name = System.IO.Path.GetFileName(path) };
+        // No bundle is built here: a file that is there holds blank placeholders (art asked as a plain Object is a texture);
+        // a missing file gives null and an error.
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (System.IO.File.Exists(path)) return new AssetBundle { name = System.IO.Path.GetFileName(path) };
+            Debug.LogError("Unable to open archive file: " + path);
+            return null;
+        }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = Resources.Load(name, type == typeof(Object) ? typeof(Texture2D) : type) };
     }
     public class AssetBundleManifest : Object { }

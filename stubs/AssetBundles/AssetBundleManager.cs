@@ -1,3 +1,5 @@
+// Stand-in for Unity's AssetBundleManager (outside code, plain stand-in): bundles loaded by name from a folder on this
+// machine (setting GAME_BUNDLE_PATH, else the streaming assets). Built with src/ (Game.csproj), beside its operation types.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,5 @@
+// Stand-in for Unity's AssetBundleManager (outside code, plain stand-in): one asset load from a bundle the manager holds.
+// Built with src/ (Game.csproj), beside the operation types it derives from.
 using System;
 using UnityEngine;
 
