@@ -41,8 +41,9 @@ namespace Host
             foreach (var scene in new[] { "Classic", "Tournament" })
             {
                 var button = Btn(loader, scene + "Slot");
-                Child(button.gameObject, "LockNotice").AddComponent<CanvasGroup>();
-                Child(button.gameObject, "LockText").AddComponent<TMPro.TextMeshProUGUI>();
+                var notice = Child(button.gameObject, "LockNotice");
+                notice.AddComponent<CanvasGroup>();
+                Child(notice, "LockText").AddComponent<TMPro.TextMeshProUGUI>(); // inside the notice: hidden with it
                 var view = button.gameObject.AddComponent<ButtonView>();
                 view.button = button;
                 view.targetScene = scene;
@@ -198,6 +199,7 @@ namespace Host
             nudge.BackgroundForReels = Enumerable.Range(1, 3).Select(r => Comp<Image>(nudge.gameObject, "ReelBackground" + r)).ToArray();
             nudge.TopReviewArrows = Arrows(nudge.gameObject, "Up", "NudgeUp");
             nudge.BottomReviewArrows = Arrows(nudge.gameObject, "Down", "NudgeDown");
+            nudge.NudgeCounterUI = Counter(nudge.gameObject, "NudgesLeft");
             view.NudgeView = nudge;
 
             var boost = Comp<BoostView>(viewGo, "Boosts");
@@ -267,9 +269,9 @@ namespace Host
             servicer.buttonPrefab = Btn(prefabs, "SplashButton", "").gameObject; // cloned per splash button
             splashes.splashScreenServicer = servicer;
             splashes.m_freeSpinSplash = Splash("FreeSpinSplash", "FREE SPIN!", "Five perfect scores earn you a free spin", true);
-            splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "{0}", true);
+            splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "Congratulations!", true);
             splashes.m_freeSpinEndSplash = Splash("FreeSpinEndSplash", "FREE SPIN OVER", "{0}", true);
-            splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win {0}", true);
+            splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win more", true);
             splashes.m_newLevelMessage = Splash("NewLevelMessage", "NEW LEVEL!", "{0}, {1}. {2}");
             splashes.m_outOfCreditsStandardMessage = Splash("OutOfCreditsStandardMessage", "OUT OF CREDITS", "Get more coins in the store");
             splashes.m_outOfCreditsTournamentMessage = Splash("OutOfCreditsTournamentMessage", "OUT OF TOKENS", "The tournament is over for you");

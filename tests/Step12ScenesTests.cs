@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using PlayFab;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using static MiniGameRun;
+
+/// <summary>Step 12: what the scenes hold and what `look` shows (Memory by pointer, sprites, slot audio, effects, themes, texts).</summary>
+public class Step12ScenesTests : System.IDisposable
+{
+    readonly ITestOutputHelper log;
+    readonly StringWriter console = new StringWriter();
+    public Step12ScenesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public void Dispose() => log.WriteLine(console.ToString());
+
+    [Fact]
+    public void BigWinSplashHasNoRawFormatAndTheOpenSlotNoLockText()
+    {
+        TestWorld.Fresh();
+        Host.Program.Start();
+        Do("wait 8");
+        PlayFabBackEnd.Instance.SetTitleData("BigWinThreshold", "20");
+        var lobby = Look();
+        Assert.Contains("text LockText: Unlocks at Level 3", lobby);
+        Assert.DoesNotContain("Unlocks at Level 0", lobby);
+        Do("click ClassicSlot", "wait 4", "click Spin", "wait 3", "click Up3", "wait 1");
+        Assert.Contains("BIG WIN!", Look());
+        Assert.DoesNotContain("{0}", Look());
+    }
+
+    [Fact]
+    public void NudgesLeftShowAndCountDown()
+    {
+        Slot();
+        Do("click Spin", "wait 3");
+        Assert.Contains("text NudgesLeft: 2", Look());
+        Do("click Up3", "wait 1");
+        Assert.Contains("text NudgesLeft: 1", Look());
+    }
+}
