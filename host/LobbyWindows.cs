@@ -30,8 +30,17 @@ namespace Host
             (progress.HeaderText, progress.MessageBodyText, progress.DismissButton) = (progressDialog.HeaderText, progressDialog.MessageBodyText, progressDialog.DismissButton);
             progress.ProgressSlider = Child(progress.InnerContent, "ProgressSlider").AddComponent<Slider>();
 
-            // Audio: the channels with their sources, the clips the lobby plays (blank), the stored preferences.
-            var audio = root.GetComponent<AudioServiceContextPlugin>().audioService;
+            // Audio: the clips the lobby plays.
+            Audio(root.GetComponent<AudioServiceContextPlugin>().audioService, ("LOBBY_MUSIC", 60, true), ("BUTTON_PRESS", 1, false), ("SLOTS_START", 2, false));
+
+            // The music toggle (on = muted); login's part may move it into a window (the top bar).
+            var toggle = Child(root, "MusicToggle").AddComponent<MusicToggleView>();
+            toggle.muteToggle = toggle.gameObject.AddComponent<Toggle>();
+        }
+
+        /// <summary>An audio service's data: the channels with their sources, the given clips (blank), the stored preferences.</summary>
+        static void Audio(AudioService audio, params (string id, int seconds, bool loop)[] clipList)
+        {
             var channels = ScriptableObject.CreateInstance<AudioServiceChannelData>();
             var clips = ScriptableObject.CreateInstance<AudioServiceAudioData>();
             var preferences = ScriptableObject.CreateInstance<AudioServicePreferencesData>();
@@ -54,7 +63,7 @@ namespace Host
                 sources.Add(id, source);
             }
             var clipMap = Get<AudioServiceAudioData.AudioClipDictionary>(clips, "audioClipData");
-            foreach (var (id, seconds, loop) in new[] { ("LOBBY_MUSIC", 60, true), ("BUTTON_PRESS", 1, false), ("SLOTS_START", 2, false) })
+            foreach (var (id, seconds, loop) in clipList)
             {
                 var clip = new AudioClipSettings { loop = loop };
                 Set(clip, "audio", new[] { AudioClip.Create(id, seconds * 44100, 2, 44100, false) });
@@ -66,10 +75,6 @@ namespace Host
             Set(audio, "m_audioClips", clips);
             Set(audio, "m_audioPreferences", preferences);
             Set(audio, "m_audioPoolTransform", Child(audio.gameObject, "Pool").transform);
-
-            // The music toggle (on = muted); login's part may move it into a window (the top bar).
-            var toggle = Child(root, "MusicToggle").AddComponent<MusicToggleView>();
-            toggle.muteToggle = toggle.gameObject.AddComponent<Toggle>();
         }
 
         /// <summary>A dialog window: header, message and a dismiss button that closes it through the window service.</summary>

@@ -104,7 +104,10 @@ namespace Host
             root.AddComponent<Obnerex.ZalneZo.Context.NudgeContextPlugin>();
             root.AddComponent<MiniGamesContextPlugin>();
             root.AddComponent<SYRINIACoreContextPlugin>();
-            root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
+            var audio = root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
+            // The clips the slot machine plays, on the lobby's channels.
+            Audio(audio, ("BG_MUSIC", 60, true), ("REELS_MUSIC", 3, false), ("ALARM", 2, false), ("BUTTON_PRESS", 1, false), ("SPIN_PRESS", 1, false),
+                ("STOP_PRESS", 1, false), ("REEL_STOP_MOVING", 1, false), ("REEL_FORCE_STOP", 1, false), ("WIN_NOISE", 2, false), ("NO_WIN_NOISE", 1, false));
 
             // The machine's behaviours, bound by value.
             var machine = Child(root, "Machine");

@@ -38,4 +38,14 @@ public class Step12ScenesTests : System.IDisposable
         Do("click Up3", "wait 1");
         Assert.Contains("text NudgesLeft: 1", Look());
     }
+
+    [Fact]
+    public void TheSlotSceneAudioPlaysItsClips()
+    {
+        Slot();
+        Do("click Spin", "wait 0.5");
+        var playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip).Select(s => s.clip.name).ToList();
+        Assert.Contains("SPIN_PRESS", playing);
+        Assert.Contains("BG_MUSIC", playing);
+    }
 }

@@ -70,8 +70,8 @@ public class Step5SlotTests
         Run("click Spin", "wait 3");
         Assert.Equal(2, Slot.CurrentState.StateID); // stopped: nudge the reels, then stand
         Assert.Equal(10485, Me.Currency["CD"]);   // SyncDataAndCheckIfCanSpin took the bet (both payout groups: 15)
-        Assert.Equal("Plum / Plum / Bell", Text("Reel1Rows").Split(" / ")[1] + " / " + Text("Reel2Rows").Split(" / ")[1] + " / " + Text("Reel3Rows").Split(" / ")[1]);
-        Run("click Up3", "wait 5"); // Plum Plum Cherry: any combo of fruit pays 20, plus the skill bonus 5; the game stands on a win
+        Assert.Equal("Plum / Cherry / Bell", Text("Reel1Rows").Split(" / ")[1] + " / " + Text("Reel2Rows").Split(" / ")[1] + " / " + Text("Reel3Rows").Split(" / ")[1]);
+        Run("click Up3", "wait 5"); // Plum Cherry Plum: any combo of fruit pays 20, plus the skill bonus 5; the game stands on a win
         Assert.Equal(0, Slot.CurrentState.StateID);
         Assert.Equal(10510, Me.Currency["CD"]);   // UpdateUserCurrency added the win
         Assert.Equal("25", Me.Data["LastWinAmount"].Value);
@@ -190,8 +190,8 @@ public class Step5SlotTests
         Assert.DoesNotContain("BIG WIN!", Look());
 
         Enter(() => PlayFabBackEnd.Instance.SetTitleData("PayoutGroups", FruitInGroup2));
-        Run("click PayoutGroup2Toggle", "click Spin", "wait 3", "click Up3", "wait 1", "click Spin", "wait 1"); // stand on Plum Plum Cherry
-        Assert.Equal("Plum / Plum / Cherry", Centre);
+        Run("click PayoutGroup2Toggle", "click Spin", "wait 3", "click Up3", "wait 1", "click Spin", "wait 1"); // stand on Plum Cherry Plum
+        Assert.Equal("Plum / Cherry / Plum", Centre);
         Assert.Contains("MISSED PAYOUT", Look());
         Run("wait 4");
         Assert.DoesNotContain("MISSED PAYOUT", Look());
@@ -270,13 +270,13 @@ public class Step5SlotTests
     public void TheBetMultipliesTheLinePayoutAndTheTopBonusIsPaidOnTopForTheLine()
     {
         Enter(() => Me.Stats["XP"] = 1000); // level 2: bet x2
-        Run("click BetX2", "wait 1", "click Spin", "wait 3", "click Up3", "wait 5"); // Plum Plum Cherry, as at bet 1 (25)
+        Run("click BetX2", "wait 1", "click Spin", "wait 3", "click Up3", "wait 5"); // Plum Cherry Plum, as at bet 1 (25)
         Assert.Contains("WIN 45 + SKILL BONUS 5", Look()); // 20 x 2, then the line's top bonus 5
         Assert.Equal(10500 - 30 + 45, Me.Currency["CD"]);
 
-        Enter(() => Me.Stats["XP"] = 1500); // level 3: three lines
+        Enter(() => Me.Stats["XP"] = 1500, seed: 2); // level 3: three lines
         Run("click Lines", "wait 1", "click 3Lines", "wait 1", "click Spin", "wait 3", "click Up3", "wait 5");
-        Assert.Equal("Orange Lemon Lemon, Lemon Orange Cherry", string.Join(", ", new[] { 0, 2 }.Select(row => string.Join(" ",
+        Assert.Equal("Plum Cherry Lemon, Orange Orange Cherry", string.Join(", ", new[] { 0, 2 }.Select(row => string.Join(" ",
             new[] { "Reel1Rows", "Reel2Rows", "Reel3Rows" }.Select(r => Text(r).Split(" / ")[row])))));
         Assert.Contains("WIN 56 + SKILL BONUS 16", Look()); // two fruit lines pay 20 each, and each its top bonus at three lines, 8
         Assert.Equal(10500 - 45 + 56, Me.Currency["CD"]);

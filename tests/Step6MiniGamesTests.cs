@@ -18,10 +18,10 @@ public static class MiniGameRun
     public static string Look() { var w = new StringWriter(); Host.Program.Look(w); return w.ToString(); }
 
     /// <summary>A signed-in guest enters the slot game.</summary>
-    public static void Slot()
+    public static void Slot(int seed = 1)
     {
         TestWorld.Fresh();
-        Host.Program.Start();
+        Host.Program.Start(seed);
         Do("wait 4");
         Object.FindObjectOfType<AccountService>().OnLoginDataCollected(new LoginData { DeviceOnly = true });
         Do("wait 3", "click ClassicSlot", "wait 4");

@@ -42,7 +42,7 @@ public class Step6NinjaRouletteTests : System.IDisposable
 
     static void StartNinja()
     {
-        MiniGameRun.Slot();
+        MiniGameRun.Slot(5);                        // a seed whose waves fly fruit clear of the bombs
         MiniGameRun.Only("SlasherGame");
         MiniGameRun.StarSpin();                     // the MINI_GAMES line opens the game and its splash
         Assert.Contains("button NinjaTapToStart", MiniGameRun.Look());

@@ -106,7 +106,7 @@ public class Step9TournamentTests : IDisposable
             Until(() => slots() != null && slots().CurrentMode is TournamentGameMode);
             Assert.Equal(GameServer.TournamentServer.StartingCurrency, slots().CurrentMode.Currency);
             int coins = Me.Currency["CD"];
-            Run("click Spin", "wait 3", "click Up1", "wait 5"); // Seven Cherry Orange, nudged to Orange Cherry Orange: any fruit pays 20
+            Run("click Spin", "wait 3", "click Down2", "wait 5"); // Cherry Bell Cherry, nudged to Cherry Lemon Cherry: any fruit pays 20
             Until(() => Look().Contains("text TournamentRank: RANK 1"));
             Run("wait 1");
             Assert.Contains("text TournamentScore: 20", Look());
