@@ -170,7 +170,7 @@ namespace Host
                     {
                         foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                             if (f.FieldType == typeof(AnimationData) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !(f.GetValue(behaviour) as AnimationData))
-                                f.SetValue(behaviour, s_animation ??= ScriptableObject.CreateInstance<AnimationData>());
+                                f.SetValue(behaviour, s_animation ??= Effects(ScriptableObject.CreateInstance<AnimationData>()));
                         FillFields(behaviour, t);
                     }
         }

@@ -221,6 +221,9 @@ namespace Host
 
             var win = Comp<WinTextView>(viewGo, "WinText");
             win.WinText = win.gameObject.AddComponent<Text>();
+            win.WinTextTMP = Comp<TMPro.TextMeshProUGUI>(win.gameObject, "WinTextTMP");
+            win.PulseTransformsAnimation = win.WinTextTMP.gameObject.AddComponent<PulseTransformsAnimation>(); // the win text pulses as it counts up
+            view.ScreenShakeAnimation = viewGo.AddComponent<ScreenShakeAnimation>(); // the slot screen shakes as the reels stop
             win.BestWinStrings = new[] { "WIN {0}", "WIN {0} + SKILL BONUS {1}", "WIN {0}" };
             var level = Comp<LevelXPView>(viewGo, "Level");
             level.LevelUI = Counter(level.gameObject, "PlayerLevel");
@@ -297,10 +300,21 @@ namespace Host
             help.SymbolsPF.SetActive(false);
             help.PayoutTextPF = Child(root, "PaytableTextPF");
             help.PayoutTextPF.SetActive(false);
-            var animation = ScriptableObject.CreateInstance<AnimationData>();
+            var animation = Effects(ScriptableObject.CreateInstance<AnimationData>());
             animation.PulseDuration = animation.PopupMoveDuration = animation.ScreenShakeDuration = 0.3f;
             animation.TimeBetweenPulses = 2;
+            animation.TransformPulseDuration = 0.5f;
             foreach (var a in root.GetComponentsInChildren<AnimationBase>(true)) if (!a.data) a.data = animation;
+            foreach (var p in root.GetComponentsInChildren<PulseTransformsAnimation>(true)) if (!p.data) p.data = animation;
+        }
+
+        /// <summary>The amounts the scene's animations move by (a shake's reach, a pulse's size).</summary>
+        static AnimationData Effects(AnimationData data)
+        {
+            data.ScreenShakeAmount = new Vector3(20, 20, 0);
+            data.PulsePunch = new Vector3(0.1f, 0.1f, 0);
+            data.TransformPulseAmount = 1.1f;
+            return data;
         }
 
         static ReviewArrowView[] Arrows(GameObject parent, string dir, string method) =>

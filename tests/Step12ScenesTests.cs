@@ -48,4 +48,22 @@ public class Step12ScenesTests : System.IDisposable
         Assert.Contains("SPIN_PRESS", playing);
         Assert.Contains("BG_MUSIC", playing);
     }
+
+    [Fact]
+    public void ASpinShakesTheScreenAndAWinPulsesWithoutAnError()
+    {
+        Slot();
+        var screen = Host.Program.Find("SlotMachine").transform;
+        var start = screen.localPosition;
+        bool shook = false;
+        Do("click Spin");
+        for (int i = 0; i < 180; i++) { PlayerLoop.Step(); shook |= screen.localPosition != start; }
+        Assert.True(shook);
+        Do("click Up3", "wait 9");                  // a win: its texts, then the count-up pulses the win text
+        var text = Host.Program.Find("WinTextTMP").transform;
+        var scale = text.localScale;
+        Do("wait 0.2");
+        Assert.NotEqual(scale, text.localScale);
+        Assert.DoesNotContain("Exception", console.ToString());
+    }
 }
