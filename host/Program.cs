@@ -108,6 +108,9 @@ namespace Host
                 if (window != null) output.WriteLine("window " + go.name);
                 if (go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
                 if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
+                // A shown text's colour, where it is not the default white (a theme's, a state's).
+                if (go.GetComponent<Graphic>() is Graphic shown && (shown is Text t ? t.text : shown is TMPro.TMP_Text m ? m.text : "").Length > 0 && shown.color != Color.white)
+                    output.WriteLine("  colour " + go.name + ": #" + string.Concat(new[] { shown.color.r, shown.color.g, shown.color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2"))));
                 if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) output.WriteLine("  image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
                 if (go.GetComponent<Selectable>() is Selectable s)
                     output.WriteLine("  " + s.GetType().Name.ToLowerInvariant() + " " + go.name + (s.IsInteractable() ? "" : " (disabled)")

@@ -124,6 +124,11 @@ namespace Host
             // The theme's art: a blank sprite per symbol, named as the catalog's sprite paths.
             foreach (var name in new[] { "Sym_Cherry", "Sym_Lemon", "Sym_Orange", "Sym_Plum", "Sym_Bell", "Sym_Bar", "Sym_Seven", "Sym_Star", "Sym_Any" })
                 theme.spriteMap[name] = new Sprite { name = name };
+            // Its text colours (classic gold and blue, tournament orange) and the art its swap checkers re-sprite.
+            (theme.ThemeName, theme.PrimaryTextColor, theme.SecondaryTextColor, theme.TournamentPrimaryTextColor, theme.TournamentSecondaryTextColor, theme.ActiveButtonTextColor, theme.DeactivatedButtonTextColor)
+                = ("Classic", new Color(1, 0.84f, 0), new Color(0.6f, 0.8f, 1), new Color(1, 0.5f, 0.1f), new Color(1, 0.8f, 0.6f), new Color(1, 1, 0.8f), new Color(0.5f, 0.5f, 0.5f));
+            foreach (var name in new[] { "ReelBackground", "SpinHighlighted", "SpinPressed", "SpinDisabled" })
+                theme.spriteMap[name] = new Sprite { name = name };
             Inject(inspector, "SlotGameTheme", theme);
             foreach (var signal in new[] { "MainButtonPressSignal", "PayoutGroupPressSignal", "OnLevelChangeSignal",
                 "ToggleLineSlideMenuSignal", "ToggleBetSlideMenuSignal", "SelectPaylineSignal", "SelectBetSignal", "UpdatePaylineSignal",
@@ -204,6 +209,22 @@ namespace Host
             nudge.BottomReviewArrows = Arrows(nudge.gameObject, "Down", "NudgeDown");
             nudge.NudgeCounterUI = Counter(nudge.gameObject, "NudgesLeft");
             view.NudgeView = nudge;
+
+            // The theme swap: the screen's texts, the reel backgrounds and the spin button carry their checkers.
+            foreach (var (text, type) in new (Component, TextReference.TextType)[] { (view.GoldUI, TextReference.TextType.Primary),
+                (view.LastWinUI, TextReference.TextType.Primary), (view.TotalBetUI, TextReference.TextType.Primary), (view.LineUI, TextReference.TextType.Secondary),
+                (view.BetUI, TextReference.TextType.Secondary), (view.TimerUI, TextReference.TextType.TournamentPrimary), (view.SpinButtonText, TextReference.TextType.Button) })
+                text.gameObject.AddComponent<TextSwapChecker>().Type = type;
+            (view.ButtonInteractableTextColor, view.ButtonNONInteractableTextColor) = (theme.ActiveButtonTextColor, theme.DeactivatedButtonTextColor);
+            const string themeArt = "Assets/#!/Packages/_Themes/Classic/{";
+            foreach (var image in nudge.BackgroundForReels)
+            {
+                image.sprite = new Sprite { name = "ReelBackground" };
+                image.gameObject.AddComponent<SpriteSwapCheck>().reference.Path = themeArt + "Slot/ReelBackground.png";
+            }
+            view.btnSpin.targetGraphic = view.btnSpin.gameObject.AddComponent<Image>();
+            view.btnSpin.spriteState = new SpriteState { highlightedSprite = new Sprite { name = "SpinHighlighted" }, pressedSprite = new Sprite { name = "SpinPressed" }, disabledSprite = new Sprite { name = "SpinDisabled" } };
+            view.btnSpin.gameObject.AddComponent<ButtonSwapCheck>().reference.Path = new[] { "SpinHighlighted", "SpinPressed", "SpinDisabled" }.Select(n => themeArt + "Slot/" + n + ".png").ToArray();
 
             var boost = Comp<BoostView>(viewGo, "Boosts");
             boost.SingleMultiButton = Btn(boost.gameObject, "MultiBoost");

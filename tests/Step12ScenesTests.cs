@@ -66,4 +66,17 @@ public class Step12ScenesTests : System.IDisposable
         Assert.NotEqual(scale, text.localScale);
         Assert.DoesNotContain("Exception", console.ToString());
     }
+
+    [Fact]
+    public void TheSlotSceneTakesItsThemesColoursAndArt()
+    {
+        Slot();
+        var look = Look();
+        Assert.Contains("colour Credits: #FFD600", look);  // the theme's primary text colour
+        Assert.Contains("colour SpinText: #FFFFCC", look); // its button text colour
+        var background = Host.Program.Find("ReelBackground1").GetComponent<UnityEngine.UI.Image>();
+        Assert.Contains(SpriteSwapCheck.References, r => r.ImageLocation == background && r.ReplacementImage == background.sprite);
+        var spin = Host.Program.Find("Spin").GetComponent<UnityEngine.UI.Button>();
+        Assert.Contains(ButtonSwapCheck.References, r => r.ButtonLocation == spin && r.ReplacementButtonSpriteState[1] && r.ReplacementButtonSpriteState[1] == spin.spriteState.pressedSprite);
+    }
 }
