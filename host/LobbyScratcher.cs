@@ -27,6 +27,7 @@ namespace Host
             ((RectTransform)board.transform).sizeDelta = new Vector2(600, 600);
             board.boardCanvasGroup = board.gameObject.AddComponent<CanvasGroup>();
             board.CoverSprite = Sprite.Create(new Texture2D(256, 256), new Rect(0, 0, 256, 256), new Vector2(0.5f, 0.5f));
+            board.CoverSprite.name = "Cover";
             for (int i = 0; i < 9; i++)
             {
                 // Each tile sits in a slot of its own: the slot is where it flies back to from the focus panel.

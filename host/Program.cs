@@ -106,12 +106,18 @@ namespace Host
                 var window = go.GetComponents<Component>().FirstOrDefault(c => IsWindow(c.GetType()));
                 if (window != null && !(bool)window.GetType().GetProperty("IsShowing").GetValue(window)) continue;
                 if (window != null) output.WriteLine("window " + go.name);
-                if (go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
-                if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
+                bool covered = Covered(go.transform);
+                if (!covered && go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
+                if (!covered && go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
                 // A shown text's colour, where it is not the default white (a theme's, a state's).
-                if (go.GetComponent<Graphic>() is Graphic shown && (shown is Text t ? t.text : shown is TMPro.TMP_Text m ? m.text : "").Length > 0 && shown.color != Color.white)
+                if (!covered && go.GetComponent<Graphic>() is Graphic shown && (shown is Text t ? t.text : shown is TMPro.TMP_Text m ? m.text : "").Length > 0 && shown.color != Color.white)
                     output.WriteLine("  colour " + go.name + ": #" + string.Concat(new[] { shown.color.r, shown.color.g, shown.color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2"))));
                 if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) output.WriteLine("  image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
+                if (!covered && go.GetComponentInParent<CanvasGroup>() && VisibleSprite(go) is Sprite sprite) // on a game window or panel
+                {
+                    var at = ScreenPoint(go.transform);
+                    output.WriteLine("  sprite " + go.name + ": " + sprite.name + " at " + Mathf.RoundToInt(at.x) + "," + Mathf.RoundToInt(at.y));
+                }
                 if (go.GetComponent<Selectable>() is Selectable s)
                     output.WriteLine("  " + s.GetType().Name.ToLowerInvariant() + " " + go.name + (s.IsInteractable() ? "" : " (disabled)")
                         + (s is Toggle toggle ? (toggle.isOn ? " [on]" : " [off]") : "") + (s is InputField input ? " [" + input.text + "]" : ""));
@@ -121,6 +127,43 @@ namespace Host
         // A CanvasGroup faded out to nothing, or a disabled Canvas, hides what is under it.
         static bool Invisible(Transform t) => t != null && (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha <= 0
             || t.GetComponent<Canvas>() is Canvas c && !c.enabled || Invisible(t.parent));
+
+        // The sprite an image or sprite renderer shows: enabled, not faded out, not outside a mask it sits in.
+        static Sprite VisibleSprite(GameObject go) =>
+            go.GetComponent<Image>() is Image i && i.enabled && i.color.a > 0 && i.crossFadeAlpha > 0 && !Clipped(go.transform) ? i.sprite
+            : go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.enabled && r.color.a > 0 ? r.sprite : null;
+
+        static bool Clipped(Transform t)
+        {
+            for (var p = t.parent; p != null; p = p.parent)
+                if (p.GetComponent<Mask>() is Mask mask && mask.enabled && !Contains(p, t.position)) return true;
+            return false;
+        }
+
+        // A later sibling that fills its parent with a sprite hides it (a scratch tile's cover over its prize).
+        static bool Covered(Transform t)
+        {
+            if (t.parent == null) return false;
+            int i = 0;
+            while (t.parent.GetChild(i) != t) i++;
+            while (++i < t.parent.childCount)
+                if (t.parent.GetChild(i) is Transform c && c.gameObject.activeSelf && VisibleSprite(c.gameObject) != null
+                    && c is RectTransform r && r.anchorMin == Vector2.zero && r.anchorMax == Vector2.one && r.sizeDelta.x >= 0 && r.sizeDelta.y >= 0) return true;
+            return false;
+        }
+
+        static bool Contains(Transform t, Vector3 point) => t is RectTransform r && r.rect.Contains((Vector2)r.InverseTransformPoint(point));
+
+        // Where a player sees it: through its canvas's camera, else screen = world (overlay canvases, the Ninja camera).
+        static Vector2 ScreenPoint(Transform t)
+        {
+            var canvas = t.GetComponentInParent<Canvas>();
+            var cam = canvas && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+            if (cam == null) return t.position;
+            var v = t.position - cam.transform.position;
+            float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+            return new Vector2((v.x / w + 1) * Screen.width / 2, (v.y / h + 1) * Screen.height / 2);
+        }
 
         static bool IsWindow(Type t) => t != null && (t.Name == "WindowView" || IsWindow(t.BaseType));
     }

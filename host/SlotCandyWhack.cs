@@ -44,6 +44,11 @@ namespace Host
             view.MainCanvas = (RectTransform)field.transform;
             view.MainCanvas.sizeDelta = new Vector2(1080, 1920);
             field.transform.localScale = Vector3.one * (10f / 1920);
+            var canvas = field.AddComponent<Canvas>();
+            canvas.renderMode = RenderMode.ScreenSpaceCamera;
+            canvas.worldCamera = Comp<Camera>(board, "CandyCam");
+            canvas.worldCamera.orthographic = true;
+            canvas.worldCamera.transform.localPosition = new Vector3(0, 0, -10);
             view.CandyHolder = Child(field, "Candies").transform;
             view.SpawnHeight = 600;
             view.SpawnWidth = new Vector2(-450, 450);
@@ -69,6 +74,7 @@ namespace Host
             var candy = Comp<T>(s_prefabs, name);
             candy.Type = type;
             candy.image = candy.gameObject.AddComponent<Image>();
+            candy.image.sprite = Art("Candy/" + name);
             ((RectTransform)candy.transform).sizeDelta = new Vector2(120, 120);
             candy.AnimCurve = Curve(0, 1, 0.3f, 1.3f, 1, 0);
             return candy.gameObject;
@@ -116,6 +122,7 @@ namespace Host
 
             // The 3 x 3 holes, each a mole (ghost or alien image behind a mask, the miss cross) tapped through its button.
             view.MoleParent = Child(window, "Moles");
+            view.MoleParent.transform.localPosition = new Vector3(540, 960, 0);
             var alienHit = Child(window, "AlienHit").transform;
             var moleAnimation = ScriptableObject.CreateInstance<AnimationData>();
             moleAnimation.AlienIdlePositions = new[] { new Vector3(-10, 0, 0), new Vector3(10, 0, 0) };
@@ -134,7 +141,8 @@ namespace Host
                 mole.MoleMask = mask.AddComponent<Mask>();
                 var popup = Child(mask, "MolePopup");
                 mole.PopupAnimation = popup.AddComponent<PopupAnimation>();
-                mole.PopupAnimation.EndPositionLocal = new Vector3(0, 150, 0);
+                popup.transform.localPosition = new Vector3(0, -150, 0); // down: below the hole's mask, out of sight
+                mole.PopupAnimation.EndPositionLocal = Vector3.zero;
                 var image = Child(popup, "MoleImage");
                 mole.Moleimage = image.AddComponent<Image>();
                 mole.GhostIdleAnimation = image.AddComponent<GhostIdleAnimation>();

@@ -25,6 +25,14 @@ namespace Host
             // The catalogue is read when the slot's data is ready; the manager resolves "OnMiniGamesSet" then.
             root.GetComponent<MiniGamesContextPlugin>().WaitForFeature = SlotReady;
             root.GetComponent<ContextReadyDependencyContextPlugin>().promiseMap["OnMiniGamesSet"] = new ResettablePromise { DependOnContextReady = false, stallFeaturesTillReady = new Zalvelix.Extensions.Services.Unity.DependencyFeatureData[0] };
+            // The scene's art lookup: the card faces and the moles, blank sprites named after their assets.
+            var resources = ScriptableObject.CreateInstance<SlotGameResources>();
+            foreach (var (directory, items) in new[] { ("MemoryContext", new[] { "Memory/card0", "Memory/card1", "Memory/card2", "Memory/card3", "Memory/card4", "Memory/skull" }),
+                ("WhackAMole", new[] { "CommonMole", "UncommonMole", "RareMole", "EvilMole" }) })
+                resources.ResourceList.Add(new SlotGameResources.GameResourceGroup { Directory = directory,
+                    Images = items.Select(i => new SlotGameResources.GameResource { ItemID = i, Image = Art(directory + "/" + i) }).ToArray() });
+            resources.SetDatabase();
+            Inject(inspector, "SlotGameResources", resources);
             var games = Child(root, "MiniGames");
             s_prefabs = Child(root, "MiniGamePrefabs");
             s_prefabs.SetActive(false);
@@ -105,7 +113,13 @@ namespace Host
             var board = Child(window, "MemoryBoard");
             var boardGroup = board.AddComponent<CanvasGroup>();
             var cards = Comp<MemoryGame.views.GridLayoutMemoryGameView>(board, "Cards");
-            cards.LayoutGroup = cards.gameObject.AddComponent<GridLayoutGroup>();
+            var grid = cards.GetComponent<GridLayoutGroup>(); // the view requires one
+            cards.LayoutGroup = grid;
+            // The deck's grid, centred on the screen: four columns of 200 x 250 cards.
+            grid.cellSize = new Vector2(200, 250);
+            grid.spacing = new Vector2(10, 10);
+            ((RectTransform)cards.transform).sizeDelta = new Vector2(830, 800);
+            cards.transform.localPosition = new Vector3(540, 960, 0);
             settings.LayoutGroup = cards;
             Comp<MemoryGame.views.TimerMemoryGameView>(board, "MemoryTimer");
             var score = Comp<MemoryGame.views.ScoreMemoryGameView>(board, "MemoryScore");

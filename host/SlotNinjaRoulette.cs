@@ -121,6 +121,7 @@ namespace Host
             var body = go.AddComponent<Rigidbody2D>();
             body.isKinematic = true;
             var image = go.AddComponent<SpriteRenderer>();
+            image.sprite = Art("Ninja/" + name);
             var sound = Comp<AudioSource>(go, name + "Sound");
             if (view is FruitColliderView fruit)
             {

@@ -79,4 +79,71 @@ public class Step12ScenesTests : System.IDisposable
         var spin = Host.Program.Find("Spin").GetComponent<UnityEngine.UI.Button>();
         Assert.Contains(ButtonSwapCheck.References, r => r.ButtonLocation == spin && r.ReplacementButtonSpriteState[1] && r.ReplacementButtonSpriteState[1] == spin.spriteState.pressedSprite);
     }
+
+    /// <summary>The sprite lines `look` prints for objects of that name: the sprite and where to touch it ("X Y").</summary>
+    static (string sprite, string at)[] Sprites(string name) => Look().Split('\n').Where(l => l.StartsWith("  sprite " + name + ": "))
+        .Select(l => l.Trim().Substring(9 + name.Length).Split(" at ")).Select(p => (p[0], p[1].Replace(',', ' '))).ToArray();
+
+    [Fact]
+    public void AMemoryPairTouchedByWhatLookShowsIsMatchedAndRewarded()
+    {
+        Slot();
+        Only("MemoryCardGame");
+        StarSpin();
+        int coins = Coins;
+        Do("click MemoryStart", "wait 5");                      // dealt and shown face up
+        var shown = Sprites("Face");
+        Assert.Equal(12, shown.Select(f => f.at).Distinct().Count());
+        Do("wait 4");                                           // turned face down
+        Assert.All(Sprites("Face"), f => Assert.Equal("back", f.sprite));
+        var pair = shown.Where(f => f.sprite == "card0").Select(f => f.at).ToArray();
+        Do("touch " + pair[0], "wait 1", "touch " + pair[1], "wait 2");
+        Assert.Equal(2, Sprites("Face").Count(f => f.sprite == "card0"));
+        Do("touch " + shown.First(f => f.sprite == "skull").at, "wait 2");   // a bad card ends it
+        Assert.Contains("text MemoryFinalCoins: 20", Look());  // group 0: 10 coins, streak 2
+        Do("wait 3", "click MemoryContinue", "wait 4");
+        Assert.Equal(coins + 100, Coins);                      // the first bucket
+    }
+
+    static string At(Vector3 p) => Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+
+    [Fact]
+    public void LookShowsTheMiniGamesSpritesWhereAPlayerTouchesThem()
+    {
+        Slot(5);
+        Only("SlasherGame");
+        StarSpin();
+        Do("touch 540 960", "wait 3");
+        var fruit = Object.FindObjectsOfType<NinjaGame.view.FruitColliderView>().Select(f => f.transform.position).ToArray();
+        Assert.Contains(Sprites("Fruit(Clone)"), f => fruit.Any(p => f.at == At(p)));
+
+        Slot();
+        Only("WhackAttack");
+        StarSpin();
+        Do("click WhackStart", "wait 4");
+        var mole = Sprites("MoleImage").Single();                   // the moles down stay hidden under their holes
+        Assert.Equal("CommonMole", mole.sprite);
+        var hit = Object.FindObjectsOfType<Mole>().Single(m => At(m.Moleimage.transform.position) == mole.at).Moleimage.transform;
+        Do("touch " + mole.at, "wait 0.5");
+        Assert.DoesNotContain("text WhackScore: 0", Look());
+        Assert.DoesNotContain(Sprites("MoleImage"), m => m.at == At(hit.position)); // hit, it sank under its hole
+
+        Slot();
+        Only("CandyCatchGame");
+        StarSpin();
+        Do("click CandyStart", "wait 6");
+        Do("touch " + Sprites("GoodCandy(Clone)")[0].at, "wait 1");
+        Assert.Contains("text CandiesCaught: 1", Look());
+    }
+
+    [Fact]
+    public void LookHidesAScratchTilesPrizeUnderItsCover()
+    {
+        TestWorld.Fresh();
+        Host.Program.Start();
+        Do("wait 8", "click DailyScratcherButton");
+        Assert.NotEmpty(Object.FindObjectOfType<DailyScratcher.Views.ScratcherBoardView>().elements[0].awardText.text);
+        Assert.Equal(9, Sprites("Cover").Length);
+        Assert.DoesNotContain("text Prize", Look());
+    }
 }

@@ -215,7 +215,26 @@ namespace UnityEngine.UI
 
     public abstract class LayoutGroup : UIBehaviour { }
     public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
+    // While enabled, places its active children in cells of cellSize, row by row from the upper left, as many
+    // columns as fit its width (the flexible constraint).
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize = new Vector2(100f, 100f), spacing;
+
+        void LateUpdate()
+        {
+            Rect r = ((RectTransform)transform).rect;
+            int columns = Math.Max(1, (int)((r.width + spacing.x) / (cellSize.x + spacing.x))), i = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform cell)) continue;
+                cell.sizeDelta = cellSize;
+                cell.localPosition = new Vector3(r.xMin + i % columns * (cellSize.x + spacing.x) + cellSize.x / 2,
+                    r.yMax - i / columns * (cellSize.y + spacing.y) - cellSize.y / 2, cell.localPosition.z);
+                i++;
+            }
+        }
+    }
 
     public class LayoutElement : UIBehaviour
     {
