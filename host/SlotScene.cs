@@ -305,7 +305,7 @@ namespace Host
             splashes.m_spinErrorMessage = Splash("SpinErrorMessage", "SPIN FAILED", "Your bet was refunded");
             splashes.m_bombBoostActivatedMessage = Splash("BombBoostActivatedMessage", "BOMB BOOST", "Click a symbol to blow it up", true);
             splashes.m_multiBoostActivatedMessage = Splash("MultiBoostActivatedMessage", "MULTI BOOST", "Your next win is multiplied", true);
-            splashes.m_miniGameXPTestMessage = Splash("MiniGameXPTestMessage", "MINI GAME", "{0}", true);
+            splashes.m_miniGameXPTestMessage = Splash("MiniGameXPTestMessage", "MINI GAME", "Test XP granted", true);
             servicer.splashScreens = new SplashScreenServicer.SplashList();
             servicer.splashScreens.SetList(new List<SplashScreenData> { splashes.m_freeSpinSplash, splashes.m_bigWinSplash, splashes.m_freeSpinEndSplash });
 
