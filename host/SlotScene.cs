@@ -41,8 +41,9 @@ namespace Host
             foreach (var scene in new[] { "Classic", "Tournament" })
             {
                 var button = Btn(loader, scene + "Slot");
-                Child(button.gameObject, "LockNotice").AddComponent<CanvasGroup>();
-                Child(button.gameObject, "LockText").AddComponent<TMPro.TextMeshProUGUI>();
+                var notice = Child(button.gameObject, "LockNotice");
+                notice.AddComponent<CanvasGroup>();
+                Child(notice, "LockText").AddComponent<TMPro.TextMeshProUGUI>(); // inside the notice: hidden with it
                 var view = button.gameObject.AddComponent<ButtonView>();
                 view.button = button;
                 view.targetScene = scene;
@@ -103,7 +104,10 @@ namespace Host
             root.AddComponent<Obnerex.ZalneZo.Context.NudgeContextPlugin>();
             root.AddComponent<MiniGamesContextPlugin>();
             root.AddComponent<SYRINIACoreContextPlugin>();
-            root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
+            var audio = root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
+            // The clips the slot machine plays, on the lobby's channels.
+            Audio(audio, ("BG_MUSIC", 60, true), ("REELS_MUSIC", 3, false), ("ALARM", 2, false), ("BUTTON_PRESS", 1, false), ("SPIN_PRESS", 1, false),
+                ("STOP_PRESS", 1, false), ("REEL_STOP_MOVING", 1, false), ("REEL_FORCE_STOP", 1, false), ("WIN_NOISE", 2, false), ("NO_WIN_NOISE", 1, false));
 
             // The machine's behaviours, bound by value.
             var machine = Child(root, "Machine");
@@ -119,6 +123,11 @@ namespace Host
             var theme = ScriptableObject.CreateInstance<SlotGameTheme>();
             // The theme's art: a blank sprite per symbol, named as the catalog's sprite paths.
             foreach (var name in new[] { "Sym_Cherry", "Sym_Lemon", "Sym_Orange", "Sym_Plum", "Sym_Bell", "Sym_Bar", "Sym_Seven", "Sym_Star", "Sym_Any" })
+                theme.spriteMap[name] = new Sprite { name = name };
+            // Its text colours (classic gold and blue, tournament orange) and the art its swap checkers re-sprite.
+            (theme.ThemeName, theme.PrimaryTextColor, theme.SecondaryTextColor, theme.TournamentPrimaryTextColor, theme.TournamentSecondaryTextColor, theme.ActiveButtonTextColor, theme.DeactivatedButtonTextColor)
+                = ("Classic", new Color(1, 0.84f, 0), new Color(0.6f, 0.8f, 1), new Color(1, 0.5f, 0.1f), new Color(1, 0.8f, 0.6f), new Color(1, 1, 0.8f), new Color(0.5f, 0.5f, 0.5f));
+            foreach (var name in new[] { "ReelBackground", "SpinHighlighted", "SpinPressed", "SpinDisabled" })
                 theme.spriteMap[name] = new Sprite { name = name };
             Inject(inspector, "SlotGameTheme", theme);
             foreach (var signal in new[] { "MainButtonPressSignal", "PayoutGroupPressSignal", "OnLevelChangeSignal",
@@ -198,7 +207,24 @@ namespace Host
             nudge.BackgroundForReels = Enumerable.Range(1, 3).Select(r => Comp<Image>(nudge.gameObject, "ReelBackground" + r)).ToArray();
             nudge.TopReviewArrows = Arrows(nudge.gameObject, "Up", "NudgeUp");
             nudge.BottomReviewArrows = Arrows(nudge.gameObject, "Down", "NudgeDown");
+            nudge.NudgeCounterUI = Counter(nudge.gameObject, "NudgesLeft");
             view.NudgeView = nudge;
+
+            // The theme swap: the screen's texts, the reel backgrounds and the spin button carry their checkers.
+            foreach (var (text, type) in new (Component, TextReference.TextType)[] { (view.GoldUI, TextReference.TextType.Primary),
+                (view.LastWinUI, TextReference.TextType.Primary), (view.TotalBetUI, TextReference.TextType.Primary), (view.LineUI, TextReference.TextType.Secondary),
+                (view.BetUI, TextReference.TextType.Secondary), (view.TimerUI, TextReference.TextType.TournamentPrimary), (view.SpinButtonText, TextReference.TextType.Button) })
+                text.gameObject.AddComponent<TextSwapChecker>().Type = type;
+            (view.ButtonInteractableTextColor, view.ButtonNONInteractableTextColor) = (theme.ActiveButtonTextColor, theme.DeactivatedButtonTextColor);
+            const string themeArt = "Assets/#!/Packages/_Themes/Classic/{";
+            foreach (var image in nudge.BackgroundForReels)
+            {
+                image.sprite = new Sprite { name = "ReelBackground" };
+                image.gameObject.AddComponent<SpriteSwapCheck>().reference.Path = themeArt + "Slot/ReelBackground.png";
+            }
+            view.btnSpin.targetGraphic = view.btnSpin.gameObject.AddComponent<Image>();
+            view.btnSpin.spriteState = new SpriteState { highlightedSprite = new Sprite { name = "SpinHighlighted" }, pressedSprite = new Sprite { name = "SpinPressed" }, disabledSprite = new Sprite { name = "SpinDisabled" } };
+            view.btnSpin.gameObject.AddComponent<ButtonSwapCheck>().reference.Path = new[] { "SpinHighlighted", "SpinPressed", "SpinDisabled" }.Select(n => themeArt + "Slot/" + n + ".png").ToArray();
 
             var boost = Comp<BoostView>(viewGo, "Boosts");
             boost.SingleMultiButton = Btn(boost.gameObject, "MultiBoost");
@@ -216,6 +242,9 @@ namespace Host
 
             var win = Comp<WinTextView>(viewGo, "WinText");
             win.WinText = win.gameObject.AddComponent<Text>();
+            win.WinTextTMP = Comp<TMPro.TextMeshProUGUI>(win.gameObject, "WinTextTMP");
+            win.PulseTransformsAnimation = win.WinTextTMP.gameObject.AddComponent<PulseTransformsAnimation>(); // the win text pulses as it counts up
+            view.ScreenShakeAnimation = viewGo.AddComponent<ScreenShakeAnimation>(); // the slot screen shakes as the reels stop
             win.BestWinStrings = new[] { "WIN {0}", "WIN {0} + SKILL BONUS {1}", "WIN {0}" };
             var level = Comp<LevelXPView>(viewGo, "Level");
             level.LevelUI = Counter(level.gameObject, "PlayerLevel");
@@ -267,16 +296,16 @@ namespace Host
             servicer.buttonPrefab = Btn(prefabs, "SplashButton", "").gameObject; // cloned per splash button
             splashes.splashScreenServicer = servicer;
             splashes.m_freeSpinSplash = Splash("FreeSpinSplash", "FREE SPIN!", "Five perfect scores earn you a free spin", true);
-            splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "{0}", true);
+            splashes.m_bigWinSplash = Splash("BigWinSplash", "BIG WIN!", "Congratulations!", true);
             splashes.m_freeSpinEndSplash = Splash("FreeSpinEndSplash", "FREE SPIN OVER", "{0}", true);
-            splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win {0}", true);
+            splashes.m_missedPayoutsMessage = Splash("MissedPayoutsMessage", "MISSED PAYOUT", "Activate more payout groups to win more", true);
             splashes.m_newLevelMessage = Splash("NewLevelMessage", "NEW LEVEL!", "{0}, {1}. {2}");
             splashes.m_outOfCreditsStandardMessage = Splash("OutOfCreditsStandardMessage", "OUT OF CREDITS", "Get more coins in the store");
             splashes.m_outOfCreditsTournamentMessage = Splash("OutOfCreditsTournamentMessage", "OUT OF TOKENS", "The tournament is over for you");
             splashes.m_spinErrorMessage = Splash("SpinErrorMessage", "SPIN FAILED", "Your bet was refunded");
             splashes.m_bombBoostActivatedMessage = Splash("BombBoostActivatedMessage", "BOMB BOOST", "Click a symbol to blow it up", true);
             splashes.m_multiBoostActivatedMessage = Splash("MultiBoostActivatedMessage", "MULTI BOOST", "Your next win is multiplied", true);
-            splashes.m_miniGameXPTestMessage = Splash("MiniGameXPTestMessage", "MINI GAME", "{0}", true);
+            splashes.m_miniGameXPTestMessage = Splash("MiniGameXPTestMessage", "MINI GAME", "Test XP granted", true);
             servicer.splashScreens = new SplashScreenServicer.SplashList();
             servicer.splashScreens.SetList(new List<SplashScreenData> { splashes.m_freeSpinSplash, splashes.m_bigWinSplash, splashes.m_freeSpinEndSplash });
 
@@ -292,10 +321,21 @@ namespace Host
             help.SymbolsPF.SetActive(false);
             help.PayoutTextPF = Child(root, "PaytableTextPF");
             help.PayoutTextPF.SetActive(false);
-            var animation = ScriptableObject.CreateInstance<AnimationData>();
+            var animation = Effects(ScriptableObject.CreateInstance<AnimationData>());
             animation.PulseDuration = animation.PopupMoveDuration = animation.ScreenShakeDuration = 0.3f;
             animation.TimeBetweenPulses = 2;
+            animation.TransformPulseDuration = 0.5f;
             foreach (var a in root.GetComponentsInChildren<AnimationBase>(true)) if (!a.data) a.data = animation;
+            foreach (var p in root.GetComponentsInChildren<PulseTransformsAnimation>(true)) if (!p.data) p.data = animation;
+        }
+
+        /// <summary>The amounts the scene's animations move by (a shake's reach, a pulse's size).</summary>
+        static AnimationData Effects(AnimationData data)
+        {
+            data.ScreenShakeAmount = new Vector3(20, 20, 0);
+            data.PulsePunch = new Vector3(0.1f, 0.1f, 0);
+            data.TransformPulseAmount = 1.1f;
+            return data;
         }
 
         static ReviewArrowView[] Arrows(GameObject parent, string dir, string method) =>
