@@ -4,8 +4,10 @@ using System.IO;
 using Obvelor;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using ValraRia.API;
+using ValraRia.Dispatchers;
 using ValraRia.Events;
 using ValraRia.Models;
 using ValraRia.MonoBehaviours;
@@ -14,7 +16,8 @@ using ValraRia.Utilities;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Step 3 jobs 6, 8 and 9: animations, timers and counters; the ValraRia toolkit; the Obvelor utility service.</summary>
+/// <summary>Step 3 jobs 6, 8 and 9: animations, timers and counters; the ValraRia toolkit (with Step 13's dispatchers, culling and
+/// macro commands); the Obvelor utility service.</summary>
 public class Step3ToolkitTests
 {
     public Step3ToolkitTests() { TestWorld.Fresh(); }
@@ -344,5 +347,101 @@ public class Step3ToolkitTests
         });
         PlayerLoop.Run(0.2f);
         return image;
+    }
+
+    // Step 13: toolkit parts that nothing in the game calls, joined as a scene would join them.
+    // A step of exactly 1 whatever the frame time.
+    static TimeScale Distinct()
+    {
+        var scale = ScriptableObject.CreateInstance<TimeScale>();
+        scale.scaleType = TimeScale.ScaleType.Distinct;
+        return scale;
+    }
+
+    [Fact]
+    public void ACommandDispatcherRunsACommandAssetByNameAndLogsForANameItLacks()
+    {
+        var nudge = ScriptableObject.CreateInstance<TransformCommandData>();
+        nudge.translate = true;
+        nudge.offset = new Vector3(1, 0, 0);
+        nudge.timeScale = Distinct();
+        string name = "Nudge";
+        var dispatcher = Make<CommandDispatcher>(d =>
+        {
+            d.commands.Add("Nudge", nudge);
+            var click = d.gameObject.AddComponent<OnClickDispatcher>();
+            click.mouseButtons = OnClickDispatcher.MouseButtons.LeftOrTouch;
+            click.OnClick.AddListener(_ => d.Execute(name, 2f));
+        });
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            EventSystem.Click(dispatcher.gameObject);
+            name = "Jump";
+            EventSystem.Click(dispatcher.gameObject);
+        }
+        finally { Console.SetOut(console); }
+        Assert.Equal(new Vector3(2, 0, 0), dispatcher.transform.position);
+        Assert.Equal("[Error] This Command Dispatcher does not have a command under the name of 'Jump'" + Environment.NewLine, output.ToString());
+    }
+
+    [Fact]
+    public void AnInputEventDispatcherFiresOnceWhenANamedInputIsPressedAndReleased()
+    {
+        var jump = ScriptableObject.CreateInstance<NamedLegacyInputData>();
+        jump.LegacyInputName = "Jump";
+        int fired = 0;
+        Make<InputEventDispatcher>(d =>
+        {
+            var action = new InputAction(jump) { triggerGroup = new ActionEvent() }; // fires on release, as authored
+            action.triggerGroup.AddListener(() => fired++);
+            d.InputEvents.SetList(new List<InputAction> { action });
+        });
+        PlayerLoop.Step();
+
+        Input.SimulateKey(KeyCode.Space); // as the host's `key Space`: pressed this frame, released the next
+        PlayerLoop.Step();
+        Assert.Equal(0, fired);
+        PlayerLoop.Run(0.1f);
+        Assert.Equal(1, fired);
+    }
+
+    [Fact]
+    public void ACullingListenerHearsItsBandChangeWhenItsTargetMovesAway()
+    {
+        var group = ScriptableObject.CreateInstance<CullingGroupData>(); // bands end at 1, 10 and 50 from the origin
+        var listener = Make<CullingGroupListener>(l => { l.CullingGroup = group; l.radius = 0.5f; });
+        var bands = new List<int>();
+        listener.OnDistanceBandChange.AddListener(bands.Add);
+
+        PlayerLoop.Run(0.1f);
+        listener.transform.position = new Vector3(20, 0, 0);
+        PlayerLoop.Run(0.1f);
+        Assert.Equal(new[] { 0, 2 }, bands);
+    }
+
+    [Fact]
+    public void AMacroCommandRunsEachOfItsStepsPastAGap()
+    {
+        var move = ScriptableObject.CreateInstance<TransformCommandData>();   // offset times the state's float
+        move.translate = true;
+        move.offset = new Vector3(1, 0, 0);
+        move.timeScale = Distinct();
+        var lift = ScriptableObject.CreateInstance<TranslatorTranslate>();    // the state's vector, y only
+        lift.translationScale = new Vector3(0, 1, 0);
+        lift.timeScale = Distinct();
+        var turn = ScriptableObject.CreateInstance<RotatorEulerCommandData>(); // the state's vector as angles, z only
+        turn.scaleEuler = new Vector3(0, 0, 1);
+        turn.timeScale = Distinct();
+        var macro = ScriptableObject.CreateInstance<MacroCommandData>();
+        macro.commandList.AddRange(new DelegatorCommandData[] { move, null, lift, turn });
+        var dispatcher = Make<CommandDispatcher>(d => d.commands.Add("Macro", macro));
+
+        dispatcher.SetStateProperty(new Vector3(0, 3, 90));
+        dispatcher.Execute("Macro", 2f);
+        Assert.Equal(new Vector3(2, 3, 0), dispatcher.transform.position);
+        Assert.Equal(90f, dispatcher.transform.eulerAngles.z, 3);
     }
 }
