@@ -107,10 +107,10 @@ namespace Host
                 if (window != null && !(bool)window.GetType().GetProperty("IsShowing").GetValue(window)) continue;
                 if (window != null) output.WriteLine("window " + go.name);
                 bool covered = Covered(go.transform);
-                if (!covered && go.GetComponent<Text>() is Text text && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
-                if (!covered && go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
+                if (!covered && go.GetComponent<Text>() is Text text && text.enabled && text.text.Length > 0) output.WriteLine("  text " + go.name + ": " + text.text);
+                if (!covered && go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.enabled && tmp.text.Length > 0) output.WriteLine("  text " + go.name + ": " + tmp.text);
                 // A shown text's colour, where it is not the default white (a theme's, a state's).
-                if (!covered && go.GetComponent<Graphic>() is Graphic shown && (shown is Text t ? t.text : shown is TMPro.TMP_Text m ? m.text : "").Length > 0 && shown.color != Color.white)
+                if (!covered && go.GetComponent<Graphic>() is Graphic shown && shown.enabled && (shown is Text t ? t.text : shown is TMPro.TMP_Text m ? m.text : "").Length > 0 && shown.color != Color.white)
                     output.WriteLine("  colour " + go.name + ": #" + string.Concat(new[] { shown.color.r, shown.color.g, shown.color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2"))));
                 if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) output.WriteLine("  image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
                 if (!covered && go.GetComponentInParent<CanvasGroup>() && VisibleSprite(go) is Sprite sprite) // on a game window or panel

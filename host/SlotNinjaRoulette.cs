@@ -150,6 +150,11 @@ namespace Host
 
             var board = Child(window, "RouletteBoard");
             var boardGroup = board.AddComponent<CanvasGroup>();
+            // The board's art, from the "minigames/roulette" asset bundle.
+            var art = Comp<PullImageFromAssetPack>(board, "RouletteBoardArt");
+            art.gameObject.AddComponent<Image>();
+            art.nameThing = "RouletteBoard";
+            art.textureWidthHeight = new Vector2(512, 512);
             var wheel = Comp<WheelRouletteGameView>(board, "RouletteWheel");
             wheel.RouletteGameWindow = window;
             var pivot = Child(board, "RoulettePickerPivot");

@@ -107,7 +107,7 @@ namespace Host
             var audio = root.AddComponent<Zalvelix.AudioServices.AudioServiceContextPlugin>().audioService = Comp<Zalvelix.AudioServices.AudioService>(root, "AudioService");
             // The clips the slot machine plays, on the lobby's channels.
             Audio(audio, ("BG_MUSIC", 60, true), ("REELS_MUSIC", 3, false), ("ALARM", 2, false), ("BUTTON_PRESS", 1, false), ("SPIN_PRESS", 1, false),
-                ("STOP_PRESS", 1, false), ("REEL_STOP_MOVING", 1, false), ("REEL_FORCE_STOP", 1, false), ("WIN_NOISE", 2, false), ("NO_WIN_NOISE", 1, false));
+                ("STOP_PRESS", 1, false), ("REEL_STOP_MOVING", 1, false), ("REEL_FORCE_STOP", 1, false), ("REELS_NUDGE", 1, false), ("WIN_NOISE", 2, false), ("NO_WIN_NOISE", 1, false));
 
             // The machine's behaviours, bound by value.
             var machine = Child(root, "Machine");
@@ -238,11 +238,18 @@ namespace Host
             var skill = Comp<SkillBasedInfoView>(viewGo, "Skill");
             skill.LastScores = Enumerable.Range(1, 5).Select(i => Comp<Text>(skill.gameObject, "Score" + i)).ToArray();
             skill.LastImages = Enumerable.Range(1, 5).Select(i => Comp<Image>(skill.gameObject, "ScoreImage" + i)).ToArray();
+            // The skill, time and average meters: fractions shown as percentages (0.5 is "50 %").
+            skill.SkillUI = Counter(skill.gameObject, "SkillMeter");
+            skill.TimeUI = Counter(skill.gameObject, "TimeMeter");
+            skill.AverageUI = Counter(skill.gameObject, "AverageMeter");
+            foreach (var meter in new[] { skill.SkillUI, skill.TimeUI, skill.AverageUI }) meter.textFormat = "P0";
             view.SkillBasedInfoView = skill;
 
             var win = Comp<WinTextView>(viewGo, "WinText");
             win.WinText = win.gameObject.AddComponent<Text>();
             win.WinTextTMP = Comp<TMPro.TextMeshProUGUI>(win.gameObject, "WinTextTMP");
+            win.WinTextUI = win.WinTextTMP.gameObject.AddComponent<ValraRia.UI.InterpelatedTextCounter>();
+            win.WinTextUI.textMesh = win.WinTextTMP; // the win text itself counts up to the win
             win.PulseTransformsAnimation = win.WinTextTMP.gameObject.AddComponent<PulseTransformsAnimation>(); // the win text pulses as it counts up
             view.ScreenShakeAnimation = viewGo.AddComponent<ScreenShakeAnimation>(); // the slot screen shakes as the reels stop
             win.BestWinStrings = new[] { "WIN {0}", "WIN {0} + SKILL BONUS {1}", "WIN {0}" };
@@ -344,6 +351,8 @@ namespace Host
                 var button = Btn(parent, dir + r);
                 var arrow = button.gameObject.AddComponent<ReviewArrowView>();
                 arrow.main_canvasGroup = button.gameObject.AddComponent<CanvasGroup>();
+                arrow.text_canvasGroup = Comp<CanvasGroup>(button.gameObject, dir + r + "Hint"); // the count shows with its hint
+                arrow.NudgesCountText = Comp<TMPro.TextMeshProUGUI>(arrow.text_canvasGroup.gameObject, "NudgesCountText");
                 button.onClick.AddPersistentListener(arrow, method, r - 1);
                 return arrow;
             }).ToArray();

@@ -227,6 +227,7 @@ public class Painter : MonoBehaviour
                         fingerId = t.fingerId;
                         IsPainting = false;
                         bufferIndex = 0;
+                        UpdateBrushPosition(t.position);
                     }
 
                     if (t.fingerId == fingerId)

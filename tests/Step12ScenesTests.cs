@@ -44,10 +44,14 @@ public class Step12ScenesTests : System.IDisposable
     {
         Slot();
         Do("click Spin", "wait 0.5");
-        var playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip).Select(s => s.clip.name).ToList();
+        var playing = Playing();
         Assert.Contains("SPIN_PRESS", playing);
         Assert.Contains("BG_MUSIC", playing);
+        Do("wait 3", "click Up3");
+        Assert.Contains("REELS_NUDGE", Playing());
     }
+
+    static System.Collections.Generic.List<string> Playing() => Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip).Select(s => s.clip.name).ToList();
 
     [Fact]
     public void ASpinShakesTheScreenAndAWinPulsesWithoutAnError()
@@ -59,8 +63,9 @@ public class Step12ScenesTests : System.IDisposable
         Do("click Spin");
         for (int i = 0; i < 180; i++) { PlayerLoop.Step(); shook |= screen.localPosition != start; }
         Assert.True(shook);
-        Do("click Up3", "wait 9");                  // a win: its texts, then the count-up pulses the win text
+        Do("wait 12", "click Up3", "wait 5");       // a late nudge wins without a best score: the win text counts up to the win, pulsing
         var text = Host.Program.Find("WinTextTMP").transform;
+        Assert.Equal(Host.Program.Find("LastWin").GetComponent<UnityEngine.UI.Text>().text, text.GetComponent<TMPro.TMP_Text>().text);
         var scale = text.localScale;
         Do("wait 0.2");
         Assert.NotEqual(scale, text.localScale);

@@ -100,10 +100,13 @@ public class Step5SlotTests
         Assert.Contains("text LastWin: 25", won);
         Assert.Contains("text Credits: 10,510", won);
         Assert.Contains("WIN 25", won);
+        Assert.Contains("text SkillMeter: 100 %", won);
         Run("click Spin", "wait 3", "click Spin", "wait 5"); // stand at once: a loss
         Assert.Equal(0, Slot.CurrentState.StateID);
         Assert.Equal(10495, Me.Currency["CD"]);
-        Assert.Contains("text Credits: 10,495", Look());
+        var lost = Look();
+        Assert.Contains("text Credits: 10,495", lost);
+        Assert.DoesNotContain("text WinTextTMP", lost); // the last win's text is hidden
     }
 
     [Fact]
@@ -164,6 +167,7 @@ public class Step5SlotTests
         Assert.Contains("text TotalBet: 15", Look());
         Run("click Spin", "wait 3", "click Spin", "wait 3", "click BestNudge", "wait 0.5");
         Assert.Equal(3, Slot.CurrentState.StateID); // the hint shows; the spin is locked meanwhile
+        Assert.Single(Look().Split('\n'), l => l.StartsWith("  text NudgesCountText: ")); // the count, on the arrow it points to
         Run("click Spin", "wait 0.5");
         Assert.Equal(3, Slot.CurrentState.StateID);
         Run("wait 2");

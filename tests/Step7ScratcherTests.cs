@@ -86,7 +86,10 @@ public class Step7ScratcherTests
         Assert.Equal(0f, mask.GetPixel(mask.width / 2, mask.height * 7 / 8).r);
         Assert.False(tile.show);
         Assert.True(tile.coverImage.enabled);
-        Do("drag 380 1500 700 1500", "wait 0.6");
+        // A short stroke at the upper left starts where it is put, not with a line from where the last one ended.
+        Do("drag 380 1500 420 1500", "wait 0.6");
+        Assert.Equal(0f, mask.GetPixel(mask.width * 7 / 8, mask.height * 9 / 16).r);
+        Do("drag 420 1500 700 1500", "wait 0.6");
         Assert.True(tile.show);
         Assert.False(tile.coverImage.enabled);
     }

@@ -18,13 +18,14 @@ public static class TestWorld
         UnityEngine.Purchasing.FakeStore.PayNextPurchases = false;
         UnityEngine.Purchasing.FakeStore.Pending.Clear();
         // The statics of src/ that outlive a world: the billing connection, a scene change left in flight,
-        // the signed-in Obnerex player, and the card shuffler's generator (seeded, as the host seeds Random).
+        // the signed-in Obnerex player, the card shuffler's generator (seeded, as the host seeds Random) and the loaded asset bundles.
         Static(typeof(UnityIAPPlugin.UnityIAPService), "_StoreController", null);
         Static(typeof(UnityIAPPlugin.UnityIAPService), "_StoreExtensionProvider", null);
         Static(typeof(ButtonView), "LoadingASceneMutex", false);
         Obnerex.Settings.PlayerId = null;
         Obnerex.Settings.DeviceOnlyAuth = false;
         Static(typeof(ValraRia.Utilities.LinqExtensions), "rng", new System.Random(1));
+        ((System.Collections.IDictionary)typeof(AssetBundles.AssetBundleManager).GetField("s_LoadedAssetBundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         UnityEngine.Random.InitState(1);
     }
 

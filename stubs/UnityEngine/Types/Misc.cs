@@ -63,7 +63,13 @@ namespace UnityEngine
             Debug.LogError("Unable to open archive file: " + path);
             return null;
         }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = Resources.Load(name, type == typeof(Object) ? typeof(Texture2D) : type) };
+        // The request completes on a later frame, as Unity's does.
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var request = new AssetBundleRequest { m_done = false, m_progress = 0f };
+            PlayerLoop.Post(() => { request.asset = Resources.Load(name, type == typeof(Object) ? typeof(Texture2D) : type); request.Complete(); });
+            return request;
+        }
     }
     public class AssetBundleManifest : Object { }
 }
