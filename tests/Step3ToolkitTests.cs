@@ -307,27 +307,21 @@ public class Step3ToolkitTests
     [Fact]
     public void AnImagePulledFromAnAssetBundleGetsItsArtFromTheBundleFolderThroughTheUtilityService()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "bundles-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        string before = AssetBundles.AssetBundleManager.BaseDownloadingURL;
-        AssetBundles.AssetBundleManager.BaseDownloadingURL = dir; // as GAME_BUNDLE_PATH sets it
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
+        TestWorld.WithBundleFolder(dir =>
         {
-            Assert.Null(Pull().sprite);     // no bundle file in the folder
-            Assert.Contains("Unable to open archive file: " + Path.Combine(dir, "minigames/roulette"), output.ToString());
-            Directory.CreateDirectory(Path.Combine(dir, "minigames"));
-            File.WriteAllBytes(Path.Combine(dir, "minigames/roulette"), new byte[1]);
-            Assert.NotNull(Pull().sprite);  // missing art is a blank placeholder from the bundle
-        }
-        finally
-        {
-            Console.SetOut(console);
-            AssetBundles.AssetBundleManager.BaseDownloadingURL = before;
-            Directory.Delete(dir, true);
-        }
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Assert.Null(Pull().sprite);     // no bundle file in the folder
+                Assert.Contains("Unable to open archive file: " + Path.Combine(dir, "minigames/roulette"), output.ToString());
+                Directory.CreateDirectory(Path.Combine(dir, "minigames"));
+                File.WriteAllBytes(Path.Combine(dir, "minigames/roulette"), new byte[1]);
+                Assert.NotNull(Pull().sprite);  // missing art is a blank placeholder from the bundle
+            }
+            finally { Console.SetOut(console); }
+        });
     }
 
     static UnityEngine.UI.Image Pull()

@@ -107,12 +107,12 @@ public class Step6NinjaRouletteTests : System.IDisposable
     public void RouletteGame()
     {
         // The board's art comes from the bundle file in the bundle folder (GAME_BUNDLE_PATH).
-        string dir = Path.Combine(Path.GetTempPath(), "bundles-" + System.Guid.NewGuid().ToString("N")), before = AssetBundles.AssetBundleManager.BaseDownloadingURL;
-        Directory.CreateDirectory(Path.Combine(dir, "minigames"));
-        File.WriteAllBytes(Path.Combine(dir, "minigames/roulette"), new byte[1]);
-        AssetBundles.AssetBundleManager.BaseDownloadingURL = dir;
-        try { StartRoulette(); }
-        finally { AssetBundles.AssetBundleManager.BaseDownloadingURL = before; Directory.Delete(dir, true); }
+        TestWorld.WithBundleFolder(dir =>
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "minigames"));
+            File.WriteAllBytes(Path.Combine(dir, "minigames/roulette"), new byte[1]);
+            StartRoulette();
+        });
         Assert.NotNull(Host.Program.Find("RouletteBoardArt").GetComponent<UnityEngine.UI.Image>().sprite);
         int coins = MiniGameRun.Coins;
         Assert.Contains("text RouletteSpinsLeft: 3", MiniGameRun.Look());

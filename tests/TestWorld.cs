@@ -39,6 +39,16 @@ public static class TestWorld
         finally { System.Environment.SetEnvironmentVariable("GAME_TITLE_DATA", null); }
     }
 
+    /// <summary>Runs a test with asset bundles loaded from a new, empty folder, as the GAME_BUNDLE_PATH setting names it.</summary>
+    public static void WithBundleFolder(System.Action<string> test)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "bundles-" + System.Guid.NewGuid().ToString("N")), before = AssetBundles.AssetBundleManager.BaseDownloadingURL;
+        Directory.CreateDirectory(dir);
+        AssetBundles.AssetBundleManager.BaseDownloadingURL = dir;
+        try { test(dir); }
+        finally { AssetBundles.AssetBundleManager.BaseDownloadingURL = before; Directory.Delete(dir, true); }
+    }
+
     static void Static(System.Type type, string name, object value) =>
         type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
 }
