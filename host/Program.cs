@@ -45,29 +45,38 @@ namespace Host
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             float F(int i) => float.Parse(words[i], System.Globalization.CultureInfo.InvariantCulture);
-            switch (words[0])
+            // A known command with a missing or malformed argument is answered, as an unknown one is, and reading goes on.
+            try
             {
-                case "quit": return false;
-                case "look": Look(output); return true;
-                case "wait": PlayerLoop.Run(F(1)); return true;
-                case "click":
-                    var target = Find(string.Join(" ", words.Skip(1)));
-                    if (target == null || !EventSystem.Click(target)) output.WriteLine("cannot click " + string.Join(" ", words.Skip(1)));
-                    break;
-                case "type":
-                    var field = Find(words[1]);
-                    if (field == null || !EventSystem.Type(field, string.Join(" ", words.Skip(2)))) output.WriteLine("cannot type into " + words[1]);
-                    break;
-                case "key": Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
-                case "touch": EventSystem.Touch(new Vector2(F(1), F(2))); break;
-                case "drag":
-                    Vector2 from = new Vector2(F(1), F(2)), to = new Vector2(F(3), F(4));
-                    EventSystem.PointerDown(from);
-                    for (int i = 1; i <= 10; i++) { PlayerLoop.Step(); EventSystem.PointerMove(Vector2.Lerp(from, to, i / 10f)); }
-                    EventSystem.PointerUp();
-                    break;
-                case "push": Firebase.Messaging.FirebaseMessaging.Deliver(words.Length > 1 ? words[1] : "", string.Join(" ", words.Skip(2))); break;
-                default: output.WriteLine("unknown command " + words[0]); return true;
+                switch (words[0])
+                {
+                    case "quit": return false;
+                    case "look": Look(output); return true;
+                    case "wait": PlayerLoop.Run(F(1)); return true;
+                    case "click":
+                        var target = Find(string.Join(" ", words.Skip(1)));
+                        if (target == null || !EventSystem.Click(target)) output.WriteLine("cannot click " + string.Join(" ", words.Skip(1)));
+                        break;
+                    case "type":
+                        var field = Find(words[1]);
+                        if (field == null || !EventSystem.Type(field, string.Join(" ", words.Skip(2)))) output.WriteLine("cannot type into " + words[1]);
+                        break;
+                    case "key": Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+                    case "touch": EventSystem.Touch(new Vector2(F(1), F(2))); break;
+                    case "drag":
+                        Vector2 from = new Vector2(F(1), F(2)), to = new Vector2(F(3), F(4));
+                        EventSystem.PointerDown(from);
+                        for (int i = 1; i <= 10; i++) { PlayerLoop.Step(); EventSystem.PointerMove(Vector2.Lerp(from, to, i / 10f)); }
+                        EventSystem.PointerUp();
+                        break;
+                    case "push": Firebase.Messaging.FirebaseMessaging.Deliver(words.Length > 1 ? words[1] : "", string.Join(" ", words.Skip(2))); break;
+                    default: output.WriteLine("unknown command " + words[0]); return true;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                output.WriteLine("cannot read " + line.Trim() + ": " + e.Message);
+                return true;
             }
             PlayerLoop.Step();
             return true;

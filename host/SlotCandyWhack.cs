@@ -158,6 +158,12 @@ namespace Host
 
             var start = Comp<WhackAMoleStartPanelView>(window, "WhackAMoleStartPanel");
             start.gameObject.AddComponent<CanvasGroup>();
+            // A blank raycast target over the whole window (the mediator puts the panel at the window's origin),
+            // above the moles and below the end panel: the panel's CanvasGroup decides whether taps reach the moles.
+            var blocker = (RectTransform)start.transform;
+            blocker.pivot = Vector2.zero;
+            blocker.sizeDelta = new Vector2(Screen.width, Screen.height);
+            start.gameObject.AddComponent<Image>();
             start.AudioSource = start.gameObject.AddComponent<AudioSource>();
             Label(start.gameObject, "WhackTitle").text = "WHACK ATTACK";
             start.CommonMoleText = Label(start.gameObject, "CommonMole");

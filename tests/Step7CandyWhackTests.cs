@@ -84,6 +84,10 @@ public class Step7CandyWhackTests : System.IDisposable
         Open("WhackAttack");
         int coins = Coins;
         Assert.Contains("text RareMole: = 5", Look());
+        Do("touch 540 960", "wait 0.5");            // the start panel takes a tap on the middle mole before Start
+        Assert.DoesNotContain("Exception", console.ToString());
+        Assert.Contains("text WhackScore: 0", Look());
+        Assert.Contains("text WhackStrikes: 0", Look());
         Do("click WhackStart", "wait 3");           // ready, go
         int score = 0;
         for (int streak = 1; streak <= 3; streak++)
