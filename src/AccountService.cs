@@ -633,10 +633,31 @@ public class AccountService : MonoBehaviour
                                                                         {
                                                                             promise.Resolve();
                                                                         }                                                       
-                                                                    }, null);
+                                                                    },
+                                                                    (PlayFabError nameErr) =>
+                                                                    {
+                                                                        ObnerexCurrencyChangedSignal.Dispatch();
+
+                                                                        if ( promise != null )
+                                                                        {
+                                                                            promise.Resolve();
+                                                                        }
+                                                                    });
+                        return;
                     }
+                    ObnerexCurrencyChangedSignal.Dispatch();
+                    if ( promise != null )
+                    {
+                        promise.Resolve();
+                    }
+                    return;
                 }
             }
+        }
+        ObnerexCurrencyChangedSignal.Dispatch();
+        if ( promise != null )
+        {
+            promise.Reject( new System.Exception("Cloudscript response 'getBalance' had no balance data."));
         }
     }
 
@@ -711,7 +732,7 @@ public class AccountService : MonoBehaviour
 
         foreach (var item in getUserInventoryResult.Inventory)
         {
-            this.PlayFabDataStore.UserInventory.Add(item.ItemId, item);
+            this.PlayFabDataStore.UserInventory[item.ItemId] = item;
 
             switch (item.ItemId)
             {
