@@ -13,22 +13,24 @@ public class BasicButtonView : View
     protected void Start()
     {
         _lastVal = BasicButton.IsInteractable();
+        _normalColor = BasicButtonText.color;
     }
 
     private bool _lastVal = true;
+    private Color _normalColor;
 
     /// <summary>
-    /// Both branches give the text ColorWhenNOTInteractable whenever the button is interactable.
+    /// Gives the text ColorWhenNOTInteractable while the button is not interactable, else its starting colour.
     /// </summary>
     public void Update()
     {
         if (BasicButton.IsInteractable())
         {
-            BasicButtonText.color = ColorWhenNOTInteractable;
+            BasicButtonText.color = _normalColor;
         }
         else
         {
-            if (BasicButton.IsInteractable())
+            if (!BasicButton.IsInteractable())
             {
                 BasicButtonText.color = ColorWhenNOTInteractable;
             }
