@@ -63,6 +63,7 @@ public class ButtonView : View
 
     public void OnClick()
     {
+        bool wasLoading = LoadingASceneMutex;
         // Order matters: the loading scene covers the swap, the target is ready before this scene
         // goes, and the loading scene is removed last.
         AddLoadingScene(loadingSceneName)
@@ -70,6 +71,15 @@ public class ButtonView : View
         .Then(() => WaitForSceneToBeReady())
         .Then(() => RemoveThisScene())
         .Then(() => RemoveLoadingScene())
+        .Catch(ex => {
+            if (!wasLoading)
+            {
+                LoadingASceneMutex = false;
+                if (loadingScene)
+                    SceneService.DisposeScene(loadingScene).CatchAndDone();
+            }
+            throw ex;
+        })
         .CatchAndDone();
     }
 
@@ -124,8 +134,8 @@ public class ButtonView : View
     IPromise RemoveLoadingScene()
     {
         var disposeThis = SceneService.DisposeScene(loadingScene);
-        // The flag is cleared only when the loading scene is disposed; a failure earlier in the
-        // chain leaves it set and blocks later scene changes.
+        // The flag is cleared here when the loading scene is disposed; a failure in the chain
+        // clears it in OnClick.
         disposeThis.Then(() => LoadingASceneMutex = false).Done();
         return disposeThis;
     }
