@@ -181,6 +181,7 @@ namespace CandyCatch
 				yield return null;
 			}
 			Settings.CurrentCoins = goodCandyCount * comboCandyCount;
+			stopInput = true;
 			EndGameSignal.Dispatch();
 		}
 
