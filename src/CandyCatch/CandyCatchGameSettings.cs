@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
@@ -40,20 +41,20 @@ namespace CandyCatch
 
 		public void SetData(IInjectionBinder injector, Dictionary<string, string> dataValues)
 		{
-			GameDuration = float.Parse(dataValues["GameDuration"]);
+			GameDuration = float.Parse(dataValues["GameDuration"], CultureInfo.InvariantCulture);
 			GameDescription = dataValues["GameDescription"];
-			GoodCandyRate = float.Parse(dataValues["GoodCandyRate"]);
-			BadCandyRate = float.Parse(dataValues["BadCandyRate"]);
-			ComboCandyRate = float.Parse(dataValues["ComboCandyRate"]);
-			MinCandySpeed = float.Parse(dataValues["MinCandySpeed"]);
-			MaxCandySpeed = float.Parse(dataValues["MaxCandySpeed"]);
-			MinCandyRotSpeed = float.Parse(dataValues["MinCandyRotSpeed"]);
-			MaxCandyRotSpeed = float.Parse(dataValues["MaxCandyRotSpeed"]);
-			CandiesToLose = int.Parse(dataValues["CandiesToLose"]);
+			GoodCandyRate = float.Parse(dataValues["GoodCandyRate"], CultureInfo.InvariantCulture);
+			BadCandyRate = float.Parse(dataValues["BadCandyRate"], CultureInfo.InvariantCulture);
+			ComboCandyRate = float.Parse(dataValues["ComboCandyRate"], CultureInfo.InvariantCulture);
+			MinCandySpeed = float.Parse(dataValues["MinCandySpeed"], CultureInfo.InvariantCulture);
+			MaxCandySpeed = float.Parse(dataValues["MaxCandySpeed"], CultureInfo.InvariantCulture);
+			MinCandyRotSpeed = float.Parse(dataValues["MinCandyRotSpeed"], CultureInfo.InvariantCulture);
+			MaxCandyRotSpeed = float.Parse(dataValues["MaxCandyRotSpeed"], CultureInfo.InvariantCulture);
+			CandiesToLose = int.Parse(dataValues["CandiesToLose"], CultureInfo.InvariantCulture);
 			MiniGameRewardBuckets = PlayFab.Json.JsonWrapper.DeserializeObject<MiniGameRewardBucket[]>(dataValues["MiniGameRewardBuckets"]);
-			SplashFadeSpeed = float.Parse(dataValues["SplashFadeSpeed"]);
-			SplashPreFadeDuration = float.Parse(dataValues["SplashPreFadeDuration"]);
-			SplashPostFadeDuration = float.Parse(dataValues["SplashPostFadeDuration"]);
+			SplashFadeSpeed = float.Parse(dataValues["SplashFadeSpeed"], CultureInfo.InvariantCulture);
+			SplashPreFadeDuration = float.Parse(dataValues["SplashPreFadeDuration"], CultureInfo.InvariantCulture);
+			SplashPostFadeDuration = float.Parse(dataValues["SplashPostFadeDuration"], CultureInfo.InvariantCulture);
 		}
 
 	}
