@@ -17,6 +17,7 @@ namespace CandyCatch
 
 		private UnityAction<CandyType, UnityAction<bool>> OnClickAction;
 		protected bool canMove = true;
+		private bool clicked;
 
 		public void Setup(UnityAction<CandyType, UnityAction<bool>> callBack)
 		{
@@ -38,6 +39,11 @@ namespace CandyCatch
 
 		public void OnPointerDown(PointerEventData eventData)
 		{
+			if (clicked)
+			{
+				return;
+			}
+			clicked = true;
 			canMove = false;
 			OnClickAction(Type, (bool val) =>
 			{
