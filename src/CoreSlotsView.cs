@@ -118,8 +118,8 @@ public class CoreSlotsView : SceneSlotGame
         if (btnLines) btnLines.interactable = interactable;
         if (btnBet) btnBet.interactable = interactable;
 
-        // Starts at 1, so the first payout group view never changes interactable state here.
-        for (int i = 1; i < PayoutGroupViews.Length; i++)
+        // Every payout group view follows the interactable state here.
+        for (int i = 0; i < PayoutGroupViews.Length; i++)
         {
             PayoutGroupViews[i].SetInteractible(interactable);
         }
