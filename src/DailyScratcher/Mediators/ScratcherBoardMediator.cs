@@ -195,7 +195,7 @@ namespace DailyScratcher.Mediators
 
         private void SetShowElement(ScratcherElement element, bool show)
         {
-            element.show = true;
+            element.show = show;
             element.awardImage.enabled = element.awardImage.sprite;
             element.awardText.enabled = true;
 
