@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace EvtaVik
@@ -12,7 +13,7 @@ namespace EvtaVik
         {
             // Throws KeyNotFoundException if the key is absent, FormatException if the value isn't
             // numeric.
-            SyncTime = float.Parse(dataValues["LeaderboardSyncTime"]);
+            SyncTime = float.Parse(dataValues["LeaderboardSyncTime"], CultureInfo.InvariantCulture);
         }
     }
 }
