@@ -27,9 +27,9 @@ public class GetTournamentScheduleCommand : Command
     public override void Execute()
     {
         Retain();
-        // AddOnce detaches after one response, even one for another function, so a mismatched name
-        // leaves this command without a schedule.
-        CloudScriptResponseSignal.AddOnce(OnCloudScriptResponse);
+        // The listener stays attached until the schedule response arrives; responses for other
+        // functions are ignored.
+        CloudScriptResponseSignal.AddListener(OnCloudScriptResponse);
 		CloudScriptSignal.Dispatch(new ExecuteCloudScriptRequest() { FunctionName = "GetTournementSchedule", GeneratePlayStreamEvent = true });
     }
 
@@ -37,6 +37,7 @@ public class GetTournamentScheduleCommand : Command
     {
         if (result.FunctionName == "GetTournementSchedule")
         {
+            CloudScriptResponseSignal.RemoveListener(OnCloudScriptResponse);
             JsonObject root = JsonWrapper.DeserializeObject<JsonObject>(result.FunctionResult.ToString(), PlayFabUtil.ApiSerializerStrategy);
 
             List<TournementScheduleEntry> entries = JsonWrapper.DeserializeObject<List<TournementScheduleEntry>>(root["schedule"].ToString());
@@ -74,8 +75,7 @@ public class GetTournamentScheduleCommand : Command
                 while (runner < end);
             }
             this.GetScheduleCompleteSingal.Dispatch();
+            Release();
         }
-
-        Release();
     }
 }
