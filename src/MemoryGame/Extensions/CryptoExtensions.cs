@@ -12,10 +12,11 @@ namespace MemoryGame.Extensions
 			int n = list.Count;
 			while (n > 1)
 			{
-				byte[] box = new byte[1];
-				do provider.GetBytes(box);
-				while (!(box[0] < n * (Byte.MaxValue / n)));
-				int k = (box[0] % n);
+				byte[] box = new byte[4];
+				uint r;
+				do { provider.GetBytes(box); r = BitConverter.ToUInt32(box, 0); }
+				while (!(r < (uint)n * (UInt32.MaxValue / (uint)n)));
+				int k = (int)(r % (uint)n);
 				n--;
 				T value = list[k];
 				list[k] = list[n];
