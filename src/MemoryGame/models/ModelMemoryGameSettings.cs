@@ -149,7 +149,7 @@ namespace MemoryGame.models
 			SlotGameResources resources = injector.GetInstance<SlotGameResources>();
 
 			// Populate the Settings post instanciation
-			GameDuration 		= float.Parse(dataValues["GameDuration"]);
+			GameDuration 		= float.Parse(dataValues["GameDuration"], System.Globalization.CultureInfo.InvariantCulture);
 			// Every key read below must be present or the dictionary lookup throws, and
 			// float.Parse and int.Parse throw on malformed text, so a partial payload aborts the
 			// whole load midway.
@@ -158,20 +158,20 @@ namespace MemoryGame.models
 			// fields already overwritten.
 			MiniGameRewardBuckets = JsonWrapper.DeserializeObject<MiniGameRewardBucket[]>(dataValues["MiniGameRewardBuckets"]);
 
-			PreShowDuration 	= float.Parse(dataValues["PreShowDuration"]);
-			PostShowDuration 	= float.Parse(dataValues["PostShowDuration"]);
-			CheckPairTime 		= float.Parse(dataValues["CheckPairTime"]);
-			VolumeModifier 		= float.Parse(dataValues["VolumeModifier"]);
-			SplashFadeSpeed 		= float.Parse(dataValues["SplashFadeSpeed"]);
-			SplashPreFadeDuration 	= float.Parse(dataValues["SplashPreFadeDuration"]);
-			SplashPostFadeDuration 	= float.Parse(dataValues["SplashPostFadeDuration"]);
+			PreShowDuration 	= float.Parse(dataValues["PreShowDuration"], System.Globalization.CultureInfo.InvariantCulture);
+			PostShowDuration 	= float.Parse(dataValues["PostShowDuration"], System.Globalization.CultureInfo.InvariantCulture);
+			CheckPairTime 		= float.Parse(dataValues["CheckPairTime"], System.Globalization.CultureInfo.InvariantCulture);
+			VolumeModifier 		= float.Parse(dataValues["VolumeModifier"], System.Globalization.CultureInfo.InvariantCulture);
+			SplashFadeSpeed 		= float.Parse(dataValues["SplashFadeSpeed"], System.Globalization.CultureInfo.InvariantCulture);
+			SplashPreFadeDuration 	= float.Parse(dataValues["SplashPreFadeDuration"], System.Globalization.CultureInfo.InvariantCulture);
+			SplashPostFadeDuration 	= float.Parse(dataValues["SplashPostFadeDuration"], System.Globalization.CultureInfo.InvariantCulture);
 
-			DealTime 		= float.Parse(dataValues["DealTime"]);
+			DealTime 		= float.Parse(dataValues["DealTime"], System.Globalization.CultureInfo.InvariantCulture);
 			// A deal of GoodPairCount plus BadPairCount pairs makes twice that many cards; 6 good
 			// and 2 bad gives 16.
 			GoodPairCount 	= int.Parse(dataValues["GoodPairCount"]);
 			BadPairCount 	= int.Parse(dataValues["BadPairCount"]);
-			FlipDuration 	= float.Parse(dataValues["FlipDuration"]);
+			FlipDuration 	= float.Parse(dataValues["FlipDuration"], System.Globalization.CultureInfo.InvariantCulture);
 			// The library is replaced wholesale, so every entry must get its sprite resolved from
 			// the injected resources before any card uses it.
 			Library = JsonWrapper.DeserializeObject<CardMemoryGameModel[]>(dataValues["Library"]);
