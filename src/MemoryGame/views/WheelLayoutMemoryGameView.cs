@@ -44,8 +44,8 @@ namespace MemoryGame.views
             // so changes to cardSize or cardSpread take effect right away.
             chord = Utilities.Hypotenuse(cardSize + cardSpread);
             // For a chord c that subtends angle a, the radius is c / (2 sin(a/2)). Here the full
-            // step angle is used instead, which gives chord2Radius = 1 / (2 sin(angle)).
-            chord2Radius = 1/ (2f * Mathf.Sin(angle * Mathf.Deg2Rad));
+            // step angle is the subtended angle, which gives chord2Radius = 1 / (2 sin(angle/2)).
+            chord2Radius = 1/ (2f * Mathf.Sin(angle * 0.5f * Mathf.Deg2Rad));
             for (int i = 0; i < transform.childCount; i++)
             {
                 var item = transform.GetChild(i) as RectTransform;
