@@ -177,6 +177,7 @@ public class Mole : View
     public void Miss()
     {
         Ximage.color = new Color(Ximage.color.r, Ximage.color.g, Ximage.color.b, 1);
+        Ximage.CrossFadeAlpha(1, 0f, false);
         Ximage.GetComponent<ScaleUpDownAnimation>().Play();
         // Restarts the timer, so a second miss within a second keeps the X visible for a full
         // second from the latest miss.
