@@ -23,7 +23,7 @@ public class MusicToggleMediator : Mediator {
 	public override void OnRemove()
 	{
 		View.muteToggle.onValueChanged.AddListener(OnToggle);
-		AudioService.AddAudioChannelListener(WhenAudioChannelUpdated);
+		AudioService.RemoveAudioChannelListener(WhenAudioChannelUpdated);
 		View.muteToggle.onValueChanged.RemoveListener(OnToggle);
 		base.OnRemove();
 	}
@@ -34,7 +34,7 @@ public class MusicToggleMediator : Mediator {
 	}
 
 	/// <summary>
-	/// Removes the toggle's event while setting isOn, so the change is not sent back to SetMute as
+	/// Removes the toggle's listener while setting isOn, so the change is not sent back to SetMute as
 	/// if the player had made it.
 	/// </summary>
 	private void WhenAudioChannelUpdated(string channelId)
@@ -43,9 +43,8 @@ public class MusicToggleMediator : Mediator {
 		{
 			return;
 		}
-		var defEvent = View.muteToggle.onValueChanged;
-		View.muteToggle.onValueChanged = null;
+		View.muteToggle.onValueChanged.RemoveListener(OnToggle);
 		View.muteToggle.isOn = AudioService.GetMute(View.channelId);
-		View.muteToggle.onValueChanged = defEvent;
+		View.muteToggle.onValueChanged.AddListener(OnToggle);
 	}
 }
