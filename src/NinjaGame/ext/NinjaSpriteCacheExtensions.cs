@@ -22,7 +22,7 @@ namespace NinjaGame.ext
 				// sprite.
 				if (ImageCache.ContainsKey(paths[i]))
 					continue;
-				var Load = Resources.Load(paths[i]) as Sprite;
+				var Load = Resources.Load<Sprite>(paths[i]);
 				// Paths that fail to load or are not sprites are skipped, so GetSprite returns
 				// null for them.
 				if (Load != null)
