@@ -76,15 +76,16 @@ namespace NinjaGame.mediator
 
             // A random entry is picked for each bomb. Random.Range with int arguments excludes the
             // upper bound, so the index is always valid.
-            BombConfigData = Settings.BombsData[UnityEngine.Random.Range(0, Settings.BombsData.Length)];
+            ModelNinjaSlashableData pickedData = Settings.BombsData[UnityEngine.Random.Range(0, Settings.BombsData.Length)];
 
-            // A null array entry leaves BombConfigData null, and a later hit would then throw in
+            // A null array entry keeps the fallback config, so a later hit does not throw in
             // WhenBombHit.
-            if (BombConfigData == null)
+            if (pickedData == null)
                 return;
+            BombConfigData = pickedData;
 
             // load UI image
-            UnityEngine.Sprite bombImage = UnityEngine.Resources.Load(BombConfigData.ImagePath) as UnityEngine.Sprite;
+            UnityEngine.Sprite bombImage = UnityEngine.Resources.Load<UnityEngine.Sprite>(BombConfigData.ImagePath);
             if (bombImage != null && View.bombImage != null)
                 View.bombImage.sprite = bombImage;
 
