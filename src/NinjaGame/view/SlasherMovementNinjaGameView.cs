@@ -53,6 +53,9 @@ namespace NinjaGame.view {
           anchoredPosition /= SlasherData.Canvas.scaleFactor;
         }
         rect.anchoredPosition = SlasherData.AnchoredPosition = anchoredPosition;
+        if (Input.GetButtonDown ("Fire1")) {
+          SlasherData.LastAnchoredPosition = SlasherData.AnchoredPosition;
+        }
         SlasherData.AnchoredVelocity = SlasherData.AnchoredPosition - SlasherData.LastAnchoredPosition;
 				
         SlasherData.LastAnchoredPosition = SlasherData.AnchoredPosition;
