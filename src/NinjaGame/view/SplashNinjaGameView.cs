@@ -70,6 +70,8 @@ namespace NinjaGame.view {
         yield return null;
       }
 
+      SplashScreens.alpha = 1f;
+
       // The game window switches only after the fade-in, so it changes while hidden behind the
       // splash.
       GameWindow.alpha = showGame ? 1 : 0;
@@ -92,6 +94,7 @@ namespace NinjaGame.view {
         SplashScreens.alpha = Mathf.MoveTowards (SplashScreens.alpha, 0f, Time.deltaTime * fadeSpeed);
         yield return null;
       }
+      SplashScreens.alpha = 0f;
       timer = PostFadeDuration;
 
       //Wait post-fade
