@@ -141,12 +141,14 @@ public class CoreSlotsView : SceneSlotGame
 
         for (int i = 0; i < top.Length; i++)
         {
+            if (!top[i]) continue;
             // Only arrow state slot 0 is set.
             top[i].SetArrowState(0, enabled ? NudgeIconState.Enabled : NudgeIconState.Disabled);
         }
 
         for (int i = 0; i < bottom.Length; i++)
         {
+            if (!bottom[i]) continue;
             bottom[i].SetArrowState(0, enabled ? NudgeIconState.Enabled : NudgeIconState.Disabled);
         }
     }
@@ -161,12 +163,14 @@ public class CoreSlotsView : SceneSlotGame
 
         for (int i = 0; i < top.Length; i++)
         {
+            if (!top[i]) continue;
             bool raiseArrow = raise != null && i < raise.Length ? raise[i] : false;
             top[i].SetArrowState(0, raiseArrow ? NudgeIconState.Enabled : NudgeIconState.Disabled);
         }
 
         for (int i = 0; i < bottom.Length; i++)
         {
+            if (!bottom[i]) continue;
             bool lowerArrow = lower != null && i < lower.Length ? lower[i] : false;
             bottom[i].SetArrowState(0, lowerArrow ? NudgeIconState.Enabled : NudgeIconState.Disabled);
         }

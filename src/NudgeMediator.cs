@@ -208,13 +208,13 @@ public class NudgeMediator : Mediator
             ReviewArrowView arrowToMakeInvisible = nudgeAmount > 0 ? bottomArrows[i] : topArrows[i];
 
             if (nudgeAmount == 0) {
-                arrowToMakeVisible.SetArrowState(0, NudgeIconState.disabled);                
-                arrowToMakeInvisible.SetArrowState(0, NudgeIconState.disabled);
+                if (arrowToMakeVisible) arrowToMakeVisible.SetArrowState(0, NudgeIconState.disabled);                
+                if (arrowToMakeInvisible) arrowToMakeInvisible.SetArrowState(0, NudgeIconState.disabled);
             } else {
-                arrowToMakeVisible.SetArrowState(Mathf.Abs(nudgeAmount), iconState);
+                if (arrowToMakeVisible) arrowToMakeVisible.SetArrowState(Mathf.Abs(nudgeAmount), iconState);
                 // The opposite arrow gets count 0 and normal styling, or alert styling when the
                 // shown state is itself normal, so the two arrows never share the same style.
-                arrowToMakeInvisible.SetArrowState(0, iconState == NudgeIconState.normal ? NudgeIconState.alert : NudgeIconState.normal);
+                if (arrowToMakeInvisible) arrowToMakeInvisible.SetArrowState(0, iconState == NudgeIconState.normal ? NudgeIconState.alert : NudgeIconState.normal);
             }
         }
     }
@@ -224,9 +224,11 @@ public class NudgeMediator : Mediator
         ReviewArrowView[] bottomArrows = View.BottomReviewArrows;
 
         for (int i = 0; i < topArrows.Length; i++) {
+            if (!topArrows[i]) continue;
             topArrows[i].SetArrowState(0, NudgeIconState.disabled);
         }
         for (int i = 0; i < bottomArrows.Length; i++) {
+            if (!bottomArrows[i]) continue;
             bottomArrows[i].SetArrowState(0, NudgeIconState.disabled);
         }
     }
