@@ -212,6 +212,7 @@ public class ObnerexRecieverMediator : Mediator
     {
         Debug.Log("Silent PlayFab Login Failed");
         Debug.Log(error);
+        LoginRegisterFailedSignal.Dispatch(new ObnerexApiError { message = error.ErrorMessage });
     }
 
     private void OnPlayFabLoginSuccess(LoginResult result)
@@ -226,6 +227,7 @@ public class ObnerexRecieverMediator : Mediator
     {
         Debug.Log("PlayFab Login Failed");
         Debug.Log(error);
+        LoginRegisterFailedSignal.Dispatch(new ObnerexApiError { message = error.ErrorMessage });
     }
 
 
@@ -265,7 +267,7 @@ public class ObnerexRecieverMediator : Mediator
         }
         else
         {
-            PlayerPrefs.SetString(ObnerexIDKey, Settings.PlayerId);
+            PlayerPrefs.DeleteKey(ObnerexIDKey);
             LoginRegisterFailedSignal.Dispatch(new ObnerexApiError {message = response.message});
         }
     }
@@ -324,7 +326,7 @@ public class ObnerexRecieverMediator : Mediator
         }
         else
         {
-            PlayerPrefs.SetString(ObnerexIDKey, Settings.PlayerId);
+            PlayerPrefs.DeleteKey(ObnerexIDKey);
             LoginRegisterFailedSignal.Dispatch(new ObnerexApiError { message = response.message});
         }
     }
