@@ -106,12 +106,13 @@ public class Painter : MonoBehaviour
         paintingMaterial = new Material(paintingShader);
         // A copy of the brush material keeps changes to its texture from altering the shared
         // asset.
-        brushMaterial = new Material(brushMaterial.shader);
+        brushMaterial = new Material(brushMaterial);
         Brush = brushTexture;
     }
 
     private void OnEnable()
     {
+        fingerId = -1;
         //Make sure the mask texture is cleared when we init
         ClearPainting();
     }
@@ -155,7 +156,7 @@ public class Painter : MonoBehaviour
     public void SetPaintingOutput(Image target)
     {
         // Give the old image back its original material before switching targets.
-        if (outputImage)
+        if (outputImage && outputImage.material == paintingMaterial)
             outputImage.material = initialImageMaterial;
         outputImage = target;
 
