@@ -80,6 +80,12 @@ public class PayoutGroupView : View
 		// The highlight colour is halfway between the theme colour and white.
 		HighlightedFontColor = Color.Lerp(NormalFontColor, Color.white, 0.5f);
 		TextForPayoutLines = new Text[payoutGroup.PayoutIDsInGroups.Length];
+		// The old rows' amount texts sit under AmountsRoot, not under the rows destroyed below.
+		for (int i = 0; i < RowViews.Count; ++i)
+		{
+			if (RowViews[i] && RowViews[i].payoutText)
+				Destroy(RowViews[i].payoutText.gameObject);
+		}
 		RowViews.Clear();
 
 		for (int i = 0; i < SymbolsRoot.transform.childCount; ++i)
@@ -87,8 +93,8 @@ public class PayoutGroupView : View
 			Transform child = SymbolsRoot.transform.GetChild(i);
 			if (child)
 			{
-				// Destroy receives the Transform here, not its GameObject.
-				Destroy(child);
+				// Destroy receives the child's GameObject here, not its Transform.
+				Destroy(child.gameObject);
 			}
 		}
 
