@@ -157,6 +157,13 @@ public class PayoutRowView : View
 		if (this.AmountsTransform == null)
 			return;
 
+		// Remove the payout text made by an earlier call
+		if (payoutText && payoutText.transform.parent == AmountsTransform)
+		{
+			Destroy(payoutText.gameObject);
+			payoutText = null;
+		}
+
 		// Create payout text
 		GameObject amountRoot = new GameObject(string.Format("Amount_Group{0}_Payout{1}",rowData.PayoutGroupID ,rowData.PayoutID), typeof(RectTransform));
 		amountRoot.transform.SetParent(AmountsTransform, false);
