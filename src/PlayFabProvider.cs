@@ -171,11 +171,19 @@ public class PlayFabProvider: IAuthProvider
         #region Android
         // Reads the Android ID through the current activity's content resolver over JNI, which
         // needs an Android player.
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
-        AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-        customId = string.IsNullOrEmpty(request.Id) ? secure.CallStatic<string>("getString", contentResolver, "android_id") : request.Id;
+        try
+        {
+            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
+            AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
+            customId = string.IsNullOrEmpty(request.Id) ? secure.CallStatic<string>("getString", contentResolver, "android_id") : request.Id;
+        }
+        catch (Exception e)
+        {
+            promise.Reject(e);
+            return;
+        }
         #endregion
 
         LoginWithAndroidDeviceIDRequest mobileRequest = new LoginWithAndroidDeviceIDRequest
@@ -236,7 +244,11 @@ public class PlayFabProvider: IAuthProvider
     /// </summary>
     void LoginWithFacebook(AuthenticationRequest request, Promise promise)
     {
-        var facebookRequest = new LoginWithFacebookRequest();
+        var facebookRequest = new LoginWithFacebookRequest
+        {
+            TitleId = PlayFabSettings.TitleId,
+            AccessToken = request.AuthTicket
+        };
         PlayFabClientAPI.LoginWithFacebook(facebookRequest, result =>
         {
             SetAccountData(result.InfoResultPayload);
@@ -248,7 +260,11 @@ public class PlayFabProvider: IAuthProvider
     }
     void LoginWithGoogle(AuthenticationRequest request, Promise promise)
     {
-        var googleRequest = new LoginWithGoogleAccountRequest();
+        var googleRequest = new LoginWithGoogleAccountRequest
+        {
+            TitleId = PlayFabSettings.TitleId,
+            AccessToken = request.AuthTicket
+        };
         PlayFabClientAPI.LoginWithGoogleAccount(googleRequest, result =>
         {
             SetAccountData(result.InfoResultPayload);
@@ -260,7 +276,11 @@ public class PlayFabProvider: IAuthProvider
     }
     void LoginWithGameCenter(AuthenticationRequest request, Promise promise)
     {
-        var gameCenterRequest = new LoginWithGameCenterRequest();
+        var gameCenterRequest = new LoginWithGameCenterRequest
+        {
+            TitleId = PlayFabSettings.TitleId,
+            PlayerId = request.Id
+        };
         PlayFabClientAPI.LoginWithGameCenter(gameCenterRequest, result =>
         {
             SetAccountData(result.InfoResultPayload);
@@ -272,7 +292,11 @@ public class PlayFabProvider: IAuthProvider
     }
     void LoginWithSteam(AuthenticationRequest request, Promise promise)
     {
-        var steamRequest = new LoginWithSteamRequest();
+        var steamRequest = new LoginWithSteamRequest
+        {
+            TitleId = PlayFabSettings.TitleId,
+            SteamTicket = request.AuthTicket
+        };
         PlayFabClientAPI.LoginWithSteam(steamRequest, result =>
         {
             SetAccountData(result.InfoResultPayload);
@@ -284,7 +308,12 @@ public class PlayFabProvider: IAuthProvider
     }
     void LoginWithKongregate(AuthenticationRequest request, Promise promise)
     {
-        var kongregateRequest = new LoginWithKongregateRequest();
+        var kongregateRequest = new LoginWithKongregateRequest
+        {
+            TitleId = PlayFabSettings.TitleId,
+            KongregateId = request.Id,
+            AuthTicket = request.AuthTicket
+        };
         PlayFabClientAPI.LoginWithKongregate(kongregateRequest, result =>
         {
             SetAccountData(result.InfoResultPayload);
@@ -509,12 +538,20 @@ public class PlayFabProvider: IAuthProvider
         var customId = SystemInfo.deviceUniqueIdentifier;
 
         #region Android
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
-        AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-        // Always reads the Android ID; request.Id is not consulted.
-        customId = secure.CallStatic<string>("getString", contentResolver, "android_id");
+        try
+        {
+            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
+            AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
+            // Always reads the Android ID; request.Id is not consulted.
+            customId = secure.CallStatic<string>("getString", contentResolver, "android_id");
+        }
+        catch (Exception)
+        {
+            // No Android player, so there is no Android device link to remove.
+            return;
+        }
         #endregion
 
         var unLinkAndroid = new UnlinkAndroidDeviceIDRequest
