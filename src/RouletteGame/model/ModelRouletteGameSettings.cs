@@ -1,6 +1,7 @@
 namespace RouletteGame.model
 {
 	using System.Collections.Generic;
+	using System.Globalization;
 	using PlayFab.Json;
 
 	using DG.Tweening;
@@ -73,20 +74,20 @@ namespace RouletteGame.model
 			StartingMinMultiplier = int.Parse(dataValues["StartingMinMultiplier"]);
 			StartingMultiplier = int.Parse(dataValues["StartingMultiplier"]);
 			StartingMaxMultiplier = int.Parse(dataValues["StartingMaxMultiplier"]);
-			// float.Parse uses the current culture, so a value such as "0.5" may fail or misread
+			// float.Parse uses the invariant culture, so a value such as "0.5" reads the same
 			// on a device whose decimal separator is a comma.
-			PickParentOrientation = float.Parse(dataValues["PickParentOrientation"]);
-			PickHomeRotation = float.Parse(dataValues["PickHomeRotation"]);
-			PickOscillationSpeed = float.Parse(dataValues["PickOscillationSpeed"]);
-			PickResetSpeed = float.Parse(dataValues["PickResetSpeed"]);
-			MinStartingRotation = float.Parse(dataValues["MinStartingRotation"]);
-			MaxStartingRotation = float.Parse(dataValues["MaxStartingRotation"]);
-			MinStartingSpinSpeed = float.Parse(dataValues["MinStartingSpinSpeed"]);
-			MaxStartingSpinSpeed = float.Parse(dataValues["MaxStartingSpinSpeed"]);
-			MinSpinningDuration = float.Parse(dataValues["MinSpinningDuration"]);
-			MaxSpinningDuration = float.Parse(dataValues["MaxSpinningDuration"]);
-			MinStopSpinTime = float.Parse(dataValues["MinStopSpinTime"]);
-			MaxStopSpinTime = float.Parse(dataValues["MaxStopSpinTime"]);
+			PickParentOrientation = float.Parse(dataValues["PickParentOrientation"], CultureInfo.InvariantCulture);
+			PickHomeRotation = float.Parse(dataValues["PickHomeRotation"], CultureInfo.InvariantCulture);
+			PickOscillationSpeed = float.Parse(dataValues["PickOscillationSpeed"], CultureInfo.InvariantCulture);
+			PickResetSpeed = float.Parse(dataValues["PickResetSpeed"], CultureInfo.InvariantCulture);
+			MinStartingRotation = float.Parse(dataValues["MinStartingRotation"], CultureInfo.InvariantCulture);
+			MaxStartingRotation = float.Parse(dataValues["MaxStartingRotation"], CultureInfo.InvariantCulture);
+			MinStartingSpinSpeed = float.Parse(dataValues["MinStartingSpinSpeed"], CultureInfo.InvariantCulture);
+			MaxStartingSpinSpeed = float.Parse(dataValues["MaxStartingSpinSpeed"], CultureInfo.InvariantCulture);
+			MinSpinningDuration = float.Parse(dataValues["MinSpinningDuration"], CultureInfo.InvariantCulture);
+			MaxSpinningDuration = float.Parse(dataValues["MaxSpinningDuration"], CultureInfo.InvariantCulture);
+			MinStopSpinTime = float.Parse(dataValues["MinStopSpinTime"], CultureInfo.InvariantCulture);
+			MaxStopSpinTime = float.Parse(dataValues["MaxStopSpinTime"], CultureInfo.InvariantCulture);
 			// The server key is "Wedges" but it fills WedgesFromServer; Wedges is then rebuilt
 			// from it one-to-one, so both arrays always have the same length and order.
 			WedgesFromServer = JsonWrapper.DeserializeObject<WedgeRouletteGameFromServerModel[]>(dataValues["Wedges"]);
@@ -100,7 +101,7 @@ namespace RouletteGame.model
 			}
 			// Volume is read last, so a failure in any wedge load leaves the previous Volume in
 			// place.
-			Volume = float.Parse(dataValues["Volume"]);
+			Volume = float.Parse(dataValues["Volume"], CultureInfo.InvariantCulture);
 		}
 	}
 }
