@@ -14,6 +14,7 @@ namespace RouletteGame.view
 		[Tooltip("the audio channel that will play the music")] public AudioSource BGMChannel;
 		[Tooltip("the audio channel that will play all the sound effects")] public AudioSource SFXChannel;
 		private Dictionary<AudioSource, Coroutine> _handles = new Dictionary<AudioSource, Coroutine>();
+		private Dictionary<AudioSource, bool> _savedLooping = new Dictionary<AudioSource, bool>();
 
 		public void Play(AudioSource channel, AudioClip clip, RouletteGame.model.ModelRouletteGameSettings Settings)
 		{
@@ -21,6 +22,7 @@ namespace RouletteGame.view
 			if (_handles.TryGetValue(channel, out handle) && handle != null)
 			{
 				StopCoroutine(handle);
+				RestoreLooping(channel);
 			}
 
 			// Stopping the previous coroutine first means only the latest requested clip waits to
@@ -34,11 +36,22 @@ namespace RouletteGame.view
 			if (_handles.TryGetValue(channel, out handle) && handle != null)
 			{
 				StopCoroutine(handle);
+				RestoreLooping(channel);
 			}
 
 			// The stored handle is not cleared, so a later Play stops an already finished
 			// coroutine.
 			channel.Stop();
+		}
+
+		private void RestoreLooping(AudioSource channel)
+		{
+			bool looping;
+			if (_savedLooping.TryGetValue(channel, out looping))
+			{
+				channel.loop = looping;
+				_savedLooping.Remove(channel);
+			}
 		}
 
 		private IEnumerator PlayClipNext(AudioSource channel, AudioClip clip, ModelRouletteGameSettings Settings)
@@ -54,6 +67,7 @@ namespace RouletteGame.view
 			}
 
 			bool wasLooping = channel.loop;
+			_savedLooping[channel] = wasLooping;
 			// Looping is turned off so the playing clip can end; the saved flag is restored for
 			// the next clip.
 			channel.loop = false;
@@ -66,6 +80,7 @@ namespace RouletteGame.view
 			}
 
 			channel.loop = wasLooping;
+			_savedLooping.Remove(channel);
 			channel.volume = Settings.Volume;
 			channel.clip = clip;
 
