@@ -94,7 +94,7 @@ namespace RouletteGame.view {
 
 		IEnumerator FadeSplash(CanvasGroup splash, ModelRouletteGameSettings Settings, bool showGame, bool waitForInput, UnityEngine.Events.UnityAction callback) {
 			// A FadeDuration of zero gives speed zero, which skips both fade loops instead of
-			// dividing by zero, so the alpha stays where it was.
+			// dividing by zero; the splash is then shown at full alpha at once.
 			float fadeSpeed = (FadeDuration == 0f) ? 0f : 1f / FadeDuration;
 			float timer = PreFadeDuration;
 			while (timer > 0.0f) {
@@ -111,6 +111,9 @@ namespace RouletteGame.view {
 			while (splash.alpha < 1.0f && fadeSpeed > 0f) {
 				splash.alpha = Mathf.MoveTowards(splash.alpha, 1.0f, Time.deltaTime * fadeSpeed);
 				yield return null;
+			}
+			if (fadeSpeed == 0f) {
+				splash.alpha = 1.0f;
 			}
 
 			// allow game-play if requested
@@ -135,6 +138,9 @@ namespace RouletteGame.view {
 			while (splash.alpha > 0.0f && fadeSpeed > 0) {
 				splash.alpha = Mathf.MoveTowards(splash.alpha, 0.0f, Time.deltaTime * fadeSpeed);
 				yield return null;
+			}
+			if (fadeSpeed == 0f) {
+				splash.alpha = 0.0f;
 			}
 
 			splash.interactable = false;
