@@ -58,6 +58,8 @@ public class SettingsWindowMediator : LobbyWindowMediator {
 		View.RatingButton.onClick.RemoveListener(RatingButtonOnClick);
 		View.QuitButton.onClick.RemoveListener(QuitButtonOnClick);
 
+		AudioService.RemoveAudioChannelListener(OnAudioChannelUpdated);
+
 		base.OnRemove();
 	}
 
