@@ -144,7 +144,7 @@ public class SlotGameTheme : Theme
     {
         for (int i = 0; i < ArtAssets.Count; i++)
         {
-            ArtAssets[i].ReplaceImage(ThemeName);
+            ArtAssets[i].ReplaceImage(this);
         }
 
         for (int i = 0; i < TextAssets.Count; i++)
@@ -177,7 +177,7 @@ public class SlotGameTheme : Theme
 
         for (int i = 0; i < ButtonAssets.Count; i++)
         {
-            ButtonAssets[i].ReplaceImage(ThemeName);
+            ButtonAssets[i].ReplaceImage(this);
         }
     }
 
