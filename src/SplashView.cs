@@ -128,8 +128,7 @@ public class SplashView : View
         gameObject.SetActive(true);
         _age = 0;
 
-        // A null string hides its field, but a non-null one never reactivates a field hidden
-        // earlier.
+        // A null string hides its field, and a non-null one shows it again.
         if (titleText == null)
         {
             Title.gameObject.SetActive(false);
@@ -137,6 +136,7 @@ public class SplashView : View
         else
         {
             Title.text = titleText;
+            Title.gameObject.SetActive(true);
         }
 
         if (info1Str == null)
@@ -146,6 +146,7 @@ public class SplashView : View
         else
         {
             Info.text = info1Str;
+            Info.gameObject.SetActive(true);
         }
 
         if (info2Str == null)
@@ -155,6 +156,7 @@ public class SplashView : View
         else
         {
             Info2.text = info2Str;
+            Info2.gameObject.SetActive(true);
         }
 
         // timeBased is the auto-close time in seconds, counted by _age in Update.
