@@ -100,12 +100,15 @@ public static class StandardNumberFormatProvider
 
         // Log10 of zero is negative infinity, so zero is forced to magnitude 0; values below 1
         // still give 0 because the cast truncates.
-        int maxMagnitude = value == 0 ? 0 : (int)System.Math.Log10(value);
+        int decimals = precision < 0 ? 2 : precision;
+        double scaled = System.Math.Round(value * System.Math.Pow(10, decimals), System.MidpointRounding.AwayFromZero);
+        value = scaled / System.Math.Pow(10, decimals);
+        int maxMagnitude = value < 1 ? 0 : (int)System.Math.Log10(value);
         for (int i = (precision < 0 ? 2 : precision), m = maxMagnitude; m >= -i; m--)
         {
             // Each digit is pulled out by shifting the wanted place to the units position, so
             // 1234.5 at m = 2 gives 12.345 % 10 = 2.345, written as '2'.
-            double parsedDigit = (value * System.Math.Pow(10, -m)) % 10;
+            double parsedDigit = (scaled / System.Math.Pow(10, m + i)) % 10;
             if (m < 0 && parsedDigit < double.Epsilon && precision < m) break;
 
             preStore.Add(ToCharaterLiteral((int)parsedDigit));
@@ -129,7 +132,7 @@ public static class StandardNumberFormatProvider
         int maxMagnitude = value == 0 ? 0 : (int)System.Math.Log10(value);
         // Precision acts as a minimum digit count, so leading zeros are padded: 42 with "D5" gives
         // 00042.
-        for (int p = Mathf.Max(precision, maxMagnitude); p >= 0; p--)
+        for (int p = Mathf.Max(precision - 1, maxMagnitude); p >= 0; p--)
         {
             long parsedDigit = (long)(value * System.Math.Pow(10, -p));
             if (p > 0 && parsedDigit == 0 && precision < p) continue;
@@ -150,7 +153,7 @@ public static class StandardNumberFormatProvider
 
         // The truncating cast rounds the exponent toward zero, so values below 1 that are not
         // exact powers of ten get an exponent one too high.
-        int exp = (int)System.Math.Log10(value);
+        int exp = value == 0 ? 0 : (int)System.Math.Log10(value);
         int p = precision < 0 ? 6 : precision;
         int first = (int)(value * System.Math.Pow(10, -exp));
         preStore.Add(ToCharaterLiteral(first));
@@ -158,9 +161,9 @@ public static class StandardNumberFormatProvider
         if (p > 0)
         {
             preStore.Add('.');
-            for (int i = 1; i < p; i++)
+            for (int i = 1; i <= p; i++)
             {
-                double parsedDigit = (value * System.Math.Pow(10, exp - i)) % 10;
+                double parsedDigit = (value * System.Math.Pow(10, i - exp)) % 10;
                 preStore.Add(ToCharaterLiteral((int)parsedDigit));
             }
         }
@@ -181,10 +184,13 @@ public static class StandardNumberFormatProvider
             preStore.Add('-');
         value = System.Math.Abs(value);
 
-        int maxMagnitude = value == 0 ? 0 : (int)System.Math.Log10(value);
+        int decimals = precision < 0 ? 2 : precision;
+        double scaled = System.Math.Round(value * System.Math.Pow(10, decimals), System.MidpointRounding.AwayFromZero);
+        value = scaled / System.Math.Pow(10, decimals);
+        int maxMagnitude = value < 1 ? 0 : (int)System.Math.Log10(value);
         for (int i = (precision < 0 ? 2 : precision), m = maxMagnitude; m >= -i; m--)
         {
-            double parsedDigit = (value * System.Math.Pow(10, -m)) % 10;
+            double parsedDigit = (scaled / System.Math.Pow(10, m + i)) % 10;
             if (m < 0 && parsedDigit < double.Epsilon && precision < m) break;
 
             preStore.Add(ToCharaterLiteral((int)parsedDigit));
@@ -197,12 +203,12 @@ public static class StandardNumberFormatProvider
         double s = System.Math.Abs(value);
         int exponent = 0;
         int maxPrecision = precision < 1 ? 15 : precision;
-        // Counts digits by shifting the value until it falls to epsilon; the count decides between
-        // fixed and scientific form.
-        while (s > double.Epsilon)
+        // Counts the decimal exponent by shifting the value by tens until it lies between 1 and
+        // 10; the exponent decides between fixed and scientific form.
+        while ((s >= 10 && !double.IsInfinity(s)) || (s > double.Epsilon && s < 1))
         {
-            exponent += s >= 1 ? 1 : -1;
-            s = (s * 10) % 10;
+            exponent += s >= 10 ? 1 : -1;
+            s = s >= 10 ? s / 10 : s * 10;
         }
         bool isFiXed = maxPrecision > exponent && exponent > -5;
         if (precision > 0) value = System.Math.Round(value, precision);
@@ -212,7 +218,7 @@ public static class StandardNumberFormatProvider
         }
         // G maps to upper-case E and any other letter to lower-case e.
         format = format == 'G' ? 'E' : 'e';
-        return FormatScientific(format, value, precision, 2);
+        return FormatScientific(format, value, precision > 0 ? precision - 1 : precision, 2);
     }
     private static bool FormatNumber(double value, int precision)
     {
@@ -220,11 +226,13 @@ public static class StandardNumberFormatProvider
         value = System.Math.Abs(value);
         int p = precision < 0 ? 2 : precision;
 
-        int maxMagnitude = value == 0 ? 0 : (int)System.Math.Log10(value);
+        double scaled = System.Math.Round(value * System.Math.Pow(10, p), System.MidpointRounding.AwayFromZero);
+        value = scaled / System.Math.Pow(10, p);
+        int maxMagnitude = value < 1 ? 0 : (int)System.Math.Log10(value);
 
         for (int i = maxMagnitude; i >= -p; i--)
         {
-            double parsedDigit = (value * System.Math.Pow(10, -i)) % 10;
+            double parsedDigit = (scaled / System.Math.Pow(10, i + p)) % 10;
             preStore.Add(ToCharaterLiteral((int)parsedDigit));
 
             // Adds a group comma every three integer digits and a decimal point after the units
@@ -246,10 +254,12 @@ public static class StandardNumberFormatProvider
         // "P1" gives 25.6%.
         value = System.Math.Abs(value * 100.0);
 
-        int maxMagnitude = value < double.Epsilon ? 0 : (int)System.Math.Log10(value);
+        double scaled = System.Math.Round(value * System.Math.Pow(10, precision), System.MidpointRounding.AwayFromZero);
+        value = scaled / System.Math.Pow(10, precision);
+        int maxMagnitude = value < 1 ? 0 : (int)System.Math.Log10(value);
         for (int i = maxMagnitude; i >= -precision; i--)
         {
-            double parsedDigit = (value * System.Math.Pow(10, -i)) % 10;
+            double parsedDigit = (scaled / System.Math.Pow(10, i + precision)) % 10;
             preStore.Add(ToCharaterLiteral((int)parsedDigit));
             if (i == 0 && precision > 0) preStore.Add('.');
         }
@@ -262,17 +272,17 @@ public static class StandardNumberFormatProvider
         if (value < 0) preStore.Add('-');
         value = System.Math.Abs(value);
 
-        // Round-trip stops once the remaining fraction falls below epsilon, so the number of
-        // digits depends on float residue.
-        int maxMagnitude = (int)System.Math.Log10(value);
-        while (value > double.Epsilon)
+        // Round-trip writes up to fifteen significant digits, read from one whole number so float
+        // residue cannot change them; trailing fraction zeros are left out.
+        int maxMagnitude = value < 1 ? 0 : (int)System.Math.Log10(value);
+        int lastMagnitude = value == 0 ? 0 : Mathf.Min((int)System.Math.Floor(System.Math.Log10(value)) - 14, 0);
+        double digits = System.Math.Round(value * System.Math.Pow(10, -lastMagnitude));
+        while (lastMagnitude < 0 && digits % 10 == 0) { digits /= 10; lastMagnitude++; }
+        for (int m = maxMagnitude; m >= lastMagnitude; m--)
         {
-            double parsedDigit = (value * System.Math.Pow(10, -maxMagnitude)) % 10;
-            preStore.Add(ToCharaterLiteral((int)parsedDigit));
-            value = (value * 10) % 10;
-            if (maxMagnitude == 0 && value > double.Epsilon)
+            preStore.Add(ToCharaterLiteral((int)(System.Math.Floor(digits / System.Math.Pow(10, m - lastMagnitude)) % 10)));
+            if (m == 0 && lastMagnitude < 0)
                 preStore.Add('.');
-            maxMagnitude--;
         }
 
         return true;
@@ -288,10 +298,10 @@ public static class StandardNumberFormatProvider
             value = (long)System.Math.Pow(16, boxes) + value;
         }
 
-        for (int p = Mathf.Max(precision, boxes); p >= 0; p--)
+        for (int p = Mathf.Max(precision, Mathf.Max(boxes, 15)); p >= 0; p--)
         {
             long parsedDigit = (long)(value * System.Math.Pow(16, -p));
-            if (p > 0 && parsedDigit == 0 && precision < p) continue;
+            if (p > 0 && parsedDigit == 0 && precision <= p) continue;
 
             preStore.Add(ToHexLiteral((int)parsedDigit, char.IsUpper(exponent)));
         }
