@@ -39,6 +39,7 @@ public class StarBurstEffect : MonoBehaviour {
             StopCoroutine(_burstLoop);
         }
 
+        _trans = transform;
         _burstLoop = StartCoroutine(WaitForTime(_startDelay));
     }
 
