@@ -367,10 +367,20 @@ public class StoreWindowMediator : LobbyWindowMediator {
 		else if (result == ShowResult.Skipped)
 		{
 			Debug.LogWarning("Video was skipped - Do NOT reward the player");
+			if (_buttonLoop != null)
+			{
+				StopCoroutine(_buttonLoop);
+			}
+			_buttonLoop = StartCoroutine(ButtonLoop());
 		}
 		else if (result == ShowResult.Failed)
 		{
 			Debug.LogError("Video failed to show");
+			if (_buttonLoop != null)
+			{
+				StopCoroutine(_buttonLoop);
+			}
+			_buttonLoop = StartCoroutine(ButtonLoop());
 		}
 	}
 
