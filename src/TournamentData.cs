@@ -21,7 +21,7 @@ public class TournamentData {
 	public float TimeForJoinInSec = 5.0f;
 
 	internal void SetData (Dictionary<string, string> data) {
-		TimeForJoinInSec = float.Parse(data["TimeForJoinInSec"]);
+		TimeForJoinInSec = float.Parse(data["TimeForJoinInSec"], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public List<TournementEvent> TournementEvents = new List<TournementEvent>();
