@@ -390,7 +390,7 @@ public class TournamentMediator : Mediator
 			// if this isn't the expected leaderboard time out.
 			if (statTitle != "geo_Global_Score")
 			{
-				return;
+				break;
 			}
 
 			LeaderboardPanelElement leaderBoardPanelElement = child.gameObject.GetComponent<LeaderboardPanelElement>();
