@@ -118,7 +118,19 @@ public class TournamentMiniMediator : Mediator
 					{
 						OnGetLeaderboardComplete(a_result, false);
 					},
-					PlayFabErrorHandler.HandlePlayFabError);					
+					(PlayFabError error) =>
+					{
+						PlayFabErrorHandler.HandlePlayFabError(error);
+						if (View == null) return;
+						_leaderboardsFetched++;
+						if (_leaderboardsFetched == _leaderboardsToFecth)
+						{
+							View.FetchingMask.SetActive(false);
+							View.BuyTicketButton.gameObject.transform.parent.gameObject.SetActive(true);
+							View.PrizeValueText.gameObject.transform.parent.gameObject.SetActive(true);
+							View.LeaderboardPanelRoot.gameObject.transform.parent.gameObject.SetActive(true);
+						}
+					});
 			
 			}
 		}
@@ -213,7 +225,7 @@ public class TournamentMiniMediator : Mediator
 		}
 		
 		// The UI reappears only when every board started in GetLeaderboard has answered. A failed
-		// request goes to the error handler without counting, so the mask then stays shown.
+		// request is counted in its error callback, so the mask still lifts.
 		if (_leaderboardsFetched == _leaderboardsToFecth)
 		{
 			View.FetchingMask.SetActive(false);
