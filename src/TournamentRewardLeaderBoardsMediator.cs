@@ -174,7 +174,8 @@ public class TournamentRewardLeaderBoardsMediator : Mediator
 
         for (int i = 0; _surroundingLeaderboards!= null && i < _surroundingLeaderboards.Length; i ++)
         {
-            GameObject.Destroy(_surroundingLeaderboards[i].gameObject);
+            if (_surroundingLeaderboards[i] != null)
+                GameObject.Destroy(_surroundingLeaderboards[i].gameObject);
             _surroundingLeaderboards[i] = null;
         }
 
@@ -209,16 +210,19 @@ public class TournamentRewardLeaderBoardsMediator : Mediator
     }
 
     /// <summary>
-    /// Sizes the rows from the first top list received, so a later top list must not be longer than
-    /// that first one.
+    /// Sizes the rows from the first top list received, and rebuilds them when a later top list is
+    /// longer than the rows built so far.
     /// </summary>
     public void UpdateLeaderboards(LeaderboardEntry mine, List<LeaderboardEntry> top, List<LeaderboardEntry> surr)
     {
         if (_wantToStartTournament || _hasStarted)
         {
-            if (_topLeaderboards == null || _surroundingLeaderboards == null)
+            if (_topLeaderboards == null || _surroundingLeaderboards == null || top.Count > _topLeaderboards.Length)
             {
+                // Rebuilding hides the board, so one the player has open is shown again.
+                bool shown = View.LeaderboardRoot.activeSelf;
                 CreateInitialLeaderboards(top.Count, top.Count);
+                View.LeaderboardRoot.SetActive(shown);
             }
             View.MyLeaderBoardRowView.SetText(mine);
 
