@@ -388,6 +388,9 @@ namespace ValraRia.API {
                 case WoofArgumentType.Double:
                     m_doubleArgument = (double)value;
                     break;
+                case WoofArgumentType.Integer:
+                    m_IntArgument = (int)value;
+                    break;
                 case WoofArgumentType.Float:
                     m_FloatArgument = (float)value;
                     break;
@@ -395,7 +398,7 @@ namespace ValraRia.API {
                     m_GradientArgument = (SerializedGradient)(Gradient)value;
                     break;
                 case WoofArgumentType.Object:
-                    m_ObjectArgument = (Object)value;
+                    ObjectArgument = (Object)value;
                     break;
                 case WoofArgumentType.String:
                     m_StringArgument = (string)value;
