@@ -149,12 +149,11 @@ namespace ValraRia.Events {
                 throw new System.ArgumentOutOfRangeException("types", "SerializedWoofCaller only supports upto 4 arguments");
             }
             
-            // Resizing keeps the leading entries; when shrinking, CopyTo into the smaller array
-            // throws, so only growth or equal size succeeds here.
+            // Resizing keeps the leading entries that fit in the new size.
             if (m_woofArguments == null || m_woofArguments.Length != types.Length) {
                 WoofArgumentCache[] OldArguments = (m_woofArguments == null) ? new WoofArgumentCache[types.Length] : m_woofArguments;
                 m_woofArguments = new WoofArgumentCache[types.Length];
-                OldArguments.CopyTo(m_woofArguments, 0);
+                Array.Copy(OldArguments, m_woofArguments, Math.Min(OldArguments.Length, m_woofArguments.Length));
             }
 
             // The map is always rebuilt, so every slot loses its previous dynamic mapping even
