@@ -259,7 +259,7 @@ namespace ValraRia.Events
                         int targetIndex = i;
                         // Without a map entry, argument i reads event parameter i.
                         if (call.DynamicMap.Length > i)
-                            targetIndex = Mathf.Clamp(call.DynamicMap[i], 0, parametersTypes.Length);
+                            targetIndex = (call.DynamicMap[i] < 0 || call.DynamicMap[i] >= parametersTypes.Length) ? 0 : call.DynamicMap[i];
 
                         argumentTypes[i] = parametersTypes[targetIndex];
                     }
