@@ -146,13 +146,13 @@ namespace ValraRia.Models
 
             // A freed slot below the count is queued for reuse; otherwise the group's count is
             // lowered.
-            if (sphereCount > index)
+            if (sphereCount + freeIndexes.Count > index)
             {
                 freeIndexes.Add(index);
             }
             else
             {
-                m_group.SetBoundingSphereCount(sphereCount);
+                m_group.SetBoundingSphereCount(sphereCount + freeIndexes.Count);
             }
         }
 
