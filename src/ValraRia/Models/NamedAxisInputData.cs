@@ -157,8 +157,8 @@ namespace ValraRia.Models {
                 // With no input delta equals deltaTime: a 0.1 s gap moves inertia 0.1 toward 0. A
                 // gravity of zero or below gives delta 0.
                 float delta = (gravity > 0f) ? deltaTime*g/gravity : 0f;
-                // A zero step jumps straight to the target instead of holding still.
-                inertia = Mathf.Approximately(delta, 0f) ? target : Mathf.MoveTowards (inertia, target, delta);
+                // A gravity of zero or below jumps straight to the target; a zero step holds still.
+                inertia = (gravity > 0f) ? Mathf.MoveTowards (inertia, target, delta) : target;
                 lastDelta = Time.timeSinceLevelLoad;
 
                 return m_Enabled ? inertia : 0f;
