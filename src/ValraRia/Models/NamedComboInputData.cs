@@ -24,9 +24,9 @@ namespace ValraRia.Models
 
         public override bool GetKeyUp {
             get {
-                // Fires on the frame the combo breaks, with all keys still counted as held by
-                // GetKey and one of them released.
-                return GetKey && comboKeys.Exists(kc => Input.GetKeyUp (kc));
+                // Fires on the frame the combo breaks, with every key either held or released
+                // that frame and at least one of them released.
+                return InputManager.Enabled && this.enabled && comboKeys != null && comboKeys.TrueForAll (kc => Input.GetKey (kc) || Input.GetKeyUp (kc)) && comboKeys.Exists(kc => Input.GetKeyUp (kc));
             }
         }
 
@@ -48,7 +48,7 @@ namespace ValraRia.Models
 
         public override bool GetMouseButtonUp {
             get {
-                return GetMouseButton && comboKeys.Exists(kc => Input.GetKeyUp (kc));
+                return InputManager.Enabled && this.enabled && comboKeys != null && comboKeys.TrueForAll (kc => Input.GetKey (kc) || Input.GetKeyUp (kc)) && comboKeys.Exists(kc => Input.GetKeyUp (kc));
             }
         }
 
