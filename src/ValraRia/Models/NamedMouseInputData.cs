@@ -14,7 +14,7 @@ namespace ValraRia.Models
     public class NamedMouseInputData : NamedInputData {
 
         /// <summary>
-        /// Bit i stands for Unity mouse button index i, so Right at bit 2 tests index 2.
+        /// Each flag is mapped to its Unity mouse button index: LeftOrTouch to 0, Right to 1, Middle to 2.
         /// </summary>
         public enum MouseButtons {
             LeftOrTouch = 1 << 0,
@@ -27,6 +27,13 @@ namespace ValraRia.Models
         /// </summary>
         private readonly List<int> buttonStates = new List<int>(Enumerable.Range(0, 3));
 
+        /// <summary>
+        /// Flag bit in the mask that selects Unity mouse button index i.
+        /// </summary>
+        private static int ButtonBit(int i) {
+            return i == 1 ? (int)MouseButtons.Right : i == 2 ? (int)MouseButtons.Middle : (int)MouseButtons.LeftOrTouch;
+        }
+
         [BitMask(typeof(MouseButtons))]
         public MouseButtons mouseButtons;
 
@@ -34,16 +41,16 @@ namespace ValraRia.Models
         public MouseButtons defaultMouseButtons;
 
         /// <summary>
-        /// Button i counts only if bit i is set: a mask of 5 (LeftOrTouch and Right) tests indices
-        /// 0 and 2.
+        /// Button i counts only if its flag bit is set: a mask of 5 (LeftOrTouch and Right) tests indices
+        /// 0 and 1.
         /// </summary>
-        public override bool GetKey { get { return m_Enabled && buttonStates.Exists (i => ((1 << i) & (int)mouseButtons) == (1<<i) && Input.GetMouseButton (i)); } }
-        public override bool GetKeyUp { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonUp(i)); } }
-        public override bool GetKeyDown { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonDown(i)); } }
+        public override bool GetKey { get { return m_Enabled && buttonStates.Exists (i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButton (i)); } }
+        public override bool GetKeyUp { get { return m_Enabled && buttonStates.Exists(i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButtonUp(i)); } }
+        public override bool GetKeyDown { get { return m_Enabled && buttonStates.Exists(i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButtonDown(i)); } }
 
-        public override bool GetMouseButton { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButton(i)); } }
-        public override bool GetMouseButtonUp { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonUp(i)); } }
-        public override bool GetMouseButtonDown { get { return m_Enabled && buttonStates.Exists(i => ((1 << i) & (int)mouseButtons) == (1 << i) && Input.GetMouseButtonDown(i)); } }
+        public override bool GetMouseButton { get { return m_Enabled && buttonStates.Exists(i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButton(i)); } }
+        public override bool GetMouseButtonUp { get { return m_Enabled && buttonStates.Exists(i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButtonUp(i)); } }
+        public override bool GetMouseButtonDown { get { return m_Enabled && buttonStates.Exists(i => (ButtonBit(i) & (int)mouseButtons) == ButtonBit(i) && Input.GetMouseButtonDown(i)); } }
 
         public override void Reset() {
             this.enabled = true;
