@@ -50,12 +50,11 @@ namespace ValraRia.Models
             // PingPong keeps angles above 180 reflected back into 0 to 180; with the Range
             // attribute this is normally a no-op.
             float dotAngle = Mathf.PingPong(angle, 180);
-            // Threshold compared directly with the quaternion dot product; for example, 20 degrees
-            // gives acos(0.349) ≈ 1.21.
-            float dotRadians = Mathf.Acos(dotAngle * Mathf.Deg2Rad);
-            // Quaternion dot can be negative for the same orientation, so results depend on
-            // quaternion sign.
-            float dot = Quaternion.Dot(current, target);
+            // Threshold compared directly with the quaternion dot product, which is the cosine of
+            // half the angle; for example, 20 degrees gives cos(10°) ≈ 0.985.
+            float dotRadians = Mathf.Cos(dotAngle * 0.5f * Mathf.Deg2Rad);
+            // Quaternion dot can be negative for the same orientation, so its size is compared.
+            float dot = Mathf.Abs(Quaternion.Dot(current, target));
 
             if (dot < dotRadians)
             {
