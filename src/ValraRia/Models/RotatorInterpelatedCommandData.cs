@@ -51,9 +51,9 @@ namespace ValraRia.Models
                         return;
                     }
 
-                    // Relative space writes localRotation as the relative's localRotation times
-                    // the blend, and does not use its world rotation.
-                    transform.localRotation = (relative.localRotation * interpelation);
+                    // Relative space writes the world rotation as the relative's world rotation
+                    // times the blend.
+                    transform.rotation = (relative.rotation * interpelation);
                     break;
             }
         }
