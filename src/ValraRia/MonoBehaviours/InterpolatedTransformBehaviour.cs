@@ -44,9 +44,8 @@ namespace ValraRia.MonoBehaviours
                 position = target.localPosition;
                 Rotation = target.localRotation;
                 forward = Rotation * Vector3.forward;
-                // lossyScale is world scale, but it is applied back as localScale. These match
-                // only when no parent is scaled.
-                scale = target.lossyScale;
+                // localScale is stored so it can be applied back as localScale.
+                scale = target.localScale;
             }
 
             public override bool Equals(object obj)
@@ -71,9 +70,9 @@ namespace ValraRia.MonoBehaviours
                 }
 
                 // Dot of two unit forwards is 1 when they are aligned. 1 - dot grows to 2 when
-                // they are opposite. Only a difference above 0.997 counts as unequal, for example
-                // 90° apart gives 1 - 0 = 1.
-                if (1 - Vector3.Dot(forward, other.forward) > 0.997)
+                // they are opposite. They count as unequal once the dot drops below 0.997, for
+                // example 90° apart gives a dot of 0.
+                if (Vector3.Dot(forward, other.forward) < 0.997)
                 {
                     return false;
                 }
