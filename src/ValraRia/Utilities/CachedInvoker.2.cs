@@ -34,13 +34,12 @@ namespace ValraRia.Utilities
                 {
                     var property = propertyInfo.GetGetMethod(true);
 
-                    // Handles a property without a getter. The placeholder lambda must still fit
-                    // Func<T, PropertyType>, or CreateDelegate throws.
+                    // Handles a property without a getter by using a placeholder that returns the
+                    // default value, whose signature must still fit Func<T, PropertyType>.
                     if (property == null)
                     {
                         funcType = typeof(Func<,>).MakeGenericType(typeof(T), propertyInfo.PropertyType);
-                        Func<T, object> temp = p => null;
-                        funcDelegate = Delegate.CreateDelegate(funcType, temp.Method);
+                        funcDelegate = Delegate.CreateDelegate(funcType, typeof(CachedInvoker<T>).GetMethod("DefaultValue", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(propertyInfo.PropertyType));
                     }
                     else
                     {
@@ -82,8 +81,7 @@ namespace ValraRia.Utilities
                     if (property == null)
                     {
                         funcType = typeof(Action<,>).MakeGenericType(typeof(T), propertyInfo.PropertyType);
-                        Action<T, object> temp = (p, v) => { };
-                        funcDelegate = Delegate.CreateDelegate(funcType, temp.Method);
+                        funcDelegate = Delegate.CreateDelegate(funcType, typeof(CachedInvoker<T>).GetMethod("IgnoreValue", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(propertyInfo.PropertyType));
                     }
                     else
                     {
@@ -98,6 +96,15 @@ namespace ValraRia.Utilities
             }
 
             return cachedSetter;
+        }
+
+        private static void IgnoreValue<TValue>(T instance, TValue value)
+        {
+        }
+
+        private static TValue DefaultValue<TValue>(T instance)
+        {
+            return default(TValue);
         }
     }
 }
