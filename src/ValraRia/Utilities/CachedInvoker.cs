@@ -55,21 +55,12 @@ namespace ValraRia.Utilities
         }
 
         /// <summary>
-        /// Reaches the generic helper by name through reflection, so renaming StrongInvokeBind
-        /// breaks this lookup.
+        /// Hands on to CachedMethod, whose invoker converts the target and each argument to the
+        /// method's declared types and returns null for a void method.
         /// </summary>
         private CachedInvoke WeakInvokeBind()
         {
-            MethodInfo genericHelper = GetType().GetMethod("StrongInvokeBind", BindingFlags.Instance | BindingFlags.NonPublic);
-            MethodInfo constructedHelper = genericHelper.MakeGenericMethod(method.ReturnType);
-            return (CachedInvoke)constructedHelper.Invoke(this, new object[] { });
-        }
-        private CachedInvoke StrongInvokeBind<TReturn>()
-        {
-            // An open delegate whose signature is (target, object[]) binds only to methods shaped
-            // that way, such as an instance method taking one object[].
-            CachedInvoke<TReturn> func = (CachedInvoke<TReturn>)Delegate.CreateDelegate(typeof(CachedInvoke<TReturn>), method);
-            return (target, args) => func.Invoke(target, args);
+            return new CachedMethod(method.DeclaringType, method, false).Invoke;
         }
     }
 }
