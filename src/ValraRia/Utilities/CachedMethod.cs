@@ -87,16 +87,23 @@ namespace ValraRia.Utilities
             // The method's return type is only known at runtime, so StrongInvokeBind is closed
             // over it via reflection.
             MethodInfo invoke = GetType().GetMethod("StrongInvokeBind", BindingFlags.NonPublic | BindingFlags.Instance);
-            var strongInvoke = invoke.MakeGenericMethod(method.ReturnType);
+            var strongInvoke = invoke.MakeGenericMethod(method.ReturnType == typeof(void) ? typeof(object) : method.ReturnType);
             return (CachedInvoke)strongInvoke.Invoke(this, new object[0]);
 
         }
 
         CachedInvoke StrongInvokeBind<TReturn>()
         {
-            // Binding succeeds only when the method's signature fits Func<object, object[],
-            // TReturn>. Any other signature makes CreateDelegate throw.
-            var call = (Func<object, object[], TReturn>)Delegate.CreateDelegate(typeof(Func<object, object[], TReturn>), method);
+            // Compiles a Func<object, object[], TReturn> that converts the target and each
+            // argument to the method's declared types; void methods return default(TReturn).
+            var targetParam = Expression.Parameter(typeof(object), "target");
+            var argsParam = Expression.Parameter(typeof(object[]), "args");
+            var callArgs = ParameterTypes.Select((t, i) => (Expression)Expression.Convert(Expression.ArrayIndex(argsParam, Expression.Constant(i)), t)).ToArray();
+            Expression instance = method.IsStatic ? null : Expression.Convert(targetParam, method.DeclaringType);
+            Expression body = Expression.Call(instance, method, callArgs);
+            if (method.ReturnType == typeof(void))
+                body = Expression.Block(body, Expression.Default(typeof(TReturn)));
+            var call = Expression.Lambda<Func<object, object[], TReturn>>(body, targetParam, argsParam).Compile();
             return (target, args) => call(target, args);
         }
     }
