@@ -83,11 +83,12 @@ namespace ValraRia.Utilities
             // A zero duration skips the loop: begin then finish with no updates.
             while (lerp < 1f && Mathf.Abs(m_duration) > 0f)
             {
-                // While paused, lerp stays put, but lastRealTime is not refreshed, so modes built
-                // on the real-time gap make a large first step after resuming.
+                // While paused, lerp stays put and lastRealTime is refreshed, so modes built on
+                // the real-time gap do not count the paused time after resuming.
                 if (m_paused)
                 {
                     yield return null;
+                    lastRealTime = Time.realtimeSinceStartup;
                     continue;
                 }
 
