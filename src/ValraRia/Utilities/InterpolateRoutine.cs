@@ -65,9 +65,9 @@ namespace ValraRia.Utilities
                     case UpdateInterval.FrameUpdate:      return Time.deltaTime * m_timeScale;
                     case UpdateInterval.PhysicsFrame:     return Time.fixedDeltaTime * m_timeScale;
                     case UpdateInterval.EndOfFrame:       return dif;
-                    case UpdateInterval.SecondsScaled:    return Time.deltaTime * m_timeScale;
+                    case UpdateInterval.SecondsScaled:    return secondsInterval * m_timeScale;
                     // Unscaled mode ignores both Time.timeScale and m_timeScale.
-                    case UpdateInterval.SecondsUnscaled:  return Time.unscaledDeltaTime;
+                    case UpdateInterval.SecondsUnscaled:  return secondsInterval;
                     case UpdateInterval.Service:          return dif;
                     case UpdateInterval.Custom:           return dif;
                     default:                              return Time.deltaTime * m_timeScale;
@@ -109,8 +109,7 @@ namespace ValraRia.Utilities
                     case UpdateInterval.FrameUpdate:      return null;
                     case UpdateInterval.PhysicsFrame:     return fixedUpdate;
                     case UpdateInterval.EndOfFrame:       return endofFrameUpdate;
-                    // Scaled seconds wait by game time, but each step still moves by only one
-                    // frame's delta, not by secondsInterval.
+                    // Scaled seconds wait by game time, and each step moves by secondsInterval.
                     case UpdateInterval.SecondsScaled:    return new WaitForSeconds(secondsInterval);
                     case UpdateInterval.Service:          return service.Yield;
                     default:                              return null;
