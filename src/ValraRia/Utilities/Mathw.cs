@@ -28,7 +28,7 @@ namespace ValraRia.Utilities
             if (dir.sqrMagnitude < float.Epsilon) return 0;
 
             var diff        = current - from;
-            var magnitude   = Vector3.Dot(dir, diff.normalized) * diff.magnitude; // project our position vector on our direction vector
+            var magnitude   = Vector3.Dot(dir.normalized, diff.normalized) * diff.magnitude; // project our position vector on our direction vector
             current         = from + dir.normalized * magnitude; // return vector of projection, which will implicitly return a magnitude.
             var maxMagnitude       = (to - from).magnitude; // how long the full magnitude is
             var currentMagnitude   = (current - from).magnitude; // how long the projected magnitude is
