@@ -120,7 +120,8 @@ namespace ValraRia.Utilities
                 }
                 else // default to a field
                 {
-                    FieldInfo Field = ObjectType.GetField(PropertyName, Flags);
+                    FieldInfo Field = null;
+                    for (Type t = ObjectType; t != null && Field == null; t = t.BaseType) Field = t.GetField(PropertyName, Flags);
                     if (Field == null) return null;
                     obj = Field.GetValue(obj);
                 }
