@@ -36,7 +36,7 @@ namespace ValraRia.Utilities
         /// </summary>
         public static Vector3 ClampEuler(this Vector3 EulerValue, Vector3 MinEuler, Vector3 MaxEuler)
         {
-            EulerValue = WrapEuler(EulerValue);
+            EulerValue = WrapEuler(WrapEuler(EulerValue) + Vector3.one * 360f);
             if (!(Mathf.Approximately(MinEuler.x, 0) && Mathf.Approximately(MaxEuler.x, 0))) EulerValue.x = Mathf.Clamp(EulerValue.x, MinEuler.x, MaxEuler.x);
             if (!(Mathf.Approximately(MinEuler.y, 0) && Mathf.Approximately(MaxEuler.y, 0))) EulerValue.y = Mathf.Clamp(EulerValue.y, MinEuler.y, MaxEuler.y);
             if (!(Mathf.Approximately(MinEuler.z, 0) && Mathf.Approximately(MaxEuler.z, 0))) EulerValue.z = Mathf.Clamp(EulerValue.z, MinEuler.z, MaxEuler.z);
