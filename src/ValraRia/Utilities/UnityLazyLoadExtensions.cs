@@ -163,7 +163,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))  // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)    // check if the given object is null
-                    components = source.GetComponents(typeof(T)) as T[];// cache the component as a default with the generic type
+                    components = source.GetComponents(typeof(T)).Cast<T>().ToArray();// cache the component as a default with the generic type
                 return components;                                  // return the component
             }
             else
@@ -181,7 +181,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))  // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)    // check if the given object is null
-                    components = source.GetComponents(typeof(T)) as T[];// cache the component as a default with the generic type
+                    components = source.GetComponents(typeof(T)).Cast<T>().ToArray();// cache the component as a default with the generic type
                 return components;                                  // return the component
             }
             else
@@ -239,7 +239,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))  // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)    // check if the given object is null
-                    components = source.GetComponentsInParent(typeof(T)) as T[];// cache the component as a default with the generic type
+                    components = source.GetComponentsInParent(typeof(T)).Cast<T>().ToArray();// cache the component as a default with the generic type
                 return components;                                  // return the component
             }
             else
@@ -257,7 +257,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))  // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)    // check if the given object is null
-                    components = source.GetComponentsInParent(typeof(T)) as T[];// cache the component as a default with the generic type
+                    components = source.GetComponentsInParent(typeof(T)).Cast<T>().ToArray();// cache the component as a default with the generic type
                 return components;                                  // return the component
             }
             else
@@ -318,7 +318,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))      // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)                // check if the given object is null
-                    components = source.GetComponentsInChildren(typeof(T)) as T[]; // cache the component as a default with the generic type
+                    components = source.GetComponentsInChildren(typeof(T)).Cast<T>().ToArray(); // cache the component as a default with the generic type
                 return components;                                              // return the component
             }
             else
@@ -336,7 +336,7 @@ namespace ValraRia.Utilities
             if (baseType.IsInterface || baseType.Is(UnityEngineComponent))        // demand checking if the given type is an interface type instead of a component type
             {
                 if (components == null || components.Length < 1)                  // check if the given object is null
-                    components = source.GetComponentsInChildren(typeof(T)) as T[];// cache the component as a default with the generic type
+                    components = source.GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();// cache the component as a default with the generic type
                 return components;                                                // return the component
             }
             else
@@ -375,7 +375,7 @@ namespace ValraRia.Utilities
         /// </summary>
         public static T[] Resources<T>(this Object uObject, ref T[] resources) where T : Object
         {
-            if(resources == null) resources = UnityEngine.Resources.FindObjectsOfTypeAll(typeof(T)) as T[];
+            if(resources == null) resources = UnityEngine.Resources.FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
             return resources;
         }
 
