@@ -40,7 +40,7 @@ namespace ValraRia.Utilities
         private static readonly float ElasticStrongModifier = Interpelation.Tau / 0.3f;
 
         /// <summary>Minimum modifier to the wave count. Used in weak elastic easing.</summary>
-        private static readonly float ElasticWeakModifier = Interpelation.ElasticStrongModifier * 0.25f;
+        private static readonly float ElasticWeakModifier = Interpelation.Tau / Interpelation.ElasticStrongModifier;
         #region float
 
         /// <summary>Interpelates between two values using the Interpelation Time and Type</summary>
@@ -245,7 +245,7 @@ namespace ValraRia.Utilities
             to -= from;
 
             // The sine runs at ElasticStrongModifier ≈ 5.236 radians per unit of time, shifted by
-            // ElasticWeakModifier ≈ 1.309.
+            // ElasticWeakModifier ≈ 0.3.
             return (to * Mathf.Pow(2, -10 * time) *
                     Mathf.Sin((time - Interpelation.ElasticWeakModifier) * Interpelation.ElasticStrongModifier)) + to +
                    from;
