@@ -516,9 +516,12 @@ public class WhackAMoleMediator : MiniGameMediator
         while (t < WhackAMoleSettings.MusicFadeTimeStart)
         {
             t += Time.deltaTime;
-            _audioSource.volume = Mathf.Lerp(1.0f, 0.0f, t / (WhackAMoleSettings.MusicFadeTimeStart));
+            StartPanelView.AudioSource.volume = Mathf.Lerp(1.0f, 0.0f, t / (WhackAMoleSettings.MusicFadeTimeStart));
             yield return 0;
         }
+
+        StartPanelView.AudioSource.Stop();
+        StartPanelView.AudioSource.volume = 1.0f;
     }
 
     public void SetInfoForEndGamePanel(int finalScore, bool goodEnding)
