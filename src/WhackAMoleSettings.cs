@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.injector.api;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Tuning values for the mini-game; the inspector values are overwritten by SetData from server
@@ -73,23 +74,23 @@ public class WhackAMoleSettings : MonoBehaviour, IMiniGameSettings
 
     /// <summary>
     /// Every key read here must be present, or the indexer throws; float and int parse with the
-    /// current culture.
+    /// invariant culture for float and the current culture for int.
     /// </summary>
     public void SetData(IInjectionBinder injector, Dictionary<string, string> dataValues)
     {
         GameDescription = dataValues["GameDescription"];
-        GameDuration = float.Parse(dataValues["GameDuration"]);
+        GameDuration = float.Parse(dataValues["GameDuration"], CultureInfo.InvariantCulture);
         MiniGameRewardBuckets = PlayFab.Json.JsonWrapper.DeserializeObject<MiniGameRewardBucket[]>(dataValues["MiniGameRewardBuckets"]);
         MaxStrikes = int.Parse(dataValues["MaxStrikes"]);
-        ReadyDuration = float.Parse(dataValues["ReadyDuration"]);
-        GoDuration = float.Parse(dataValues["GoDuration"]);
-        VolumeModifier = float.Parse(dataValues["VolumeModifier"]);
+        ReadyDuration = float.Parse(dataValues["ReadyDuration"], CultureInfo.InvariantCulture);
+        GoDuration = float.Parse(dataValues["GoDuration"], CultureInfo.InvariantCulture);
+        VolumeModifier = float.Parse(dataValues["VolumeModifier"], CultureInfo.InvariantCulture);
         MaxMultiplier = int.Parse(dataValues["MaxMultiplier"]);
 
-        SpawnSlowestMinTime = float.Parse(dataValues["SpawnSlowestMinTime"]);
-        SpawnSlowestMaxTime = float.Parse(dataValues["SpawnSlowestMaxTime"]);
-        SpawnFastestMinTime = float.Parse(dataValues["SpawnFastestMinTime"]);
-        SpawnFastestMaxTime = float.Parse(dataValues["SpawnFastestMaxTime"]);
+        SpawnSlowestMinTime = float.Parse(dataValues["SpawnSlowestMinTime"], CultureInfo.InvariantCulture);
+        SpawnSlowestMaxTime = float.Parse(dataValues["SpawnSlowestMaxTime"], CultureInfo.InvariantCulture);
+        SpawnFastestMinTime = float.Parse(dataValues["SpawnFastestMinTime"], CultureInfo.InvariantCulture);
+        SpawnFastestMaxTime = float.Parse(dataValues["SpawnFastestMaxTime"], CultureInfo.InvariantCulture);
 
         CommonSpawnFreq = int.Parse(dataValues["CommonSpawnFreq"]);
         UncommonSpawnFreq = int.Parse(dataValues["UncommonSpawnFreq"]);
@@ -101,20 +102,20 @@ public class WhackAMoleSettings : MonoBehaviour, IMiniGameSettings
         UncommonMultiplier = int.Parse(dataValues["UncommonMultiplier"]);
         RareMultiplier = int.Parse(dataValues["RareMultiplier"]);
 
-        MoleDurationMinTime = float.Parse(dataValues["MoleDurationMinTime"]);
-        MoleDurationMaxTime = float.Parse(dataValues["MoleDurationMaxTime"]);
+        MoleDurationMinTime = float.Parse(dataValues["MoleDurationMinTime"], CultureInfo.InvariantCulture);
+        MoleDurationMaxTime = float.Parse(dataValues["MoleDurationMaxTime"], CultureInfo.InvariantCulture);
 
         // Assigns the same two keys a second time; the values are unchanged.
-        MoleDurationMinTime = float.Parse(dataValues["MoleDurationMinTime"]);
-        MoleDurationMaxTime = float.Parse(dataValues["MoleDurationMaxTime"]);
-        MoleActiveAnimationLength = float.Parse(dataValues["MoleActiveAnimationLength"]);
-        MoleDeathAnimLength = float.Parse(dataValues["MoleDeathAnimLength"]);
-        MoleMissAnimLength = float.Parse(dataValues["MoleMissAnimLength"]);
+        MoleDurationMinTime = float.Parse(dataValues["MoleDurationMinTime"], CultureInfo.InvariantCulture);
+        MoleDurationMaxTime = float.Parse(dataValues["MoleDurationMaxTime"], CultureInfo.InvariantCulture);
+        MoleActiveAnimationLength = float.Parse(dataValues["MoleActiveAnimationLength"], CultureInfo.InvariantCulture);
+        MoleDeathAnimLength = float.Parse(dataValues["MoleDeathAnimLength"], CultureInfo.InvariantCulture);
+        MoleMissAnimLength = float.Parse(dataValues["MoleMissAnimLength"], CultureInfo.InvariantCulture);
 
-        MoveTimeStart = float.Parse(dataValues["MoveTimeStart"]);
-        PostMovementDelayStart = float.Parse(dataValues["PostMovementDelayStart"]);
-        MusicFadeTimeStart = float.Parse(dataValues["MusicFadeTimeStart"]);
+        MoveTimeStart = float.Parse(dataValues["MoveTimeStart"], CultureInfo.InvariantCulture);
+        PostMovementDelayStart = float.Parse(dataValues["PostMovementDelayStart"], CultureInfo.InvariantCulture);
+        MusicFadeTimeStart = float.Parse(dataValues["MusicFadeTimeStart"], CultureInfo.InvariantCulture);
 
-        MoveTimeEnd = float.Parse(dataValues["MoveTimeEnd"]);
+        MoveTimeEnd = float.Parse(dataValues["MoveTimeEnd"], CultureInfo.InvariantCulture);
     }
 }
