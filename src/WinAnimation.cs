@@ -76,9 +76,9 @@ public class WinAnimation : MonoBehaviour
 	/// </summary>
 	public void Stop()
 	{
-		_smallWinEffect.SetActive(false);
-		_mediumWinEffect.SetActive(false);
-		_bigWinEffect.SetActive(false);
+		if (_smallWinEffect) _smallWinEffect.SetActive(false);
+		if (_mediumWinEffect) _mediumWinEffect.SetActive(false);
+		if (_bigWinEffect) _bigWinEffect.SetActive(false);
 
 		for (int i = 0; i < _symbols.Length; i++)
 		{
@@ -152,21 +152,22 @@ public class WinAnimation : MonoBehaviour
 		for (int i = 0; i < animationData.PayoutImages.Count; i++)
 		{
 			Image symbol = animationData.PayoutImages[i];
+			int slot = NUM_OF_TOTAL_SYMBOLS / 2 + i;
 			if (symbol)
 			{
-				_originalScales[i] = symbol.transform.localScale;
-				_symbols[i] = symbol.transform;
+				_originalScales[slot] = symbol.transform.localScale;
+				_symbols[slot] = symbol.transform;
 
 				// Loops of -1 with Yoyo pulse forever until tweens with WIN_ANIM_ID are killed.
-				_symbols[i].transform.DOScale(data.PayoutPulseTo, data.PayoutPulseDuration)
+				_symbols[slot].transform.DOScale(data.PayoutPulseTo, data.PayoutPulseDuration)
 				            .SetEase(data.PayoutPulseEase)
 				            .SetLoops(-1, LoopType.Yoyo)
 				            .SetId(WIN_ANIM_ID);
 			}
 			else
 			{
-				_originalScales[i] = Vector3.zero;
-				_symbols[i] = null;
+				_originalScales[slot] = Vector3.zero;
+				_symbols[slot] = null;
 			}
 		}
 
@@ -232,13 +233,18 @@ public class WinAnimation : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 
-		obj.SetActive(true);
-		obj.transform.position = pos;
+		if (obj)
+		{
+			obj.SetActive(true);
+			obj.transform.position = pos;
+		}
 
 		// Only the first half of the slots, the three reel symbols, get this pulse between their
 		// current and saved scales.
 		for (int i = 0; i < NUM_OF_TOTAL_SYMBOLS / 2; i++)
 		{
+			if (!_symbols[i])
+				continue;
 			_symbols[i].transform.DOScale(_originalScales[i], data.SymbolPulseDuration)
 			            .SetEase(data.SymbolPulseEase)
 			            .SetLoops(-1, LoopType.Yoyo)
