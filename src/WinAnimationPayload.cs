@@ -29,6 +29,8 @@ public class WinAnimationPayload
 		Mode = mode;
 		Images = new Image[6];
 		WorldPosition = worldPosition;
+		ReelImages = new List<Image>();
+		PayoutImages = new List<Image>();
 		// A null array leaves all six slots empty.
 		if (images != null)
 		{
