@@ -12,13 +12,13 @@ namespace Zalvelix.AudioServices {
         /// is enabled.
         /// </summary>
         private void OnEnable() {
-            audioPreferences.Load();
+            Load();
             UnityEngine.AudioListener.pause = this.mute;
             UnityEngine.AudioListener.volume = this.masterVolume;
         }
 
         private void OnDisable() {
-            audioPreferences.Save();
+            Save();
         }
 
         private void OnValidate() { }
