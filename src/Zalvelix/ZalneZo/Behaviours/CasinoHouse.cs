@@ -50,7 +50,10 @@ namespace Zalvelix.ZalneZo.Behaviours
                 int maxIndex = Mathf.Min(m_maxLine, m_lineTable.Length - 1);
                 int clampValue = Mathf.Clamp(value, minIndex , maxIndex);
                 // The settings receive the clamped index even when it has not changed.
-                m_coreSlotsSettings.PaylineIndex = clampValue;
+                if(m_coreSlotsSettings)
+                {
+                    m_coreSlotsSettings.PaylineIndex = clampValue;
+                }
                 
                 if(this.TrySetProperty(ref m_lineIndex, clampValue))
                 {
@@ -181,7 +184,8 @@ namespace Zalvelix.ZalneZo.Behaviours
                 {
                     // The limit is the smaller of the table size and MaxBetIndex + 1.
                     int maxValue = Mathf.Min(BetTable.Count, this.MaxBetIndex + 1);
-                    clampValue = Mathw.Modulus(value, maxValue);
+                    int minValue = Mathf.Clamp(this.MinBetIndex, 0, Mathf.Max(0, maxValue - 1));
+                    clampValue = minValue + Mathw.Modulus(value - minValue, maxValue - minValue);
                 }
 
                 if(this.TrySetProperty(ref m_betIndex, clampValue))
