@@ -36,10 +36,10 @@ namespace Zalvelix.ZalneZo.Behaviours
 			// Entries are discarded from the front until one is non-null and can deactivate;
 			// discarded entries leave the order for good.
 			do {
-				do 
-				{ deactivateTarget = m_activeOrder.Dequeue(); }
-				while(m_activeOrder.Count > 0 && deactivateTarget == null);
-			} while(!deactivateTarget.CanDeactivate());
+				deactivateTarget = m_activeOrder.Dequeue();
+				if(deactivateTarget != null && deactivateTarget.CanDeactivate()) break;
+				deactivateTarget = null;
+			} while(m_activeOrder.Count > 0);
 			if(deactivateTarget == null) return null;
 			// An element registered with another pool is returned without being deactivated.
 			if(!m_pool.Contains(deactivateTarget)) return deactivateTarget;
@@ -132,6 +132,7 @@ namespace Zalvelix.ZalneZo.Behaviours
 				if(m_pool[i] == null) continue;
 				if(!m_pool[i].CanActivate()) continue;
 				target = m_pool[i];
+				if(target is MonoBehaviour) ((MonoBehaviour)target).transform.SetPositionAndRotation(spawnPosition, spawnRotation);
 				break;
 			}
 
