@@ -134,12 +134,8 @@ namespace Zalvelix.ZalneZo.Behaviours
 				var newY = symbolMax - CoreSlotsSettings.SymbolMargin * (i + 1);
 
 				Terp terp;
-				// Only views with no sprite get fresh data, so symbols already showing keep their
-				// picture across a reset.
-				if (symbol.symbolImage.sprite == null)
-				{
-					symbol.SymbolData = GetSymbolDataFromReelSlot(RowIndex - i);
-				}
+				// Every view gets the strip entry it now stands for, so the display matches RowIndex.
+				symbol.SymbolData = GetSymbolDataFromReelSlot(RowIndex - i);
 
 				terp = new Terp()
 				{
@@ -421,6 +417,7 @@ namespace Zalvelix.ZalneZo.Behaviours
 		/// </summary>
 		public IPromise BombSymbolId(int symbolID)
 		{
+			CancelBomb();
 			allSymbolsBombed = new Promise();
 
 			this.TryStopCoroutine(ref shiftReelHandle);
