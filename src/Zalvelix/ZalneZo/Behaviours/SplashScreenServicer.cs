@@ -279,28 +279,29 @@ namespace Zalvelix.ZalneZo.Behaviours
                 if (!splashScreens[i].Show) continue;
 
                 var previous = current;
-                current = splashScreens[i];
+                var next = splashScreens[i];
 
-                if(closeAllScreens == false && current.animationDelay > float.Epsilon)
+                if(closeAllScreens == false && next.animationDelay > float.Epsilon)
                 {
-                    yield return new WaitForSeconds(current.animationDelay);
-                }
-
-                if(previous != null)
-                {
-                    previous.OnSplashClosed.Invoke();
+                    yield return new WaitForSeconds(next.animationDelay);
                 }
 
                 // After CloseAll, the remaining flagged screens are unflagged without being shown,
                 // so they leave the queue.
                 if (closeAllScreens)
                 {
-                    current.Show = false;
+                    next.Show = false;
                     continue;
                 }
                 else
                 {
+                    current = next;
                     listenForInput = current.interactable;
+                }
+
+                if(previous != null)
+                {
+                    previous.OnSplashClosed.Invoke();
                 }
 
                 float splashAge = 0;
