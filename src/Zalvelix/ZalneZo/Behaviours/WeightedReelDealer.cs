@@ -62,11 +62,11 @@ namespace Zalvelix.ZalneZo.Behaviours
                     // When no symbol has a positive weight, spawnPoints is empty and the cell
                     // stays -1.
                     result[i][r] = -1;
-                    // The draw picks the first symbol whose threshold is at least the drawn value.
+                    // The draw picks the first symbol whose threshold is greater than the drawn value.
                     int spawnWeight = GetRandomValue(0,maxSpawnIndex);
                     for (int s = 0; s < spawnPoints.Count; s++)
                     {
-                        if(spawnWeight > spawnPoints[s].spawnIndex)
+                        if(spawnWeight >= spawnPoints[s].spawnIndex)
                         {
                             continue;
                         }
