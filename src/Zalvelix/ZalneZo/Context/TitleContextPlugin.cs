@@ -28,8 +28,8 @@ namespace Zalvelix.ZalneZo.Context
 	            var OnTitleDataSet = new Promise();
 	            OnTitleDataSet.WithName("OnTitleDataSet");
 
-	            // Title data is requested only after waitForFeature is ready. Errors only go to
-	            // the error handler, so OnTitleDataSet then stays unresolved.
+	            // Title data is requested only after waitForFeature is ready. Errors go to
+	            // the error handler and then reject OnTitleDataSet.
 	            dependency.WaitFor(this.waitForFeature).Then(() =>
 	            {
 	                PlayFabClientAPI.GetTitleData(new GetTitleDataRequest(),
@@ -37,7 +37,11 @@ namespace Zalvelix.ZalneZo.Context
 	                    {
 	                        this.OnGetTitleData(result, ctx, OnTitleDataSet);
 	                    },
-	                PlayFabErrorHandler.HandlePlayFabError);
+	                (error) =>
+	                {
+	                    PlayFabErrorHandler.HandlePlayFabError(error);
+	                    OnTitleDataSet.Reject(new System.Exception(error.GenerateErrorReport()));
+	                });
 	            }).CatchAndDone();
 
 	            // The listed features wait on OnTitleDataSet, so they stay unready until the
