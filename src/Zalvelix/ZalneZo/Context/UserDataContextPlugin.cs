@@ -31,7 +31,11 @@ namespace Zalvelix.ZalneZo.Context
                 service.WaitFor(waitForFeature).Then(() => 
                 {
                     GetUserDataRequest gutr = new GetUserDataRequest();
-                    PlayFabClientAPI.GetUserData(gutr, (result) => OnSetUserData(result, ctx, OnUserDataSet), PlayFabErrorHandler.HandlePlayFabError);
+                    PlayFabClientAPI.GetUserData(gutr, (result) => OnSetUserData(result, ctx, OnUserDataSet), (error) =>
+                    {
+                        PlayFabErrorHandler.HandlePlayFabError(error);
+                        OnUserDataSet.Reject(new System.Exception(error.GenerateErrorReport()));
+                    });
 
                 }).CatchAndDone();
 
