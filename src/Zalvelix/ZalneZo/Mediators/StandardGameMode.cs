@@ -342,6 +342,9 @@ namespace Zalvelix.ZalneZo.Mediators
 			Currency = m_currencyRefundOnFail;
 			SpinErrorMessage.buttons = SpinErrorButtons;
 			SplashScreenServicer.Display(SpinErrorMessage);
+
+			ReelManager.FullStop();
+			m_onSpinResponse?.Invoke(false);
 		}
 
 		protected virtual void OnFailedSpinResponse(ExecuteCloudScriptResult executeCloudScriptResult)
