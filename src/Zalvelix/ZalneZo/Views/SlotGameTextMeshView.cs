@@ -37,7 +37,7 @@ namespace Zalvelix.ZalneZo.Views
                 if (!textMesh)
                     return;
 
-                textMesh.text = String.Format(format, m_currentValue);
+                textMesh.text = m_currentValue.ToString(format);
             }
 
             public void UpdateText<T>(T value)
@@ -45,7 +45,7 @@ namespace Zalvelix.ZalneZo.Views
                 if (!textMesh)
                     return;
                 
-                textMesh.text = String.Format(format, value);
+                textMesh.text = value is IFormattable f ? f.ToString(format, null) : value.ToString();
             }
 
 			/// <summary>
@@ -94,7 +94,7 @@ namespace Zalvelix.ZalneZo.Views
                     lerp = Mathf.MoveTowards(lerp, 1, Time.deltaTime / duration);
                     // Linear blend, e.g. from 100 to 200 at lerp 0.25 shows 125.
                     m_currentValue = start*(1d - lerp) + targetValue*lerp;
-                    textMesh.text = String.Format(format, m_currentValue);
+                    textMesh.text = m_currentValue.ToString(format);
                     yield return null;
                 }
                 
@@ -102,7 +102,7 @@ namespace Zalvelix.ZalneZo.Views
                     yield break;
                 
                 m_currentValue = targetValue;
-                textMesh.text = String.Format(format, m_currentValue);
+                textMesh.text = m_currentValue.ToString(format);
 
             }
 
