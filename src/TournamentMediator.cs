@@ -107,7 +107,19 @@ public class TournamentMediator : Mediator
 					MaxResultsCount = View.MaxLeaders
 				};
 
-				PlayFabClientAPI.GetLeaderboard(request, OnGetLeaderboardComplete, PlayFabErrorHandler.HandlePlayFabError);
+				PlayFabClientAPI.GetLeaderboard(request, OnGetLeaderboardComplete, (PlayFabError error) =>
+				{
+					PlayFabErrorHandler.HandlePlayFabError(error);
+					if (View == null) return;
+					_leaderboardsFetched++;
+					if (_leaderboardsFetched == _leaderboardsToFecth)
+					{
+						View.FetchingMask.SetActive(false);
+						View.BuyTicketButton.gameObject.transform.parent.gameObject.SetActive(true);
+						View.PrizeValueText.gameObject.transform.parent.gameObject.SetActive(true);
+						View.LeaderboardPanelRoot.gameObject.transform.parent.gameObject.SetActive(true);
+					}
+				});
 			}
 		}
 	}
@@ -368,7 +380,15 @@ public class TournamentMediator : Mediator
 					StatisticName = tag
 				};
 
-				PlayFabClientAPI.GetLeaderboardAroundCurrentUser(request, OnGetLeaderboardAroundCurrentUser, PlayFabErrorHandler.HandlePlayFabError);
+				PlayFabClientAPI.GetLeaderboardAroundCurrentUser(request, OnGetLeaderboardAroundCurrentUser, (PlayFabError error) =>
+				{
+					PlayFabErrorHandler.HandlePlayFabError(error);
+					_ranksFetched++;
+					if (_ranksFetched == _ranksToFecth)
+					{
+						_alreadyFetching = false;
+					}
+				});
 			}
 		}
 	}
