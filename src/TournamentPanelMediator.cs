@@ -581,12 +581,15 @@ public class TournamentPanelMediator : Mediator {
 	{
 		if(_wantToStartTournament || _hasStarted)
 		{
-			if(_topLeaderboards == null || _surroundingLeaderboards == null)
+			if(_topLeaderboards == null || _surroundingLeaderboards == null || _topLeaderboards.Length < top.Count)
 			{
 				// Rows are created once per tournament, sized to at least numEntriesMin, and all
-				// of them are visible because both arguments are the same. They are rebuilt only
-				// after DestoryLeaderboards has nulled the arrays.
+				// of them are visible because both arguments are the same. They are rebuilt after
+				// DestoryLeaderboards has nulled the arrays, or for a longer top list.
+				// Rebuilding hides the board, so one the player has open is shown again.
+				bool shown = View.LeaderboardRoot.activeSelf;
 				CreateInitialLeaderboards(top.Count < numEntriesMin ? numEntriesMin : top.Count, top.Count < numEntriesMin ? numEntriesMin :top.Count);
+				View.LeaderboardRoot.SetActive(shown);
 			}
 			
 			View.MyLeaderBoardRowView.SetText(mine);
