@@ -1,5 +1,6 @@
 using PlayFab.Json;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -101,20 +102,20 @@ public class CoreSlotsSettings : MonoBehaviour
     /// </summary>
     public void SetData(Dictionary<string, string> dataValues)
     {
-        TimeBeforeStopIsAvailable = float.Parse(dataValues["TimeBeforeStopIsAvailable"]);
+        TimeBeforeStopIsAvailable = float.Parse(dataValues["TimeBeforeStopIsAvailable"], CultureInfo.InvariantCulture);
         BetTable = JsonWrapper.DeserializeObject<List<List<float>>>(dataValues["BetTable"]);
-        MinTimeForSplashScreen = float.Parse(dataValues["MinTimeForSplashScreen"]);
-        TimeBeforeFirstReelStops = float.Parse(dataValues["TimeBeforeFirstReelStops"]);
+        MinTimeForSplashScreen = float.Parse(dataValues["MinTimeForSplashScreen"], CultureInfo.InvariantCulture);
+        TimeBeforeFirstReelStops = float.Parse(dataValues["TimeBeforeFirstReelStops"], CultureInfo.InvariantCulture);
 
-        SpinBoundSpeed = float.Parse(dataValues["SpinBoundSpeed"]);
-        SpinAcceleration = float.Parse(dataValues["SpinAcceleration"]);
-        SpinMinRotation = float.Parse(dataValues["SpinMinRotation"]);
-        SpinSpeedMax = float.Parse(dataValues["SpinSpeedMax"]);
+        SpinBoundSpeed = float.Parse(dataValues["SpinBoundSpeed"], CultureInfo.InvariantCulture);
+        SpinAcceleration = float.Parse(dataValues["SpinAcceleration"], CultureInfo.InvariantCulture);
+        SpinMinRotation = float.Parse(dataValues["SpinMinRotation"], CultureInfo.InvariantCulture);
+        SpinSpeedMax = float.Parse(dataValues["SpinSpeedMax"], CultureInfo.InvariantCulture);
         StopOffset = int.Parse(dataValues["StopOffset"]);
 
         // Scales the loaded margin by 16:9 over the current aspect ratio; for example 110 on a
         // 16:9 screen stays 110, while on a 4:3 screen it becomes 110 * 1.778 / 1.333 = 146.
-        SymbolMargin = (int)(float.Parse(dataValues["SymbolMargin"]) * (16f / 9.0f) / ((float)Screen.width * 1.0f / (float)Screen.height));//convert part of widthofsymbol to SymbolMargin
+        SymbolMargin = (int)(float.Parse(dataValues["SymbolMargin"], CultureInfo.InvariantCulture) * (16f / 9.0f) / ((float)Screen.width * 1.0f / (float)Screen.height));//convert part of widthofsymbol to SymbolMargin
         SpriteNameForAny = dataValues["SpriteNameForAny"];
         PayoutGroups = JsonWrapper.DeserializeObject<List<PayoutGroup>>(dataValues["PayoutGroups"]);
         PayoutInfo = JsonWrapper.DeserializeObject<PayoutInfo[]>(dataValues["PayoutInfo"]);
@@ -127,12 +128,12 @@ public class CoreSlotsSettings : MonoBehaviour
         SetFixedReels(fixedReelList1, fixedReelList3, fixedReelList5, reelsForTournament);
 
         WinShowBlinkCount = int.Parse(dataValues["WinShowBlinkCount"]);
-        WinShowPeriod = float.Parse(dataValues["WinShowPeriod"]);
+        WinShowPeriod = float.Parse(dataValues["WinShowPeriod"], CultureInfo.InvariantCulture);
 
-        BigWinThreshold = float.Parse(dataValues["BigWinThreshold"]);
+        BigWinThreshold = float.Parse(dataValues["BigWinThreshold"], CultureInfo.InvariantCulture);
         // MediumWinThreshold is read from the BigWinThreshold key, so both thresholds end up
         // equal.
-        MediumWinThreshold = float.Parse(dataValues["BigWinThreshold"]);
+        MediumWinThreshold = float.Parse(dataValues["BigWinThreshold"], CultureInfo.InvariantCulture);
 
         NudgesPerSpin = int.Parse(dataValues["NudgesPerSpin"]);
         TimeForNudges = int.Parse(dataValues["TimeForNudges"]);
