@@ -141,7 +141,7 @@ namespace NinjaGame.model
             {
                 // If parsing fails, TryParse writes 0 to GameMaxDuration, so an unreadable value
                 // does not leave the old duration in place.
-                float.TryParse(data, out this.GameMaxDuration);
+                float.TryParse(data, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out this.GameMaxDuration);
             }
 
             if (dataValues.TryGetValue("ComboWindow", out data))
