@@ -91,10 +91,11 @@ namespace NinjaGame.mediator
             if (Settings.FruitsData == null || Settings.FruitsData.Length == 0)
                 return;
 
-            FruitConfigData = Settings.FruitsData[UnityEngine.Random.Range(0, Settings.FruitsData.Length)];
+            ModelNinjaSlashableData pickedData = Settings.FruitsData[UnityEngine.Random.Range(0, Settings.FruitsData.Length)];
 
-            if (FruitConfigData == null)
+            if (pickedData == null)
                 return;
+            FruitConfigData = pickedData;
 
             //load sound clip
             UnityEngine.AudioClip fruitclip = UnityEngine.Resources.Load(FruitConfigData.AudioWhenHitPath) as UnityEngine.AudioClip;
