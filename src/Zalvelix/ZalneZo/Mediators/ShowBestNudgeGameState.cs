@@ -57,8 +57,7 @@ namespace Zalvelix.ZalneZo.Mediators
             btnBetPreEnabled = View.btnBet.interactable;
             View.btnBet.interactable = false;
             payoutGroupPreEnabled = new bool[View.PayoutGroupViews.Length];
-            // Starts at index 1, so the first payout group is never locked or restored.
-            for (int i = 1; i < View.PayoutGroupViews.Length; i++)
+            for (int i = 0; i < View.PayoutGroupViews.Length; i++)
             {
                 if (!View.PayoutGroupViews[i]) { continue; }
                 var buttonCover = View.PayoutGroupViews[i].CoverButton;
@@ -85,7 +84,7 @@ namespace Zalvelix.ZalneZo.Mediators
             {
                 payoutGroupPreEnabled = new bool[View.PayoutGroupViews.Length];
             }
-            for (int i = 1; i < View.PayoutGroupViews.Length; i++)
+            for (int i = 0; i < View.PayoutGroupViews.Length; i++)
             {
                 if (!View.PayoutGroupViews[i]) { continue; }
                 var buttonCover = View.PayoutGroupViews[i].CoverButton;
