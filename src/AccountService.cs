@@ -194,7 +194,9 @@ public class AccountService : MonoBehaviour
                 }
             };
 
-            AuthenticationService.Authenticate( request ).CatchAndDone();
+            AuthenticationService.Authenticate( request )
+                .Catch( ex => { LoginRegisterFailedSignal.Dispatch( new Obnerex.ObnerexApiError() { message = ex.Message } ); throw ex; } )
+                .CatchAndDone();
         }
         else
         {
@@ -219,7 +221,9 @@ public class AccountService : MonoBehaviour
                     }
                 };
 
-                AuthenticationService.Authenticate( request ).CatchAndDone();
+                AuthenticationService.Authenticate( request )
+                    .Catch( ex => { LoginRegisterFailedSignal.Dispatch( new Obnerex.ObnerexApiError() { message = ex.Message } ); throw ex; } )
+                    .CatchAndDone();
             }
         }
     }
@@ -270,7 +274,9 @@ public class AccountService : MonoBehaviour
                 }
             };
 
-            AuthenticationService.Authenticate( request ).CatchAndDone();
+            AuthenticationService.Authenticate( request )
+                .Catch( ex => { LoginRegisterFailedSignal.Dispatch( new Obnerex.ObnerexApiError() { message = ex.Message } ); throw ex; } )
+                .CatchAndDone();
         }
         else
         {
