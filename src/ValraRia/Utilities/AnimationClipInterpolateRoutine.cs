@@ -88,6 +88,7 @@ namespace ValraRia.Utilities
                 if (m_paused)
                 {
                     yield return null;
+                    lastRealTime = Time.realtimeSinceStartup;
                     continue;
                 }
 
