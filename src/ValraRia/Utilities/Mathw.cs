@@ -9,14 +9,13 @@ namespace ValraRia.Utilities
     public static class Mathw
     {
         /// <summary>
-        /// The direction need not be normalized: the dot product divided by its length gives the
-        /// projection. For origin 0, direction (2,0,0) and target (1,1,0), the result is (2,0,0),
-        /// not (1,0,0).
+        /// The direction need not be normalized. For origin 0, direction (2,0,0) and target
+        /// (1,1,0), the result is (1,0,0).
         /// </summary>
         public static Vector3 ClosestPointOnLine(Vector3 lineOrigin, Vector3 LineDirection, Vector3 target)
         {
             var diff        = target - lineOrigin;
-            var magnitude   = Vector3.Dot(LineDirection, diff.normalized) * diff.magnitude;
+            var magnitude   = Vector3.Dot(LineDirection.normalized, diff.normalized) * diff.magnitude;
             return lineOrigin + LineDirection.normalized * magnitude;
         }
 
