@@ -110,6 +110,34 @@ public class Step5SlotTests
     }
 
     [Fact]
+    public void AFailedSpinAndItsFailedRetryRefundTheBetAndStopTheReels()
+    {
+        Enter();
+        typeof(PlayFabBackEnd).GetField("m_me", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(PlayFabBackEnd.Instance, null); // signed out: every call fails
+        Run("click Spin", "wait 3");
+        var look = Look();
+        Assert.Contains("SPIN FAILED", look);
+        Assert.Contains("text Credits: 10,500", look);
+        Assert.Equal(0, Slot.CurrentState.StateID);
+    }
+
+    [Fact]
+    public void AFailedSceneChangeLetsTheNextClickChangeScene()
+    {
+        TestWorld.Fresh();
+        Host.Program.Start();
+        Run("wait 8");
+        var button = Host.Program.Find("ClassicSlot").GetComponent<ButtonView>();
+        button.targetScene = "NoSuchScene";
+        Run("click ClassicSlot", "wait 4");
+        button.targetScene = "Classic";
+        Run("click ClassicSlot", "wait 4");
+        var look = Look();
+        Assert.StartsWith("scene Classic", look);
+        Assert.DoesNotContain("scene Loading", look);
+    }
+
+    [Fact]
     public void TooLittleCreditShowsTheOutOfCreditsSplash()
     {
         Enter(() => Me.Currency["CD"] = 5);
@@ -165,8 +193,11 @@ public class Step5SlotTests
         Assert.Contains("text TotalBet: 10", Look()); // the second group's cost is gone
         Run("click PayoutGroup2Toggle", "wait 1");
         Assert.Contains("text TotalBet: 15", Look());
-        Run("click Spin", "wait 3", "click Spin", "wait 3", "click BestNudge", "wait 0.5");
-        Assert.Equal(3, Slot.CurrentState.StateID); // the hint shows; the spin is locked meanwhile
+        Run("click Spin", "wait 0.5", "click PayoutGroup1Toggle", "wait 2.5"); // every group is locked while the reels spin
+        Assert.Contains("text TotalBet: 15", Look());
+        Run("click Spin", "wait 3", "click BestNudge", "wait 0.5", "click PayoutGroup1Toggle");
+        Assert.Equal(3, Slot.CurrentState.StateID); // the hint shows; the spin and the groups are locked meanwhile
+        Assert.Contains("text TotalBet: 15", Look());
         Assert.Single(Look().Split('\n'), l => l.StartsWith("  text NudgesCountText: ")); // the count, on the arrow it points to
         Run("click Spin", "wait 0.5");
         Assert.Equal(3, Slot.CurrentState.StateID);
@@ -258,6 +289,7 @@ public class Step5SlotTests
             return rewards.TryGetValue(PayoutTypes.CREDITS, out var credits) ? credits : 0;
         }
         Assert.Equal(500, Pay(6, 0));  // Seven Seven Seven on the centre line
+        Assert.Equal(6, reels.GetReelSlot(0).GetSymbolViewFromOrigin(0).SymbolData.id); // the reels show what is judged
         Assert.Equal(1500, Pay(6, 1)); // three lines
         Assert.Equal(2500, Pay(6, 2)); // five lines
         Assert.Equal(40, Pay(0, 0));   // Cherry x3 (40) is paid, not also any fruit (20)
