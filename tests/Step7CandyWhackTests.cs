@@ -62,6 +62,23 @@ public class Step7CandyWhackTests : System.IDisposable
         Assert.Equal("1", Host.Program.Find("CandiesCaught").GetComponent<UnityEngine.UI.Text>().text);
     }
 
+    [Fact]
+    public void ACandyTappedTwiceCountsOnceAndNoneCountsAfterTheTimer()
+    {
+        Open("CandyCatchGame");
+        Do("click CandyStart", "wait 5");
+        var candy = Object.FindObjectsOfType<CandyCatch.GoodCandy>().First();
+        Do("click " + candy.name, "wait 0.1", "click " + candy.name, "wait 1");
+        Assert.Contains("text CandiesCaught: 1", Look());
+        for (int i = 0; i < 400 && !Look().Contains("CandyFinalCoins"); i++) Do("wait 0.1");
+        var left = Object.FindObjectsOfType<CandyCatch.CandyPiece>().ToArray();
+        Assert.NotEmpty(left);
+        foreach (var piece in left) UnityEngine.EventSystems.EventSystem.Click(piece.gameObject); // the game window still shows
+        Do("wait 0.1");
+        Assert.Contains("text CandiesCaught: 1", Look());
+        Assert.Contains("text BadCandiesCaught: 0", Look());
+    }
+
     static Mole[] Moles => Object.FindObjectsOfType<Mole>().OrderBy(m => m.name).ToArray();
 
     /// <summary>Waits for a mole to pop up (not an evil one unless asked) and taps it.</summary>
@@ -89,6 +106,9 @@ public class Step7CandyWhackTests : System.IDisposable
         Assert.Contains("text WhackScore: 0", Look());
         Assert.Contains("text WhackStrikes: 0", Look());
         Do("click WhackStart", "wait 3");           // ready, go
+        var panel = Host.Program.Find("WhackAMoleStartPanel").GetComponent<WhackAMoleStartPanelView>().AudioSource;
+        Assert.False(panel.isPlaying);              // the start panel's music fades out, not the game's sounds
+        Assert.Equal(1f, Object.FindObjectOfType<WhackAMoleView>().GetComponent<AudioSource>().volume);
         int score = 0;
         for (int streak = 1; streak <= 3; streak++)
         {
@@ -132,5 +152,17 @@ public class Step7CandyWhackTests : System.IDisposable
         Assert.DoesNotContain("WhackFinalScore", Look());
         Do("wait 2");                               // the end panel after DelayAfterAlien
         Assert.Contains("text WhackFinalScore: 0", Look());
+    }
+
+    [Fact]
+    public void ASecondMissOnAHoleShowsItsCrossAgain()
+    {
+        Open("WhackAttack");
+        Do("click WhackStart", "wait 3");
+        var hole = Moles.First(m => !m._up);
+        Do("click " + hole.name, "wait 1.5");       // the cross fades out
+        for (int i = 0; i < 100 && hole._up; i++) Do("wait 0.1");
+        Do("click " + hole.name);
+        Assert.Equal(1f, hole.Ximage.crossFadeAlpha);
     }
 }
