@@ -34,6 +34,7 @@ public class ShimmerEffect : MonoBehaviour {
             StopCoroutine(_shimmerLoop);
         }
 
+        _trans = transform;
         // A disable stops the loop, so each enable starts a fresh full delay before the next
         // shimmer.
         _shimmerLoop = StartCoroutine(WaitForTime());
