@@ -64,6 +64,23 @@ public class Step1RulesTests
         Assert.Equal("1.500000000000", Text(chars));
     }
 
+    [Theory]
+    [InlineData(42, "D5", "00042")]
+    [InlineData(0, "E", "0.000000E+000")]
+    [InlineData(12345, "E2", "1.23E+004")]
+    [InlineData(0.079, "F2", "0.08")]
+    [InlineData(12345, "G3", "1.23E+04")]
+    [InlineData(12.25, "R", "12.25")]
+    [InlineData(255, "X4", "00FF")]
+    [InlineData(0.29, "P0", "29%")]
+    [InlineData(0.05, "N2", "0.05")]
+    public void NumberFormatterWritesEachStandardFormat(double value, string format, string shown)
+    {
+        var chars = new char[0];
+        StandardNumberFormatProvider.ToDistinctCharArray(value, format, ref chars);
+        Assert.Equal(shown, Text(chars));
+    }
+
     [Fact]
     public void DateFormatterWritesTimersAndTheTwelfthMonth()
     {
