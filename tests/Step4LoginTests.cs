@@ -125,6 +125,21 @@ public class Step4LoginTests
     }
 
     [Fact]
+    public void ARestartLogsInWithANamelessWalletAndTwoInstancesOfOneItem()
+    {
+        Start();
+        Register("ann@example.com");
+        var backEnd = PlayFab.PlayFabBackEnd.Instance;
+        backEnd.ObnerexWallets[Obnerex.Settings.PlayerId].Name = null;
+        backEnd.Me.Inventory.Add(new PlayFab.ClientModels.ItemInstance { ItemId = "WhackAttack", ItemInstanceId = "w1" });
+        backEnd.Me.Inventory.Add(new PlayFab.ClientModels.ItemInstance { ItemId = "WhackAttack", ItemInstanceId = "w2" });
+        var look = Start();
+        Assert.Contains("window MainMenu", look);
+        Assert.Equal(PromiseState.Resolved, Store.OnLoggedIn.Promise.CurState);
+        Assert.True(Store.UserInventory.ContainsKey("WhackAttack"));
+    }
+
+    [Fact]
     public void NewerTermsHoldTheLoginUntilTheyAreAccepted()
     {
         Start();
