@@ -131,7 +131,10 @@ public class Step3WindowsTests
         Lobby();
         Get<IAudioService>().SetVolume("Music", 0.25f);
         Get<IAudioService>().SetMute("Music", true);
+        Get<IAudioService>().SetVolume(0.4f);
+        Get<IAudioService>().SetMute(true);
         Lobby(fresh: false);
+        Assert.Equal((0.4f, true), (AudioListener.volume, AudioListener.pause)); // the master volume and mute too
         Assert.Equal(0.25f, Get<IAudioService>().GetVolume("Music"));
         Assert.True(Get<IAudioService>().GetMute("Music"));
         Assert.True(Host.Program.Find("MusicToggle").GetComponent<Toggle>().isOn);
