@@ -95,6 +95,21 @@ public class Step7ScratcherTests
     }
 
     [Fact]
+    public void TheFirstStrokeStartsWhereItIsPutAndTheRevealedCoverGetsItsMaterialBack()
+    {
+        Start();
+        var tile = Open()[4];
+        var material = tile.coverImage.material;
+        Do("click " + tile.name, "wait 0.6", "drag 660 1500 700 1500", "wait 0.6");
+        var painter = Object.FindObjectOfType<Painter>();
+        var mask = (Texture2D)typeof(Painter).GetField("maskTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(painter);
+        Assert.Equal(0f, mask.GetPixel(mask.width / 2, mask.height * 3 / 8).r); // no line from the corner
+        Do("drag 380 1300 700 1300", "drag 380 1500 700 1500", "wait 0.6");
+        Assert.True(tile.show);
+        Assert.Same(material, tile.coverImage.material);
+    }
+
+    [Fact]
     public void RunningOutOfChancesLocksItWithACooldownThatARestartKeepsAndAnUnpaidRetryLeaves()
     {
         Start();
