@@ -122,6 +122,10 @@ public class Step9TournamentTests : IDisposable
             Assert.Contains("text TournamentLeader: " + Me.DisplayName, Look()); // the name joined with, as the back end holds it
             Run("click LeaderboardRewardsToggle", "wait 1");
             Assert.Contains("text Place: 10th", Look()); // the board is padded with bots to ten rows
+            var eleven = Enumerable.Range(0, 11).Select(i => new LeaderboardEntry { PlayerId = "P" + i, PlayerName = "P" + i, ScoreValue = 100 - i }).ToList();
+            Panel.UpdateLeaderboards(new ServerUpdatedLeaderboardMessage { ThisPlayerData = eleven[0], TopPlayers = eleven, SurroundingPlayers = new List<LeaderboardEntry>() });
+            Run("wait 1");
+            Assert.Contains("text Place: 11th", Look()); // a longer board gets its rows and stays shown
             Run("click LeaderboardRewardsToggle", "wait 1");
             Assert.Contains("text Amount: x 50000", Look());
             Until(() => Look().Contains("You finished in 1st place!"), 30);
