@@ -68,6 +68,22 @@ public class Step6MiniGamesTests : System.IDisposable
         Assert.Equal(coins - 15, MiniGameRun.Coins);   // the total bet only (both payout groups on)
     }
 
+    [Fact]
+    public void TheSlotAndMiniGameSettingsReadTheTitleDataDecimalsUnderACommaLocale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            MiniGameRun.Slot();
+            Assert.Equal(1.5f, Object.FindObjectOfType<CoreSlotsSettings>().TimeBeforeFirstReelStops);
+            Assert.Equal(0.7f, ((CandyCatch.CandyCatchGameSettings)MiniGameRun.Manager["CandyCatchGame"].MinigameSettings).GoodCandyRate);
+            Assert.Equal(0.8f, ((MemoryGame.models.ModelMemoryGameSettings)MiniGameRun.Manager["MemoryCardGame"].MinigameSettings).CheckPairTime);
+            Assert.Equal(1.5f, ((WhackAMoleSettings)MiniGameRun.Manager["WhackAttack"].MinigameSettings).SpawnSlowestMaxTime);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
     [Theory]
     [InlineData(0, 0)] [InlineData(99, 0)] [InlineData(100, 1)] [InlineData(399, 1)] [InlineData(5000, 3)]
     public void BucketChoice(int points, int bucket)
