@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-/// <summary>Step 7: the mini-game testing panel and EvtaVik on the slot scene.</summary>
-public class Step7MiniGamesTests : System.IDisposable
+/// <summary>The mini-game testing panel and EvtaVik on the slot scene.</summary>
+public class TestingPanelTests : System.IDisposable
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step7MiniGamesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public TestingPanelTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
     public void Dispose() => log.WriteLine(console.ToString());
 
     [Fact]

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The Daily Scratcher on the Lobby: opened after login, tiles scratched through the Painter, prize, cooldown, retry.</summary>
-public class Step7ScratcherTests
+public class ScratcherTests
 {
     static string Do(params string[] lines)
     {

@@ -7,8 +7,8 @@ using Zalvelix.AudioServices;
 using Zalvelix.Extensions.Context;
 using Zalvelix.Seed.Context;
 
-/// <summary>Step 3: windows by name, dialogs, the audio service and its music toggle, theme swapping.</summary>
-public class Step3WindowsTests
+/// <summary>Windows by name, dialogs, the audio service and its music toggle, theme swapping.</summary>
+public class WindowsTests
 {
     /// <summary>From a fresh start (PlayerPrefs and back ends cleared) to the lobby's ready context.</summary>
     static void Lobby(bool fresh = true)

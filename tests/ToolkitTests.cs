@@ -16,11 +16,11 @@ using ValraRia.Utilities;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Step 3 jobs 6, 8 and 9: animations, timers and counters; the ValraRia toolkit (with Step 13's dispatchers, culling and
-/// macro commands); the Obvelor utility service.</summary>
-public class Step3ToolkitTests
+/// <summary>Animations, timers and counters; the ValraRia toolkit (with its dispatchers, culling and macro commands); the
+/// Obvelor utility service.</summary>
+public class ToolkitTests
 {
-    public Step3ToolkitTests() { TestWorld.Fresh(); }
+    public ToolkitTests() { TestWorld.Fresh(); }
 
     public class Receiver : MonoBehaviour
     {
@@ -343,7 +343,7 @@ public class Step3ToolkitTests
         return image;
     }
 
-    // Step 13: toolkit parts that nothing in the game calls, joined as a scene would join them.
+    // Toolkit parts that nothing in the game calls, joined as a scene would join them.
     // A step of exactly 1 whatever the frame time.
     static TimeScale Distinct()
     {

@@ -5,12 +5,12 @@ using Xunit;
 using Xunit.Abstractions;
 using static MiniGameRun;
 
-/// <summary>Step 7: Candy Catch and Whack-a-Mole, offered from the slot machine and rewarded.</summary>
-public class Step7CandyWhackTests : System.IDisposable
+/// <summary>Candy Catch and Whack-a-Mole, offered from the slot machine and rewarded.</summary>
+public class CandyWhackTests : System.IDisposable
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step7CandyWhackTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public CandyWhackTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
     public void Dispose() => log.WriteLine(console.ToString());
 
     static void Open(string title)

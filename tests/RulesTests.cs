@@ -7,9 +7,9 @@ using Zalvelix.Extensions.Services.impl;
 using Zalvelix.Extensions.Services.Unity;
 
 /// <summary>Rules of the toolkit files that every later job rests on.</summary>
-public class Step1RulesTests
+public class RulesTests
 {
-    public Step1RulesTests() { TestWorld.Fresh(); }
+    public RulesTests() { TestWorld.Fresh(); }
 
     static string Text(char[] chars) { return new string(chars).TrimEnd('\0'); }
 

@@ -8,7 +8,7 @@ using Xunit;
 using Zalvelix.Seed.Context;
 
 /// <summary>The start: Intro, then the Lobby's context with its plugins phase by phase.</summary>
-public class Step2StartTests
+public class StartTests
 {
     [Fact]
     public void TheStartRunsIntroThenTheLobbyContextToReadyWithItsPluginsInOrder()

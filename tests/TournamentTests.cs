@@ -9,11 +9,11 @@ using UnityEngine.Networking;
 using Xunit;
 using Zalvelix.ZalneZo.Mediators;
 
-/// <summary>Step 9: tournaments (schedule, tickets, joining, play, keep-alive) and the lobby's geo leaderboards.</summary>
-public class Step9TournamentTests : IDisposable
+/// <summary>Tournaments (schedule, tickets, joining, play, keep-alive) and the lobby's geo leaderboards.</summary>
+public class TournamentTests : IDisposable
 {
     readonly StringWriter console = new StringWriter();
-    public Step9TournamentTests() => Console.SetOut(console);
+    public TournamentTests() => Console.SetOut(console);
     public void Dispose() => GameServer.TournamentServer.Stop();
 
     string Run(params string[] lines)

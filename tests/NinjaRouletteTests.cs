@@ -7,12 +7,12 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-/// <summary>Step 6: the Ninja and Roulette mini-games, offered from the slot machine and rewarded.</summary>
-public class Step6NinjaRouletteTests : System.IDisposable
+/// <summary>The Ninja and Roulette mini-games, offered from the slot machine and rewarded.</summary>
+public class NinjaRouletteTests : System.IDisposable
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step6NinjaRouletteTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public NinjaRouletteTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
     public void Dispose() => log.WriteLine(console.ToString());
 
     static NinjaGame.model.ModelNinjaGameSettings Ninja => Object.FindObjectOfType<NinjaGame.model.ModelNinjaGameSettings>();

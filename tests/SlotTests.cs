@@ -9,12 +9,12 @@ using Xunit.Abstractions;
 using Zalvelix.ZalneZo.Behaviours;
 using Zalvelix.ZalneZo.Mediators;
 
-/// <summary>Step 5: the slot machine, entered from the lobby: spin, nudge, stand, get paid; lines, bets, boosts, levels, help, splashes.</summary>
-public class Step5SlotTests
+/// <summary>The slot machine, entered from the lobby: spin, nudge, stand, get paid; lines, bets, boosts, levels, help, splashes.</summary>
+public class SlotTests
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step5SlotTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public SlotTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
 
     string Run(params string[] lines)
     {

@@ -6,12 +6,12 @@ using Xunit;
 using Xunit.Abstractions;
 using static MiniGameRun;
 
-/// <summary>Step 12: what the scenes hold and what `look` shows (Memory by pointer, sprites, slot audio, effects, themes, texts).</summary>
-public class Step12ScenesTests : System.IDisposable
+/// <summary>What the scenes hold and what `look` shows (Memory by pointer, sprites, slot audio, effects, themes, texts).</summary>
+public class ScenesTests : System.IDisposable
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step12ScenesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public ScenesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
     public void Dispose() => log.WriteLine(console.ToString());
 
     [Fact]

@@ -14,12 +14,12 @@ using Xunit;
 using Xunit.Abstractions;
 using ZXing;
 
-/// <summary>Step 8: the coin store, rewarded ads, push messages and QR codes, from the start.</summary>
-public class Step8StoreTests
+/// <summary>The coin store, rewarded ads, push messages and QR codes, from the start.</summary>
+public class StoreTests
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step8StoreTests(ITestOutputHelper log) { this.log = log; Console.SetOut(console); }
+    public StoreTests(ITestOutputHelper log) { this.log = log; Console.SetOut(console); }
 
     static PlayFabDataStore Data => UnityEngine.Object.FindObjectOfType<PlayFabDataStore>();
     static PlayFabBackEnd.Account Me => PlayFabBackEnd.Instance.Me;

@@ -5,7 +5,7 @@ using Xunit;
 using Xunit.Abstractions;
 using Zalvelix.ZalneZo.Context;
 
-/// <summary>From the start into the slot scene, and the mini-game manager's offer (shared by Step 6 and Step 7).</summary>
+/// <summary>From the start into the slot scene, and the mini-game manager's offer (shared by the mini-game tests).</summary>
 public static class MiniGameRun
 {
     public static string Do(params string[] lines)
@@ -48,12 +48,12 @@ public static class MiniGameRun
     }
 }
 
-/// <summary>Step 6: Memory, Ninja and Roulette, offered from the slot machine and rewarded.</summary>
-public class Step6MiniGamesTests : System.IDisposable
+/// <summary>Memory, Ninja and Roulette, offered from the slot machine and rewarded.</summary>
+public class MiniGamesTests : System.IDisposable
 {
     readonly ITestOutputHelper log;
     readonly StringWriter console = new StringWriter();
-    public Step6MiniGamesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
+    public MiniGamesTests(ITestOutputHelper log) { this.log = log; System.Console.SetOut(console); }
     public void Dispose() => log.WriteLine(console.ToString());
 
     [Fact]

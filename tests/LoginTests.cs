@@ -7,10 +7,10 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Step 4: logging in from the start (guest, register, email, saved login), the terms and version gates, the account windows.</summary>
-public class Step4LoginTests
+/// <summary>Logging in from the start (guest, register, email, saved login), the terms and version gates, the account windows.</summary>
+public class LoginTests
 {
-    public Step4LoginTests()
+    public LoginTests()
     {
         TestWorld.Fresh();
     }
