@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using Zalvelix.ZalneZo.api;
 using Zalvelix.ZalneZo.Behaviours;
+using Zalvelix.ZalneZo.Mediators;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.Events;
@@ -143,22 +144,22 @@ public class NudgeMediator : Mediator
     }
 
     public void OnGameStateChange(int gameState) {
-        // Only state 0 re-enables the hint; 1, 2 and 3 disable it, and any other value leaves the
-        // button and state unchanged.
+        // Only the ready state re-enables the hint; spinning, nudging and the hint itself disable it,
+        // and any other value leaves the button and state unchanged.
         switch (gameState) {
-            case 0:
+            case ReadyToSpinGameState.StaticStateID:
                 View.HintBestNudgeButton.interactable = true;
                 _bestHintNudgeState = BestHintNudgeState.BEST_NUDGE;
                 break;
-            case 1:
+            case SpinningGameState.StaticStateID:
                 View.HintBestNudgeButton.interactable = false;
                 _bestHintNudgeState = BestHintNudgeState.BEST_NUDGE_DEACTIVATED;
                 break;
-            case 2:
+            case NudgeReelsGameState.StaticStateID:
                 View.HintBestNudgeButton.interactable = false;
                 _bestHintNudgeState = BestHintNudgeState.BEST_NUDGE_DEACTIVATED;
                 break;
-            case 3:
+            case ShowBestNudgeGameState.StaticStateID:
                 View.HintBestNudgeButton.interactable = false;
                 _bestHintNudgeState = BestHintNudgeState.BEST_NUDGE_DEACTIVATED;
                 break;

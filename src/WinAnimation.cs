@@ -218,7 +218,7 @@ public class WinAnimation : MonoBehaviour
 		CreateSymbolPunch(symbol2.transform, ref delay);
 		CreateSymbolPunch(symbol3.transform, ref delay);
 
-		for (int i = 3; i < NUM_OF_TOTAL_SYMBOLS; i++)
+		for (int i = NUM_OF_TOTAL_SYMBOLS / 2; i < NUM_OF_TOTAL_SYMBOLS; i++)
 		{
 			_symbols[i].transform.DOScale(data.PayoutPulseTo, data.PayoutPulseDuration)
 			            .SetEase(data.PayoutPulseEase)

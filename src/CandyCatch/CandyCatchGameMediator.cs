@@ -125,7 +125,7 @@ namespace CandyCatch
 					break;
 			}
 
-			int ind = UnityEngine.Random.Range(0, 4);
+			int ind = UnityEngine.Random.Range(0, spawnAreas.Length);
 			float ratio = 720f / View.MainCanvas.rect.height;
 			GameObject cT = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
 			cT.transform.SetParent(View.CandyHolder);

@@ -617,7 +617,7 @@ namespace Zalvelix.ZalneZo.Mediators
                 gameState.Mediator = this;
             }
 
-            SetGameState(0);
+            SetGameState(ReadyToSpinGameState.StaticStateID);
         }
         
         private void OnClickChangeState()

@@ -118,7 +118,7 @@ namespace Zalvelix.ZalneZo.Mediators
 
 			View.UpdateUI(CoreSlotsSettings);
 
-			Mediator.SetGameState(0);
+			Mediator.SetGameState(ReadyToSpinGameState.StaticStateID);
 			Mediator.SetGameMode("Standard", Currency);
 		}
 
