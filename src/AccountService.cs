@@ -523,7 +523,7 @@ public class AccountService : MonoBehaviour
 
     public void SetSymbols()
     {
-        float aspect = 1.6f / (((float)Screen.width * 1.0f) / ((float)Screen.height));
+        float aspect = 1.6f / ((float)Screen.width / Screen.height);
 
         SymbolData[] returnArray = this.CoreSlotsSettings.SymbolData = new SymbolData[this.PlayFabDataStore.Catalog["Symbols"].Count];
         foreach (var pair in this.PlayFabDataStore.Catalog["Symbols"])

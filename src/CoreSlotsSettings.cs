@@ -115,7 +115,7 @@ public class CoreSlotsSettings : MonoBehaviour
 
         // Scales the loaded margin by 16:9 over the current aspect ratio; for example 110 on a
         // 16:9 screen stays 110, while on a 4:3 screen it becomes 110 * 1.778 / 1.333 = 146.
-        SymbolMargin = (int)(float.Parse(dataValues["SymbolMargin"], CultureInfo.InvariantCulture) * (16f / 9.0f) / ((float)Screen.width * 1.0f / (float)Screen.height));//convert part of widthofsymbol to SymbolMargin
+        SymbolMargin = (int)(float.Parse(dataValues["SymbolMargin"], CultureInfo.InvariantCulture) * (16f / 9.0f) / ((float)Screen.width / Screen.height));//convert part of widthofsymbol to SymbolMargin
         SpriteNameForAny = dataValues["SpriteNameForAny"];
         PayoutGroups = JsonWrapper.DeserializeObject<List<PayoutGroup>>(dataValues["PayoutGroups"]);
         PayoutInfo = JsonWrapper.DeserializeObject<PayoutInfo[]>(dataValues["PayoutInfo"]);

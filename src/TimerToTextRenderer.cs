@@ -104,7 +104,7 @@ public class TimerToTextRenderer : MonoBehaviour
             OnTimeComplete.Invoke();
         }
 
-        SetText((double)timer);
+        SetText(timer);
     }
 
     public void StartTimer()

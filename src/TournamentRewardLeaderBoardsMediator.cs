@@ -68,10 +68,10 @@ public class TournamentRewardLeaderBoardsMediator : Mediator
         GetTournamentRunningInfo.AddListener(UpdateLeaderboards);
         OnEnterTournamentSignal.AddListener(OnTournamentStart);
 
-        ((UnityEvent)View.StartLeaderboardButton.onClick).AddListener(StartLeaderboardWindow);
-        ((UnityEvent)View.StartRewardsButton.onClick).AddListener(StartRewardsWindow);
+        View.StartLeaderboardButton.onClick.AddListener(StartLeaderboardWindow);
+        View.StartRewardsButton.onClick.AddListener(StartRewardsWindow);
 
-        ((UnityEvent)View.CountinueButton.onClick).AddListener(PressCountine);
+        View.CountinueButton.onClick.AddListener(PressCountine);
 
     }
 
@@ -80,9 +80,9 @@ public class TournamentRewardLeaderBoardsMediator : Mediator
         GetTournamentRunningInfo.RemoveListener(UpdateLeaderboards);
         OnEnterTournamentSignal.RemoveListener(OnTournamentStart);
               
-        ((UnityEvent)View.StartLeaderboardButton.onClick).RemoveListener(StartLeaderboardWindow);
-        ((UnityEvent)View.StartRewardsButton.onClick).RemoveListener(StartRewardsWindow);
-        ((UnityEvent)View.CountinueButton.onClick).RemoveListener(PressCountine);
+        View.StartLeaderboardButton.onClick.RemoveListener(StartLeaderboardWindow);
+        View.StartRewardsButton.onClick.RemoveListener(StartRewardsWindow);
+        View.CountinueButton.onClick.RemoveListener(PressCountine);
 
         base.OnRemove();
     }

@@ -63,7 +63,7 @@ public class TournamentTestingMediator : Mediator
         {
             View.MiniGameTestingButton.gameObject.SetActive(true);
 
-            ((UnityEvent)View.ForceTournamentButton.onClick).AddListener(ForceServerAction);
+            View.ForceTournamentButton.onClick.AddListener(ForceServerAction);
 
             PlayerHasJoinedRoomSignal.AddListener((PlayerJoinedRoomMessage val) => { View.ForceTournamentButton.gameObject.SetActive(true); });
 

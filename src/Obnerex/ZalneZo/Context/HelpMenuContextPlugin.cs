@@ -17,15 +17,15 @@ namespace Obnerex.ZalneZo.Context
 		override public RSG.IPromise BindComponents(StandardContext ctx)
 		{
 			// Bind any componenet 
-			((CrossContext) ctx).InjectionBinder.Bind<HelpMenuSettings>().ToValue(helpMenuSettings);
-			((MVCSContext) ctx).MediationBinder.Bind<HelpMenuView>().To<HelpMenuMediator>();
+			ctx.InjectionBinder.Bind<HelpMenuSettings>().ToValue(helpMenuSettings);
+			ctx.MediationBinder.Bind<HelpMenuView>().To<HelpMenuMediator>();
 			return base.BindComponents(ctx);
 		}
 
 		override public void UnbindComponents(StandardContext ctx)
 		{
-			((CrossContext) ctx).InjectionBinder.Unbind<HelpMenuSettings>();
-			((MVCSContext) ctx).MediationBinder.Unbind<HelpMenuView>();
+			ctx.InjectionBinder.Unbind<HelpMenuSettings>();
+			ctx.MediationBinder.Unbind<HelpMenuView>();
 		}
 	}
 }

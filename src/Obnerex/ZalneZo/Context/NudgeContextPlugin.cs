@@ -17,15 +17,15 @@ namespace Obnerex.ZalneZo.Context
 		override public RSG.IPromise BindComponents(StandardContext ctx)
 		{
 			// Bind any componenet 
-			((CrossContext) ctx).InjectionBinder.Bind<NudgeSettings>().ToValue(nudgeSettings);
-			((MVCSContext) ctx).MediationBinder.Bind<NudgeView>().To<NudgeMediator>();
+			ctx.InjectionBinder.Bind<NudgeSettings>().ToValue(nudgeSettings);
+			ctx.MediationBinder.Bind<NudgeView>().To<NudgeMediator>();
 			return base.BindComponents(ctx);
 		}
 
 		override public void UnbindComponents(StandardContext ctx)
 		{
-			((CrossContext) ctx).InjectionBinder.Unbind<NudgeSettings>();
-			((MVCSContext) ctx).MediationBinder.Unbind<NudgeView>();
+			ctx.InjectionBinder.Unbind<NudgeSettings>();
+			ctx.MediationBinder.Unbind<NudgeView>();
 		}
 	}
 }

@@ -163,7 +163,7 @@ namespace Zalvelix.ZalneZo.api
 			center = min + extent;
 			// Min and max may come in either order; Abs keeps extent non-negative. (6, 2) gives
 			// centre 4, extent 2.
-			this.extent = (float) Math.Abs(extent);
+			this.extent = Math.Abs(extent);
 		}
 
 		/// <summary>
