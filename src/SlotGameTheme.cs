@@ -225,9 +225,7 @@ public class SlotGameTheme : Theme
         AC.enabled = true;
 
         // Apply To PlayFab
-         GameManagerContext me = FindObjectOfType<GameManagerContext>();
-        PlayFabDataStore pdfs = me.playFabDataStore;
-        pdfs.TitleId = TitleID;
+        FindObjectOfType<GameManagerContext>().playFabDataStore.TitleId = TitleID;
 
         // Apply to background music
         CoreSlotsView cSlotsView = FindObjectOfType<CoreSlotsView>();
@@ -445,8 +443,7 @@ public class ImageReference
             return;
 
         // Builds basePath + theme + "/{" + ShortPath, the same shape Path was split on.
-        string temp = string.Format("{0}{1}{2}{3}", basePath, Theme, locator, ShortPath);
-        ReplacementPath = temp; 
+        ReplacementPath = string.Format("{0}{1}{2}{3}", basePath, Theme, locator, ShortPath);
     }
 
     public void ReplaceImage(SlotGameTheme Theme)
@@ -528,10 +525,10 @@ public class ButtonReference
             if (string.IsNullOrEmpty(Path[i]))
                 continue;
 
-            string[] Temp = Path[i].Split('{');
-            if (Temp.Length == 2)
+            string[] pathParts = Path[i].Split('{');
+            if (pathParts.Length == 2)
             {
-                ShortPath[i] = Temp[1];
+                ShortPath[i] = pathParts[1];
                 readyToSet = true;
             } 
         }
@@ -547,8 +544,7 @@ public class ButtonReference
             if (ButtonSpriteState[i] == null)
                 continue;
 
-            string tempString = string.Format("{0}{1}{2}{3}", basePath, Theme, locator, ShortPath[i]);
-            ReplacementPath[i] = tempString;
+            ReplacementPath[i] = string.Format("{0}{1}{2}{3}", basePath, Theme, locator, ShortPath[i]);
         }
     }
 

@@ -22,8 +22,7 @@ namespace NinjaGame.ext
 		}
 		public static Vector2 ToVector2(this Vector3 vector)
 		{
-			Vector2 result = vector;
-			return result;
+			return vector;
 		}
 		#region Bezier Manipulator
 

@@ -113,8 +113,7 @@ namespace RouletteGame.view {
             get {
                 _wedgeProperties.Width = Mathf.Clamp(_wedgeProperties.Width, 0, 1);
                 float multipliedAngle = _wedgeProperties.Width * 180f;
-                float inRadians = Mathf.Cos(multipliedAngle * Mathf.Deg2Rad);
-                return inRadians;
+                return Mathf.Cos(multipliedAngle * Mathf.Deg2Rad);
             }
         }
         #endregion

@@ -23,9 +23,7 @@ namespace CalviVel.Unity.Auth
 		{
             try
             {
-                var provider = ResolveProvider(request.ProviderName);
-                var promise = provider.Authenticate(request);
-                return promise;
+                return ResolveProvider(request.ProviderName).Authenticate(request);
             }
             catch (strange.extensions.injector.impl.InjectionException ex)
             {
@@ -38,8 +36,7 @@ namespace CalviVel.Unity.Auth
 		public IAuthProvider ResolveProvider(string ProviderName)
         {
 
-            var provider = InjectionBinder.GetInstance<IAuthProvider>(ProviderName);
-            return provider;
+            return InjectionBinder.GetInstance<IAuthProvider>(ProviderName);
 		}
     }
 }
