@@ -188,9 +188,9 @@ public class PayoutRowView : View
 		payoutText.verticalOverflow = VerticalWrapMode.Overflow;
 		amountRoot.transform.localScale = Vector3.one;
 		payoutText.color = FontColor_Current * tint;
-		var layE = amountRoot.AddComponent<LayoutElement>();
-		layE.flexibleHeight = 1;
-		layE.preferredHeight = 30;
+		var layoutElement = amountRoot.AddComponent<LayoutElement>();
+		layoutElement.flexibleHeight = 1;
+		layoutElement.preferredHeight = 30;
 	}
 
 	/// <summary>

@@ -45,15 +45,15 @@ public class SlotGameSetup : ScriptableObject
 
         for (int i = 0; i < images.Count; i++)
         {
-            Image tp = images[i];
-            if (visitedImages.ContainsKey(tp))
+            Image image = images[i];
+            if (visitedImages.ContainsKey(image))
                 continue;
-            SpriteSwapCheck spriteSwapCheck = tp.GetComponent<SpriteSwapCheck>();
+            SpriteSwapCheck spriteSwapCheck = image.GetComponent<SpriteSwapCheck>();
             // Objects that already have a checker are skipped entirely, so they never show up in
             // the rebuilt lists. Run RemoveLocators first to capture everything.
             if (spriteSwapCheck)
                 continue;
-            spriteSwapCheck = tp.gameObject.AddComponent<SpriteSwapCheck>();
+            spriteSwapCheck = image.gameObject.AddComponent<SpriteSwapCheck>();
             spriteSwapCheck.SetupTheme();
 
             ImageReference item = spriteSwapCheck.reference;
@@ -61,44 +61,44 @@ public class SlotGameSetup : ScriptableObject
             if (item.ImageLocation != null && item.ShortPath != string.Empty)
             {
                 ArtAssets.Add(item);
-                visitedImages[tp] = spriteSwapCheck;
+                visitedImages[image] = spriteSwapCheck;
             }
         }
 
         for (int i = 0; i < texts.Count; i++)
         {
-            Text tp = texts[i];
-            if (visitedTexts.ContainsKey(tp))
+            Text text = texts[i];
+            if (visitedTexts.ContainsKey(text))
                 continue;
-            TextSwapChecker textSwapChecker = tp.GetComponent<TextSwapChecker>();
+            TextSwapChecker textSwapChecker = text.GetComponent<TextSwapChecker>();
             if (textSwapChecker)
                 continue;
-            textSwapChecker = tp.gameObject.AddComponent<TextSwapChecker>();
+            textSwapChecker = text.gameObject.AddComponent<TextSwapChecker>();
 
             TextReference item = textSwapChecker.reference;
-            item.SetData(tp, PrimaryTextColor, SecondaryTextColor, TournamentPrimaryTextColor, TournamentSecondaryTextColor, ButtonTextColor);
+            item.SetData(text, PrimaryTextColor, SecondaryTextColor, TournamentPrimaryTextColor, TournamentSecondaryTextColor, ButtonTextColor);
             // Texts resolved as None are left out of TextAssets.
             if (item.Type != TextReference.TextType.None)
             {
                 TextAssets.Add(item);
-                visitedTexts[tp] = textSwapChecker;
+                visitedTexts[text] = textSwapChecker;
             }
         }
 
         for (int i = 0; i < buttons.Count; i++)
         {
-            Button tp = buttons[i];
-            if (visitedButtons.ContainsKey(tp))
+            Button button = buttons[i];
+            if (visitedButtons.ContainsKey(button))
                 continue;
-            ButtonSwapCheck btnSwapCheck = tp.GetComponent<ButtonSwapCheck>();
+            ButtonSwapCheck btnSwapCheck = button.GetComponent<ButtonSwapCheck>();
             if (btnSwapCheck)
                 continue;
-            btnSwapCheck = tp.gameObject.AddComponent<ButtonSwapCheck>();
+            btnSwapCheck = button.gameObject.AddComponent<ButtonSwapCheck>();
             btnSwapCheck.SetupTheme();
 
             ButtonReference item = btnSwapCheck.reference;
             // Buttons are marked visited even when they are not listed, unlike images and texts.
-            visitedButtons[tp] = btnSwapCheck;
+            visitedButtons[button] = btnSwapCheck;
             if (item.ButtonLocation == null)
                 continue;
             // A button is kept if any of its paths is non-empty. All() on an empty array is true,

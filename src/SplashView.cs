@@ -170,15 +170,15 @@ public class SplashView : View
             // Destroys the buttons from any earlier Show so they don't pile up in the container.
             DestroyButtons();
             _buttonGOs = new GameObject[buttonData.Length];
-            for (int zz = 0; zz < buttonData.Length; zz++)
+            for (int i = 0; i < buttonData.Length; i++)
             {
                 var go = Instantiate(this.ButtonsPF);
                 var text = go.GetComponentInChildren<Text>();
-                text.text = buttonData[zz].ButtonText;
+                text.text = buttonData[i].ButtonText;
                 text.color = ButtonTextColor;
                 // Copied into a local so each listener captures its own button's action, not the
                 // loop variable.
-                var call = buttonData[zz].CallWhenClicked;
+                var call = buttonData[i].CallWhenClicked;
                 var button = go.GetComponentInChildren<Button>();
                 button.onClick.AddListener(() =>
                 {
@@ -188,7 +188,7 @@ public class SplashView : View
                 // Resets the scale after reparenting, since SetParent keeps world scale by
                 // default.
                 go.transform.localScale = Vector3.one;
-                _buttonGOs[zz] = go;
+                _buttonGOs[i] = go;
             }
         }
         else
@@ -201,9 +201,9 @@ public class SplashView : View
     public GameObject[] _buttonGOs = null;
     public void DestroyButtons()
     {
-        for (int zz = 0; (_buttonGOs != null && zz < _buttonGOs.Length); zz++)
+        for (int i = 0; (_buttonGOs != null && i < _buttonGOs.Length); i++)
         {
-            Destroy(_buttonGOs[zz]);
+            Destroy(_buttonGOs[i]);
         }
         _buttonGOs = null;
     }

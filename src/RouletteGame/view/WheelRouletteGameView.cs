@@ -93,16 +93,16 @@ namespace RouletteGame.view {
                 // properties are set, then shown.
                 wedgePrefab.SetActive(false);
 
-                GameObject con = GameObject.Instantiate(wedgePrefab);
+                GameObject wedge = GameObject.Instantiate(wedgePrefab);
 
-                con.transform.SetParent(transform, false);
-                WedgeRouletteGameView wedgeScript = con.GetComponent<WedgeRouletteGameView>();
+                wedge.transform.SetParent(transform, false);
+                WedgeRouletteGameView wedgeScript = wedge.GetComponent<WedgeRouletteGameView>();
 
                 wedgeScript.WedgeProperties = wedges[k];
 
                 _wedgeScripts.Add(wedgeScript);
 
-                con.SetActive(true);
+                wedge.SetActive(true);
             }
 
             UpdateWedges();

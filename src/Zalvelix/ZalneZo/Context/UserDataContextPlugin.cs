@@ -30,8 +30,8 @@ namespace Zalvelix.ZalneZo.Context
 
                 service.WaitFor(waitForFeature).Then(() => 
                 {
-                    GetUserDataRequest gutr = new GetUserDataRequest();
-                    PlayFabClientAPI.GetUserData(gutr, (result) => OnSetUserData(result, ctx, OnUserDataSet), (error) =>
+                    GetUserDataRequest request = new GetUserDataRequest();
+                    PlayFabClientAPI.GetUserData(request, (result) => OnSetUserData(result, ctx, OnUserDataSet), (error) =>
                     {
                         PlayFabErrorHandler.HandlePlayFabError(error);
                         OnUserDataSet.Reject(new System.Exception(error.GenerateErrorReport()));
@@ -39,9 +39,9 @@ namespace Zalvelix.ZalneZo.Context
 
                 }).CatchAndDone();
 
-                for(int SFTR = 0; SFTR < stallFeaturesTillReady.Length; ++SFTR)
+                for(int i = 0; i < stallFeaturesTillReady.Length; ++i)
                 {
-                    var feature = stallFeaturesTillReady[SFTR];
+                    var feature = stallFeaturesTillReady[i];
                     service.IncludeDependencyFor(feature, OnUserDataSet);
                 }
             }

@@ -434,8 +434,8 @@ namespace Zalvelix.ZalneZo.Mediators
         /// </summary>
         public void UpdatePayline(bool increase)
         {
-            int velocity = CasinoHouse.LineIndex + (increase ? +1 : -1);
-            CasinoHouse.LineIndex = Mathf.Clamp(velocity, 0, CasinoHouse.MaxLineIndex);
+            int newLineIndex = CasinoHouse.LineIndex + (increase ? +1 : -1);
+            CasinoHouse.LineIndex = Mathf.Clamp(newLineIndex, 0, CasinoHouse.MaxLineIndex);
             View.OnGeneralButtonPress();
             CasinoHouse.CalculateBaseBetCost(CoreSlotsSettings);
             // The bet index is reset after the base bet cost is calculated.
