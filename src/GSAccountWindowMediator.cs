@@ -220,7 +220,7 @@ public class GSAccountWindowMediator : LobbyWindowMediator
 
         // With no stored ObnerexID only the sign-up controls show and the balance is forced to 0,
         // whatever the store holds.
-        if (string.IsNullOrEmpty(PlayerPrefs.GetString("ObnerexID")))
+        if (string.IsNullOrEmpty(PlayerPrefs.GetString(AccountService.ObnerexIDKey)))
         {
             View.GSBalance.text = "0";
             View.GoToStore.transform.parent.gameObject.SetActive(false);

@@ -74,7 +74,7 @@ public class MainMenuMediator : WindowMediator
     {
         // With no "ObnerexID" stored, the player has no linked account yet and is sent to log in
         // instead of to the account window.
-        if(string.IsNullOrEmpty(PlayerPrefs.GetString("ObnerexID")))
+        if(string.IsNullOrEmpty(PlayerPrefs.GetString(AccountService.ObnerexIDKey)))
         {
             ShowWindowSignal.Dispatch("LoginWindow");    
         }

@@ -201,7 +201,7 @@ public class StoreTests
         var image = Host.Program.Find("QRImage").GetComponent<RawImage>();
         Assert.Equal(Data.PlayFabId, Decode(image.texture));
 
-        var png = Path.Combine(Path.GetTempPath(), "step8-qr.png");
+        var png = Path.Combine(Path.GetTempPath(), "store-qr.png");
         using (var gen = new QRCodeGenerator())
             File.WriteAllBytes(png, new PngByteQRCode(gen.CreateQrCode("FRIEND-42", QRCodeGenerator.ECCLevel.M)).GetGraphic(6));
         look = Run("click ScanQR", "wait 0.5", "look");
