@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Obvelor;
 using TMPro;
 using UnityEngine;
@@ -267,6 +269,11 @@ public class ToolkitTests
             saves.LoadGame("slot1");
             Assert.Equal(new[] { 3 }, progress.timesLevelPlayed);
             Assert.Equal(900, progress.levelScores["level1"]);
+            var foreign = new MemoryStream(); // a savefile whose data is of a type the game does not save is refused
+            new BinaryFormatter().Serialize(foreign, new List<int> { 7 });
+            using (var file = File.Create(Path.Combine(dir, "slot2.WoofSav"))) new BinaryFormatter().Serialize(file, new[] { foreign.ToArray() });
+            Assert.Throws<SerializationException>(() => saves.LoadGame("slot2"));
+            Assert.Equal(new[] { 3 }, progress.timesLevelPlayed);
             saves.DeleteGame("slot1");
             Assert.False(saves.SaveExists("slot1"));
         }

@@ -3,6 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using ValraRia.API;
 using ValraRia.Utilities;
@@ -45,6 +47,20 @@ namespace ValraRia.Models
 
         private byte[][] savedata;
         private string currentsavefile;
+
+        /// <summary>Lets a savefile name only the game's own and the engine's types, the ones <see cref="IWoofSavable"/> assets save</summary>
+        private sealed class SavedTypesBinder : SerializationBinder
+        {
+            private static readonly Assembly[] savedAssemblies = { typeof(WoofSaveManagerData).Assembly, typeof(ScriptableObject).Assembly };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var assembly = savedAssemblies.FirstOrDefault(a => a.GetName().Name == new AssemblyName(assemblyName).Name);
+                var type = assembly == null ? null : assembly.GetType(typeName);
+                if (type == null) throw new SerializationException("Savefile holds a type that is not saved by the game: " + typeName);
+                return type;
+            }
+        }
 
         private void OnEnable()
         {
@@ -120,7 +136,7 @@ namespace ValraRia.Models
                 return;
             }
 
-            var formatter = new BinaryFormatter();
+            var formatter = new BinaryFormatter { Binder = new SavedTypesBinder() };
             FileStream file = File.Open(path, FileMode.Open);
             savedata = (byte[][])formatter.Deserialize(file);
             file.Close();
@@ -187,7 +203,7 @@ namespace ValraRia.Models
                 return;
             }
 
-            var formatter = new BinaryFormatter();
+            var formatter = new BinaryFormatter { Binder = new SavedTypesBinder() };
             FileStream file = File.Open(path, FileMode.Open);
             savedata = (byte[][])formatter.Deserialize(file);
             file.Close();
