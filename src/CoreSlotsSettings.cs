@@ -131,9 +131,7 @@ public class CoreSlotsSettings : MonoBehaviour
         WinShowPeriod = float.Parse(dataValues["WinShowPeriod"], CultureInfo.InvariantCulture);
 
         BigWinThreshold = float.Parse(dataValues["BigWinThreshold"], CultureInfo.InvariantCulture);
-        // MediumWinThreshold is read from the BigWinThreshold key, so both thresholds end up
-        // equal.
-        MediumWinThreshold = float.Parse(dataValues["BigWinThreshold"], CultureInfo.InvariantCulture);
+        MediumWinThreshold = float.Parse(dataValues["MediumWinThreshold"], CultureInfo.InvariantCulture);
 
         NudgesPerSpin = int.Parse(dataValues["NudgesPerSpin"]);
         TimeForNudges = int.Parse(dataValues["TimeForNudges"]);
