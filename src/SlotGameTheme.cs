@@ -260,7 +260,7 @@ public class SlotGameTheme : Theme
         PaylinesSlideMenuView paylinesSlideMenuView = FindObjectOfType<PaylinesSlideMenuView>();
 
         paylinesSlideMenuView.SelectedBGImage = PaylinesMenuAvailable;
-        paylinesSlideMenuView.SelectedBGImage = PaylinesMenuUnavailable;
+        paylinesSlideMenuView.UnselectedBGImage = PaylinesMenuUnavailable;
         paylinesSlideMenuView.enabled = false;
         paylinesSlideMenuView.enabled = true;
 
