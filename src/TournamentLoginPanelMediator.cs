@@ -199,7 +199,7 @@ public class TournamentLoginPanelMediator : Mediator
         param["Username"] = _username;
         request.FunctionParameter = param;
         request.GeneratePlayStreamEvent = true;
-        PlayFabClientAPI.ExecuteCloudScript(request, HandleUsernameValidationResult, PlayFabErrorHandler.HandlePlayFabError, null);
+        PlayFabClientAPI.ExecuteCloudScript(request, HandleUsernameValidationResult, ConnectionFailed, null);
         View.JoinButton.interactable = false;
         View.JoinText.color = View.NONInteractableColor;
     }
@@ -411,7 +411,7 @@ public class TournamentLoginPanelMediator : Mediator
     }
 
     /// <summary>
-    /// Resets the buttons so the player can try again after a matchmaking error.
+    /// Resets the buttons so the player can try again after a name check or matchmaking error.
     /// </summary>
     public void ConnectionFailed(PlayFabError error)
     {
@@ -539,6 +539,8 @@ public class TournamentLoginPanelMediator : Mediator
             {
 
                 _joinClicked = false;
+                View.JoinButton.interactable = true;
+                View.JoinText.color = View.InteractableColor;
 
                 // The server's failure text is shown inside the error colour tag.
                 View.ErrorText.text = "<color=#B52E13FF>" + playerJoinedRoomMessage.FailMessage + "</color>";

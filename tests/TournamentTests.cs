@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using PlayFab;
 using UnityEngine;
@@ -94,7 +95,20 @@ public class TournamentTests : IDisposable
         Assert.Matches("inputfield DisplayNameField \\[[A-Za-z]+\\d+\\]", output);
         Run("type DisplayNameField no way!", "click JoinRoomButton", "wait 1");
         Assert.Contains("Invalid Username, please try again.", Look());
-        Run("type DisplayNameField LuckyTester", "click JoinRoomButton");
+        var session = typeof(PlayFabBackEnd).GetField("m_me", BindingFlags.NonPublic | BindingFlags.Instance);
+        var account = session.GetValue(PlayFabBackEnd.Instance);
+        session.SetValue(PlayFabBackEnd.Instance, null); // the name check fails: Join can be pressed again
+        Run("type DisplayNameField LuckyTester", "click JoinRoomButton", "wait 1");
+        Assert.Contains("Connection failed, please check your connection.", Look());
+        Assert.Contains("button JoinRoomButton\n", Look().Replace("\r", ""));
+        session.SetValue(PlayFabBackEnd.Instance, account);
+        var entry = Me.Inventory.Single(i => i.ItemId == "TournementEntry");
+        Me.Inventory.Remove(entry); // the server refuses a join with no entry: Join can be pressed again
+        Run("click JoinRoomButton");
+        Until(() => Look().Contains("No tournament entry."));
+        Assert.Contains("button JoinRoomButton\n", Look().Replace("\r", ""));
+        Me.Inventory.Add(entry);
+        Run("click JoinRoomButton");
         Until(() => Look().Contains("Ready!"));
         Assert.DoesNotContain("window TournamentLoginWindow", Look());
         Assert.DoesNotContain("JoinTournamentButton", Look());
