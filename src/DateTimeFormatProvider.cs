@@ -226,16 +226,15 @@ public static class DateTimeFormatProvider
     {
         if (showTotalDays)
         {
-            int exponentForDays = (int)Math.Log10(days);
+            int exponentForDays = (int)Math.Log10(Math.Max(days, 1));
             count = Math.Min(count, 4);
-            for (int i = 0; i < count; i++)
+            exponentForDays = Math.Max(exponentForDays, count - 1);
+            for (int i = 0; i <= exponentForDays; i++)
             {
                 int divisor = (int)Math.Pow(10, exponentForDays - i);
                 if (divisor < 1)
                     break;
                 int digit = days / divisor;
-                if (digit < 1)
-                    break;
 
                 preStore.Add(ToCharaterLiteral(digit));
                 days -= divisor * digit;
@@ -260,13 +259,13 @@ public static class DateTimeFormatProvider
     }
     private static bool FormatMilliseconds(int milliseconds, int count, bool truncate)
     {
-        int exponentForSeconds = (int)Math.Log10(milliseconds);
+        int exponentForSeconds = 2;
         count = Math.Min(count, 7);
         for (int i = 0; i < count; i++)
         {
             int divisor = (int)Math.Pow(10, exponentForSeconds - i);
             int digit = divisor < 1 ? 0 : milliseconds / divisor;
-            if (truncate && digit < 1)
+            if (truncate && milliseconds < 1)
                 break;
 
             preStore.Add(ToCharaterLiteral(digit));
@@ -293,6 +292,8 @@ public static class DateTimeFormatProvider
     {
         if (modulus > 0)
             hours = Modulus(hours, modulus);
+        if (modulus == 12 && hours == 0)
+            hours = 12;
 
         switch (count)
         {

@@ -89,6 +89,12 @@ public class RulesTests
         Assert.Equal("01:02:03", Text(chars));
         DateTimeFormatProvider.ToDistinctCharArray(new DateTime(2020, 12, 5), "MM/dd", ref chars);
         Assert.Equal("12/05", Text(chars));
+        DateTimeFormatProvider.ToDistinctCharArray(new DateTime(2020, 12, 5, 12, 0, 0, 5), "h:mm.fff", ref chars);
+        Assert.Equal("12:00.005", Text(chars)); // noon on the 12-hour clock; milliseconds from the tenths down
+        DateTimeFormatProvider.ToDistinctCharArray(new TimeSpan(105, 0, 0, 0), "ddd", ref chars);
+        Assert.Equal("105", Text(chars));
+        DateTimeFormatProvider.ToDistinctCharArray(new TimeSpan(0, 5, 0, 0, 50), "dd HH.FFF", ref chars);
+        Assert.Equal("00 05.05", Text(chars));
     }
 
     [Fact]
