@@ -30,7 +30,7 @@ namespace ValraRia.MonoBehaviours
         #region – Properties –
 
         public SwitchElement Current  => OutOfBounds(m_index) ? null : Group[m_index];
-        public int           CurrentIndex => Mathf.Clamp(m_index, 0, Group.Count);
+        public int           CurrentIndex => Mathf.Clamp(m_index, 0, Group.Count - 1);
 
         #endregion
 
