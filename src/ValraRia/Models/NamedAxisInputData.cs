@@ -150,13 +150,13 @@ namespace ValraRia.Models {
 
                         // While there is input, the step scales with the sensitivity-weighted
                         // counts and the device magnitude; with no input g stays at gravity.
-                        g *= Utilities.Mathw.Max(dimensions);
+                        g = Utilities.Mathw.Max(dimensions);
                     }
                 }
 
-                // With no input delta equals deltaTime: a 0.1 s gap moves inertia 0.1 toward 0. A
-                // gravity of zero or below gives delta 0.
-                float delta = (gravity > 0f) ? deltaTime*g/gravity : 0f;
+                // With no input delta is deltaTime times gravity: with gravity 3, a 0.1 s gap moves
+                // inertia 0.3 toward 0. A gravity of zero or below gives delta 0.
+                float delta = (gravity > 0f) ? deltaTime*g : 0f;
                 // A gravity of zero or below jumps straight to the target; a zero step holds still.
                 inertia = (gravity > 0f) ? Mathf.MoveTowards (inertia, target, delta) : target;
                 lastDelta = Time.timeSinceLevelLoad;
